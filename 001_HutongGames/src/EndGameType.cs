@@ -1,0 +1,9 @@
+/// <summary>
+/// Three ways a game can end.
+/// </summary>
+public enum EndGameType
+{
+    LevelFailed,
+    LevelCompleted,
+    BallDrain
+}

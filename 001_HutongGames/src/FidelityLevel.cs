@@ -1,0 +1,8 @@
+/// <summary>
+/// Two quality tiers.
+/// </summary>
+public enum FidelityLevel
+{
+    low,
+    high
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which side a flipper is on.
+/// </summary>
+public enum FlipperDirection
+{
+    Left,
+    Right
+}

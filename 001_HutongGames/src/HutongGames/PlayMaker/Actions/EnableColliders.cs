@@ -1,0 +1,37 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+namespace HutongGames.PlayMaker.Actions
+{
+
+    [ActionCategory("_Paladin_Gameplay")]
+    [Tooltip("Disables collision on attached object, or if none are found uses the object this script is applied to.")]
+    public class EnableColliders : FsmStateAction
+    {
+        public FsmOwnerDefault gameObject;
+
+        bool ColliderIsTrigger;
+
+        public override void Reset()
+        {
+            gameObject = null;
+        }
+
+        public override void OnEnter()
+        {
+            Enable(Owner);
+            Finish();
+        }
+
+        void Enable(GameObject GameObject)
+        {
+            // Enables every collider on the owner and its children, including ones disabled for
+            // other reasons; the gameObject field is ignored.
+            foreach (var child in GameObject.GetComponentsInChildren<Collider>())
+            {
+                child.enabled = true;
+            }
+
+        }
+    }
+}

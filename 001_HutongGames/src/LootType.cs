@@ -1,0 +1,8 @@
+/// <summary>
+/// The kinds of loot.
+/// </summary>
+public enum LootType
+{
+    Stars,
+    Heart
+}

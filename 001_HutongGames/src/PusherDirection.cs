@@ -1,0 +1,8 @@
+/// <summary>
+/// The direction a pusher sweeps.
+/// </summary>
+public enum PusherDirection
+{
+    LeftToRight,
+    RightToLeft
+}

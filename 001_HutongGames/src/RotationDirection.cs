@@ -1,0 +1,8 @@
+/// <summary>
+/// Clockwise or counter-clockwise.
+/// </summary>
+public enum RotationDirection
+{
+    CW,
+    CCW
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a shot aims at.
+/// </summary>
+public enum ShotTarget
+{
+    Momo,
+    AdditionalBall
+}

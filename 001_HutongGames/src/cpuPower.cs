@@ -1,0 +1,8 @@
+/// <summary>
+/// Two CPU tiers.
+/// </summary>
+public enum cpuPower
+{
+    low,
+    high
+}
