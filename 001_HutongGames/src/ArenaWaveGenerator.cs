@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-public delegate void WaveTriggerEvent(EventArgs args);
 
 /// <summary>
 /// Builds the arena run from one random pick per difficulty slot and tracks which wave is current.

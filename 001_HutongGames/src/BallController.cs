@@ -440,11 +440,6 @@ public class BallController : MonoBehaviour {
 		_roller.SetState(RollerState.Disabled);
 	}
 	
-	public enum IdleFacing
-	{
-		Forward,
-		Backward
-	}
 	public void ActivateIdling() { ActivateIdling(IdleFacing.Backward); }
 	
 	public void ActivateIdling(IdleFacing facing) {

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using HutongGames.PlayMaker.TierneyGames.PlayMaker.Actions;
 using UnityEngine;
 
 [ActionCategory("_Paladin_Interface")]

@@ -136,7 +136,7 @@ public class GuardCleanedUp : GameTriggerOnce {
             Vector3 direction = new Vector3( x * (ExplosionForce/18), ExplosionForce * 1.2f, y * (ExplosionForce/18));
 
             star.transform.position = position;
-            star.Drop(StarLifetime, direction, gravity);
+            star.Drop(StarLifetime, direction, gravity, null);
 
             // Only one star comes out per wait, so even a tiny TimeBetweenStars spreads the burst
             // over several frames.

@@ -89,7 +89,7 @@ public class Kuton : SingletonMonoBehaviour<Kuton> {
 		// objects
 		physicalObject = GetComponentInChildren<KutonCollision>().gameObject;
 		physicalRotationOffset = physicalObject.transform.localEulerAngles;
-		momo = FindObjectOfType(typeof(BallInAirControl)).gameObject;
+		momo = ((BallInAirControl)FindObjectOfType(typeof(BallInAirControl))).gameObject;
 		momoBall = momo.transform.parent.GetComponent<BallController>();
 		fry = (Fry) FindObjectOfType(typeof(Fry));
 		stalkObject = KutonStalker.gameObject;

@@ -2,7 +2,7 @@ using UnityEngine;
 using Application = UnityEngine.Application;
 
 /// <summary>
-/// Only guards with owlStars loot count. A timeout of any of their loot stars fails the challenge.
+/// Only guards with Stars loot count. A timeout of any of their loot stars fails the challenge.
 /// </summary>
 public class OwlStarsChallenge : Challenge {
 
@@ -21,7 +21,7 @@ public class OwlStarsChallenge : Challenge {
 		foreach (UnityEngine.Object o in guards) {
 			Guard guard = (Guard)o;
 			// every owl
-			if(guard.LootType == LootType.owlStars){
+			if(guard.LootType == LootType.Stars){
 				// Check how many stars there are
 				this.numberOfStars += guard.MaxLoot;
 				// observe all stars

@@ -146,7 +146,7 @@ public class PlayerEnvironmentSpawner : EnvironmentSpawner {
 		System.Collections.Generic.List<int> adjancesBlocks = new System.Collections.Generic.List<int>();
 		
 		for(int blockNR = 0; blockNR < NumberOfBlocks; blockNR++) {
-			if(newRow[blockNR] == BlockOccupation.Undefined) {
+			if(newRow[blockNR] == BlockOccupation.Unassigned) {
 				adjancesBlocks.Add(blockNR);
 			}
 		}
@@ -167,7 +167,7 @@ public class PlayerEnvironmentSpawner : EnvironmentSpawner {
 				// When a closed block ends a path that was open for two rows, a neighbour that
 				// opened in the last row is opened instead so the path can turn.
 				if(toTryOpenLeft > 0 && oldRow[toTryOpenLeft] == BlockOccupation.Open && olderRow[toTryOpenLeft] == BlockOccupation.Closed) {
-					if(newRow[toTryOpenLeft] == BlockOccupation.Undefined) {
+					if(newRow[toTryOpenLeft] == BlockOccupation.Unassigned) {
 						adjancesBlocks.Remove(toTryOpenLeft);
 					} else if(newRow[toTryOpenLeft] == BlockOccupation.Closed){
 						// Reopening a block that was just closed undoes one closure, so the loop
@@ -176,7 +176,7 @@ public class PlayerEnvironmentSpawner : EnvironmentSpawner {
 					}
 					newRow[toTryOpenLeft] = BlockOccupation.Open;
 				} else if(toTryOpenRight < NumberOfBlocks - 1 && oldRow[toTryOpenRight] == BlockOccupation.Open && olderRow[toTryOpenRight] == BlockOccupation.Closed) {
-					if(newRow[toTryOpenRight] == BlockOccupation.Undefined) {
+					if(newRow[toTryOpenRight] == BlockOccupation.Unassigned) {
 						adjancesBlocks.Remove(toTryOpenRight);
 					} else if(newRow[toTryOpenRight] == BlockOccupation.Closed){
 						i--;
@@ -189,7 +189,7 @@ public class PlayerEnvironmentSpawner : EnvironmentSpawner {
 	
 	private void assignRemainingBlocks(ref BlockOccupation[] newRow) {
 		for(int blockNR = 0; blockNR < NumberOfBlocks; blockNR++) {
-			if(newRow[blockNR] == BlockOccupation.Undefined) {
+			if(newRow[blockNR] == BlockOccupation.Unassigned) {
 				newRow[blockNR] = BlockOccupation.Open;
 			}
 		}

@@ -327,7 +327,7 @@ public class PointsManager : SingletonMonoBehaviour<PointsManager>
 			}
 
 			foreach (Guard guard in allGuards) {
-				if(guard.LootType == LootType.Star) {
+				if(guard.LootType == LootType.Stars) {
 					starsPickedup += guard.NumberOfStarsPickedUp;
 					maxPossibleStars += guard.MaxLoot;
 				}
@@ -349,7 +349,7 @@ public class PointsManager : SingletonMonoBehaviour<PointsManager>
 				amount += box.MaxStars;
 			}
 			foreach (Guard guard in allGuards) {
-				if(guard.LootType == LootType.Star) {
+				if(guard.LootType == LootType.Stars) {
 					amount += guard.MaxLoot;
 				}
 			}

@@ -3,6 +3,6 @@
 /// </summary>
 public enum PusherDirection
 {
-    LeftToRight,
-    RightToLeft
+    First,
+    Last
 }

@@ -9,7 +9,7 @@ public class StripVisualsCyvitra : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-	    if (GameManager.Instance.Fidelity == FidelityType.LOW)
+	    if (GameManager.Instance.Fidelity == FidelityLevel.low)
         {
             foreach (GameObject obj in gameObjectsToCull)
             {

@@ -12,6 +12,7 @@ public class WUNC_Core : MonoBehaviour
 	// 1.9.0
 	// ------------------------------------------------------------------------------------
     public const int WUNC_VERSION = 19;
+    public const uint C_WUNC_ERROR_SUCCESS = 0;				//!< NEX error code of a call that succeeded
 
 	// ------------------------------------------------------------------------------------
 	// Constant Value Defines

@@ -10,7 +10,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             if(GameManager.Instance.playDialogType == GameManager.PlayDialogType.Skip &&
-                GameManager.Instance.CurrentLevel.LevelType != Level.Type.CUTSCENE)
+                GameManager.Instance.CurrentLevel.LevelType != LevelType.Cutscene)
                 Fsm.Event("SKIPPED");
             else if(CutscenePanelController.Instance)
                 CutscenePanelController.Instance.Show();

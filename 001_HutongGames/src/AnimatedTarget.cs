@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// A table target with a hit animation (for instance one that folds down and back up). A hit
+/// plays the animation of the Animation component on this object or its children, fires
+/// Triggered, gives Points and plays HitSound; hits while the animation runs do not count.
+/// </summary>
+public class AnimatedTarget : GameTrigger
+{
+	public int Points = 0;
+	public AudioClip HitSound;
+
+	/// <summary>
+	/// Layers that count as a hit; 256 is layer 8, the Momo layer.
+	/// </summary>
+	public LayerMask LayerMask = 256;
+
+	private Animation anim;
+
+	void Awake()
+	{
+		anim = animation != null ? animation : GetComponentInChildren<Animation>();
+	}
+
+	void OnCollisionEnter(Collision collision)
+	{
+		if (!PhysicsP.CheckWithLayerMask(collision, LayerMask))
+			return;
+		if (anim != null)
+		{
+			if (anim.isPlaying)
+				return;
+			anim.Play();
+		}
+		SingletonMonoBehaviour<AudioManager>.Instance.Play(HitSound);
+		if (Points > 0)
+			SingletonMonoBehaviour<PointsManager>.Instance.AddPoints(Points, transform.position);
+		trigger();
+	}
+}

@@ -1,0 +1,45 @@
+namespace Arena.Services
+{
+	/// <summary>
+	/// A Facebook account as the online layer shows it: the player or one of their friends.
+	/// </summary>
+	public class FacebookUser
+	{
+		private string id;
+		private string name;
+		private string iconUrl;
+
+		public FacebookUser(string id, string name, string iconUrl)
+		{
+			this.id = id;
+			this.name = name;
+			this.iconUrl = iconUrl;
+		}
+
+		public string ID
+		{
+			get { return id; }
+		}
+
+		public string Name
+		{
+			get { return name; }
+		}
+
+		/// <summary>
+		/// The address of the account's picture.
+		/// </summary>
+		public string IconUrl
+		{
+			get { return iconUrl; }
+		}
+
+		/// <summary>
+		/// The picture as the leaderboards store it with a score: its address, as IconUrl.
+		/// </summary>
+		public string Icon
+		{
+			get { return iconUrl; }
+		}
+	}
+}

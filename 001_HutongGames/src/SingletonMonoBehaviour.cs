@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the scene singletons: the component registers itself as Instance in Awake and clears it
+/// when destroyed. Before its Awake has run, Instance looks the component up in the scene.
+/// </summary>
+public class SingletonMonoBehaviour<T> : MonoBehaviour where T : Component
+{
+	private static T instance;
+
+	public static T Instance
+	{
+		get
+		{
+			if (instance == null)
+				instance = (T)FindObjectOfType(typeof(T));
+			return instance;
+		}
+	}
+
+	protected virtual void Awake()
+	{
+		SetInstance();
+	}
+
+	protected virtual void OnDestroy()
+	{
+		if ((object)instance == this)
+			instance = null;
+	}
+
+	protected void SetInstance()
+	{
+		instance = this as T;
+	}
+}

@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// The user's input, one command a line: click, key, hold, release, wait, screen, show, quit.
+	/// </summary>
+	public class Commands
+	{
+		private readonly TextWriter _out;
+
+		public Commands(TextWriter output)
+		{
+			_out = output;
+		}
+
+		/// <summary>
+		/// Runs one command line; returns false on quit.
+		/// </summary>
+		public bool Execute(string line)
+		{
+			string[] parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0)
+				return true;
+			string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+			switch (parts[0])
+			{
+				case "quit":
+					return false;
+				case "wait":
+					Host.RunSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+					return true;
+				case "screen":
+					_out.Write(Screen());
+					return true;
+				case "show":
+					_out.WriteLine(Show(arg));
+					return true;
+				case "click":
+					GameObject target = Find(arg);
+					if (target == null)
+						_out.WriteLine("no such object: " + arg);
+					else
+						UICamera.Click(target);
+					Host.Step();
+					return true;
+				case "key":
+					Input.SetKey(ParseKey(arg), true);
+					Host.Step();
+					Input.SetKey(ParseKey(arg), false);
+					Host.Step();
+					return true;
+				case "hold":
+					Input.SetKey(ParseKey(arg), true);
+					Host.Step();
+					return true;
+				case "release":
+					Input.SetKey(ParseKey(arg), false);
+					Host.Step();
+					return true;
+				default:
+					_out.WriteLine("unknown command: " + parts[0]);
+					return true;
+			}
+		}
+
+		private static KeyCode ParseKey(string name)
+		{
+			return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+		}
+
+		/// <summary>
+		/// The live object of that name, an active one first.
+		/// </summary>
+		public static GameObject Find(string name)
+		{
+			var all = EngineLoop.LiveObjects().Where(g => g.name == name).ToList();
+			return all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+		}
+
+		/// <summary>
+		/// The text renderer: the active labels and sprites under each UIRoot.
+		/// </summary>
+		public static string Screen()
+		{
+			var sb = new StringBuilder();
+			foreach (UIRoot root in UIRoot.list.ToArray())
+			{
+				if (root == null || !root.gameObject.activeInHierarchy)
+					continue;
+				sb.AppendLine("[" + root.name + "]");
+				Describe(root.transform, sb, string.Empty);
+			}
+			return sb.ToString();
+		}
+
+		private static void Describe(Transform t, StringBuilder sb, string path)
+		{
+			foreach (Transform child in t)
+			{
+				if (!child.gameObject.activeSelf)
+					continue;
+				string name = path + child.name;
+				UILabel label = child.GetComponent<UILabel>();
+				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+					sb.AppendLine("  " + name + ": " + label.text);
+				UISprite sprite = child.GetComponent<UISprite>();
+				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+					sb.AppendLine("  " + name + ": (" + sprite.spriteName + ")");
+				Describe(child, sb, name + "/");
+			}
+		}
+
+		/// <summary>
+		/// What a viewer would see of one object: active state, position, velocity, animation, sound.
+		/// </summary>
+		public static string Show(string name)
+		{
+			GameObject go = Find(name);
+			if (go == null)
+				return "no such object: " + name;
+			var sb = new StringBuilder(go.name);
+			sb.Append(go.activeInHierarchy ? " active" : " inactive");
+			Vector3 p = go.transform.position;
+			sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, " position ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z);
+			if (go.rigidbody != null)
+			{
+				Vector3 v = go.rigidbody.velocity;
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, " velocity ({0:0.##}, {1:0.##}, {2:0.##})", v.x, v.y, v.z);
+			}
+			if (go.animation != null && go.animation.isPlaying)
+			{
+				foreach (AnimationState state in go.animation)
+					if (go.animation.IsPlaying(state.name))
+						sb.Append(" animation " + state.name);
+			}
+			if (go.audio != null && go.audio.isPlaying && go.audio.clip != null)
+				sb.Append(" sound " + go.audio.clip.name);
+			return sb.ToString();
+		}
+	}
+}

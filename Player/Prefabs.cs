@@ -1,0 +1,92 @@
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// The manager prefabs that InitManagers instantiates at boot.
+	/// </summary>
+	public static class Prefabs
+	{
+		private static GameObject _gameMngr, _statsManager, _achievementManager, _animationCurves;
+
+		public static void Clear()
+		{
+			_gameMngr = _statsManager = _achievementManager = _animationCurves = null;
+		}
+
+		/// <summary>
+		/// GameManager with the managers that live as long as it does: progression, challenges,
+		/// sound effects, music and the online layer.
+		/// </summary>
+		public static GameObject GameMngr
+		{
+			get
+			{
+				return _gameMngr ?? (_gameMngr = EngineLoop.BuildAsset(() =>
+				{
+					var root = new GameObject("GameMngr");
+					root.AddComponent<GameManager>();
+					Scenes.Child<ProgressionManager>(root, "ProgressionManager");
+					Scenes.Child<ChallengeManager>(root, "ChallengeManager");
+					var audio = Scenes.Child<AudioManager>(root, "AudioManager").gameObject;
+					for (int i = 0; i < 8; i++)
+					{
+						var player = Scenes.Child(audio, "AudioPlayer " + i);
+						player.AddComponent<AudioSource>();
+						player.AddComponent<AudioPlayer>();
+					}
+					var music = Scenes.Child(root, "MusicPlayer");
+					music.AddComponent<AudioSource>();
+					var musicPlayer = music.AddComponent<MusicPlayer>();
+					musicPlayer.MenuMusicString = "music_menu";
+					musicPlayer.DramaMusicString = "music_drama";
+					musicPlayer.WinningMusicString = "music_winning";
+					musicPlayer.CreditsMusicString = "music_credits";
+					Scenes.Child<PaladinArena>(root, "PaladinArena");
+					return root;
+				}));
+			}
+		}
+
+		public static GameObject StatsManager
+		{
+			get
+			{
+				return _statsManager ?? (_statsManager = EngineLoop.BuildAsset(() =>
+				{
+					var root = new GameObject("StatsManager");
+					root.AddComponent<global::StatsManager>();
+					return root;
+				}));
+			}
+		}
+
+		public static GameObject AchievementManager
+		{
+			get
+			{
+				return _achievementManager ?? (_achievementManager = EngineLoop.BuildAsset(() =>
+				{
+					var root = new GameObject("AchievementManager");
+					root.AddComponent<global::AchievementManager>();
+					return root;
+				}));
+			}
+		}
+
+		public static GameObject AnimationCurves
+		{
+			get
+			{
+				return _animationCurves ?? (_animationCurves = EngineLoop.BuildAsset(() =>
+				{
+					var root = new GameObject("AnimationCurves");
+					var curves = root.AddComponent<global::AnimationCurves>();
+					curves.EaseIn = new AnimationCurve(new Keyframe(0f, 0f, 0f, 0f), new Keyframe(1f, 1f, 2f, 2f));
+					curves.EaseOut = new AnimationCurve(new Keyframe(0f, 0f, 2f, 2f), new Keyframe(1f, 1f, 0f, 0f));
+					return root;
+				}));
+			}
+		}
+	}
+}

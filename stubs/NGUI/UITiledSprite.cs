@@ -1,0 +1,4 @@
+// Stand-in for NGUI 2.x UITiledSprite (see README): a sprite repeated over its area.
+public class UITiledSprite : UISprite
+{
+}

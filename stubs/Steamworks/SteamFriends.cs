@@ -1,0 +1,27 @@
+// Stand-in for Steamworks.NET's SteamFriends (see README): persona names of the local user, of
+// friends and of the other users met on leaderboards.
+namespace Steamworks
+{
+	public static class SteamFriends
+	{
+		public static string GetFriendPersonaName(CSteamID steamIDFriend)
+		{
+			SteamStore store = SteamStore.Load();
+			string name;
+			if (store.Names.TryGetValue(steamIDFriend.m_SteamID, out name))
+			{
+				return name;
+			}
+			return "[unknown]";
+		}
+
+		/// <summary>Test hook: makes <paramref name="steamID"/> a friend of the local user, named <paramref name="personaName"/>.</summary>
+		public static void AddFriend(CSteamID steamID, string personaName)
+		{
+			SteamStore store = SteamStore.Load();
+			store.Names[steamID.m_SteamID] = personaName;
+			store.Friends.Add(steamID.m_SteamID);
+			store.Save();
+		}
+	}
+}

@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.Behaviour (see README).
+namespace UnityEngine
+{
+	/// <summary>A component that can be enabled and disabled (OnEnable/OnDisable).</summary>
+	public class Behaviour : Component
+	{
+		internal bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				if (m_Enabled == value)
+					return;
+				m_Enabled = value;
+				EngineLoop.OnEnabledChanged(this);
+			}
+		}
+
+		public bool isActiveAndEnabled
+		{
+			get { return m_Enabled && !m_Destroyed && (object)m_GameObject != null && m_GameObject.activeInHierarchy; }
+		}
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Space (see README).
+namespace UnityEngine
+{
+	/// <summary>The frame a Transform operation works in.</summary>
+	public enum Space
+	{
+		World = 0,
+		Self = 1
+	}
+}
