@@ -5,7 +5,7 @@ namespace Player
 	/// <summary>
 	/// The manager prefabs that InitManagers instantiates at boot.
 	/// </summary>
-	public static class Prefabs
+	public static partial class Prefabs
 	{
 		private static GameObject _gameMngr, _statsManager, _achievementManager, _animationCurves;
 
@@ -27,7 +27,7 @@ namespace Player
 					var root = new GameObject("GameMngr");
 					root.AddComponent<GameManager>();
 					Scenes.Child<ProgressionManager>(root, "ProgressionManager");
-					Scenes.Child<ChallengeManager>(root, "ChallengeManager");
+					FillChallengeManager(Scenes.Child<ChallengeManager>(root, "ChallengeManager").gameObject);
 					var audio = Scenes.Child<AudioManager>(root, "AudioManager").gameObject;
 					for (int i = 0; i < 8; i++)
 					{
@@ -42,11 +42,18 @@ namespace Player
 					musicPlayer.DramaMusicString = "music_drama";
 					musicPlayer.WinningMusicString = "music_winning";
 					musicPlayer.CreditsMusicString = "music_credits";
-					Scenes.Child<PaladinArena>(root, "PaladinArena");
+					FillPaladinArena(Scenes.Child<PaladinArena>(root, "PaladinArena").gameObject);
 					return root;
 				}));
 			}
 		}
+
+		// Each area fills the prefab parts it owns in its own file.
+		static partial void FillChallengeManager(GameObject challengeManager);
+		static partial void FillAudio(GameObject audioManager, GameObject musicPlayer);
+		static partial void FillPaladinArena(GameObject paladinArena);
+		static partial void FillStatsManager(GameObject statsManager);
+		static partial void FillAchievementManager(GameObject achievementManager);
 
 		public static GameObject StatsManager
 		{
@@ -56,6 +63,7 @@ namespace Player
 				{
 					var root = new GameObject("StatsManager");
 					root.AddComponent<global::StatsManager>();
+					FillStatsManager(root);
 					return root;
 				}));
 			}
@@ -69,6 +77,7 @@ namespace Player
 				{
 					var root = new GameObject("AchievementManager");
 					root.AddComponent<global::AchievementManager>();
+					FillAchievementManager(root);
 					return root;
 				}));
 			}

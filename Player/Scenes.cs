@@ -21,7 +21,21 @@ namespace Player
 			EngineLoop.RegisterPrefab("Chapters/Chapter 1", Chapters.BuildChapterOne());
 			EngineLoop.RegisterScene(Host.BootScene, BuildBoot);
 			EngineLoop.RegisterScene("Main", BuildMain);
+			RegisterMenus();
+			RegisterLevels();
+			RegisterAchievements();
+			RegisterLeaderboards();
+			RegisterArena();
+			RegisterDialogue();
 		}
+
+		// Each area registers its scenes and prefabs in its own file.
+		static partial void RegisterMenus();
+		static partial void RegisterLevels();
+		static partial void RegisterAchievements();
+		static partial void RegisterLeaderboards();
+		static partial void RegisterArena();
+		static partial void RegisterDialogue();
 
 		/// <summary>
 		/// The boot scene: LoadGame, with its time limit off as the scene sets it.
