@@ -42,6 +42,7 @@ namespace Player
 					musicPlayer.DramaMusicString = "music_drama";
 					musicPlayer.WinningMusicString = "music_winning";
 					musicPlayer.CreditsMusicString = "music_credits";
+					FillAudio(audio, music);
 					FillPaladinArena(Scenes.Child<PaladinArena>(root, "PaladinArena").gameObject);
 					return root;
 				}));
