@@ -7,7 +7,7 @@ using UnityEngine;
 namespace Player
 {
 	/// <summary>
-	/// The user's input, one command a line: click, key, hold, release, wait, screen, show, quit.
+	/// The user's input, one command a line: click, key, hold, release, touch, wait, screen, show, quit.
 	/// </summary>
 	public class Commands
 	{
@@ -62,10 +62,59 @@ namespace Player
 					Input.SetKey(ParseKey(arg), false);
 					Host.Step();
 					return true;
+				case "touch":
+					Touch(arg);
+					Host.Step();
+					return true;
+				case "load":
+					Application.LoadLevel(arg);
+					Host.Step();
+					Host.Step();
+					return true;
+				case "gui":
+					if (arg.Length == 0)
+					{
+						_out.WriteLine("[OnGUI]");
+						foreach (string drawn in GUI.Drawn)
+							_out.WriteLine("  " + drawn);
+						return true;
+					}
+					GUI.Press(arg);
+					Host.Step();
+					if (!GUI.Drawn.Contains("[" + arg + "]") && !GUI.Drawn.Contains("[ ] " + arg) && !GUI.Drawn.Contains("[x] " + arg))
+						_out.WriteLine("no such GUI button: " + arg);
+					return true;
+				case "type":
+					GUI.Type(arg);
+					Host.Step();
+					return true;
 				default:
 					_out.WriteLine("unknown command: " + parts[0]);
 					return true;
 			}
+		}
+
+		/// <summary>
+		/// touch &lt;a&gt; &lt;b&gt;: a comes to rest against b and the engine's enter messages are sent;
+		/// the exit follows at the physics step at which they no longer overlap (TableContacts).
+		/// </summary>
+		private void Touch(string arg)
+		{
+			string[] names = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (names.Length != 2)
+			{
+				_out.WriteLine("usage: touch <a> <b>");
+				return;
+			}
+			GameObject a = Find(names[0]), b = Find(names[1]);
+			if (a == null || b == null)
+			{
+				_out.WriteLine("no such object: " + (a == null ? names[0] : names[1]));
+				return;
+			}
+			string refused = TableContacts.Touch(a, b);
+			if (refused != null)
+				_out.WriteLine(refused);
 		}
 
 		private static KeyCode ParseKey(string name)
@@ -95,6 +144,19 @@ namespace Player
 				sb.AppendLine("[" + root.name + "]");
 				Describe(root.transform, sb, string.Empty);
 			}
+			// 3D text the main camera shows in the world, such as the points plings.
+			bool world = false;
+			foreach (GameObject go in EngineLoop.LiveObjects())
+			{
+				TextMesh text = go.GetComponent<TextMesh>();
+				if (text == null || !go.activeInHierarchy || string.IsNullOrEmpty(text.text))
+					continue;
+				if (!world)
+					sb.AppendLine("[World]");
+				world = true;
+				Transform parent = go.transform.parent;
+				sb.AppendLine("  " + (parent != null ? parent.name + "/" : string.Empty) + go.name + ": " + text.text);
+			}
 			return sb.ToString();
 		}
 
@@ -116,7 +178,8 @@ namespace Player
 		}
 
 		/// <summary>
-		/// What a viewer would see of one object: active state, position, velocity, animation, sound.
+		/// What a viewer would see of one object: active state, position, rotation (when turned),
+		/// velocity, animation, sound.
 		/// </summary>
 		public static string Show(string name)
 		{
@@ -127,6 +190,11 @@ namespace Player
 			sb.Append(go.activeInHierarchy ? " active" : " inactive");
 			Vector3 p = go.transform.position;
 			sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, " position ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z);
+			if (go.transform.rotation != Quaternion.identity)
+			{
+				Vector3 r = go.transform.rotation.eulerAngles;
+				sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, " rotation ({0:0.#}, {1:0.#}, {2:0.#})", r.x, r.y, r.z);
+			}
 			if (go.rigidbody != null)
 			{
 				Vector3 v = go.rigidbody.velocity;

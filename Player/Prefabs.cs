@@ -27,7 +27,8 @@ namespace Player
 					var root = new GameObject("GameMngr");
 					root.AddComponent<GameManager>();
 					Scenes.Child<ProgressionManager>(root, "ProgressionManager");
-					FillChallengeManager(Scenes.Child<ChallengeManager>(root, "ChallengeManager").gameObject);
+					var challenges = Scenes.Child<ChallengeManager>(root, "ChallengeManager").gameObject;
+					FillChallengeManager(challenges);
 					var audio = Scenes.Child<AudioManager>(root, "AudioManager").gameObject;
 					for (int i = 0; i < 8; i++)
 					{
@@ -43,13 +44,15 @@ namespace Player
 					musicPlayer.WinningMusicString = "music_winning";
 					musicPlayer.CreditsMusicString = "music_credits";
 					FillAudio(audio, music);
-					FillPaladinArena(Scenes.Child<PaladinArena>(root, "PaladinArena").gameObject);
+					var arena = Scenes.Child<PaladinArena>(root, "PaladinArena").gameObject;
+					FillPaladinArena(arena);
 					return root;
 				}));
 			}
 		}
 
-		// Each area fills the prefab parts it owns in its own file.
+		// Each area fills the prefab parts it owns in its own file. The objects are made before the
+		// calls: a call to a partial method without a body is dropped with its arguments.
 		static partial void FillChallengeManager(GameObject challengeManager);
 		static partial void FillAudio(GameObject audioManager, GameObject musicPlayer);
 		static partial void FillPaladinArena(GameObject paladinArena);

@@ -20,6 +20,12 @@ namespace Player
 				if (!commands.Execute(line))
 					break;
 			}
+			// Ends as the Unity player does: OnApplicationQuit, then PlayerPrefs saved.
+			if (!Host.QuitRequested)
+			{
+				UnityEngine.Application.Quit();
+				Host.Step();
+			}
 			return 0;
 		}
 	}

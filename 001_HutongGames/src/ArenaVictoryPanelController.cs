@@ -231,10 +231,9 @@ public class ArenaVictoryPanelController : UIPanelController<ArenaVictoryPanelCo
 	
 	void setScoreStarsVisible(float points)
 	{
-		// Each star needs strictly more points than its requirement.
 		Star1.enabled = points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.OneStarScoreRequirement;
-		Star2.enabled = points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.TwoStarScoreRequirement;
-		Star3.enabled = points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.ThreeStarScoreRequirement;
+		Star2.enabled = points >= SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.TwoStarScoreRequirement;
+		Star3.enabled = points >= SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.ThreeStarScoreRequirement;
 
 		if (!completedGame)
 		{

@@ -33,8 +33,9 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         }
     }
 
-    void Start()
+    protected override void Awake()
     {
+        base.Awake();
         loadSettings();
         AudioPlayer[] players = GetComponentsInChildren<AudioPlayer>();
         foreach (AudioPlayer player in players)

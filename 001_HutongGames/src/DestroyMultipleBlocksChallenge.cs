@@ -52,7 +52,7 @@ public class DestroyMultipleBlocksChallenge : Challenge
         StalactiteGroup stals = (StalactiteGroup)FindObjectOfType(typeof(StalactiteGroup));
 
         // Passing true includes inactive children, which FindObjectsOfType skips. An active
-        // stalactite block is found by both calls, gets two handlers, and counts twice per break.
+        // stalactite block is found by both calls but is listed once.
         UnityEngine.Object[] stalBlocks = stals.GetComponentsInChildren(typeof(BreakableBlock), true);
         foreach (BreakableBlock b in stalBlocks)
         {
@@ -62,7 +62,8 @@ public class DestroyMultipleBlocksChallenge : Challenge
         UnityEngine.Object[] otherBlocks = FindObjectsOfType(typeof(BreakableBlock));
         foreach (UnityEngine.Object o in otherBlocks)
         {
-            blocks.Add((BreakableBlock)o);
+            if (!blocks.Contains((BreakableBlock)o))
+                blocks.Add((BreakableBlock)o);
         }
 
         foreach (BreakableBlock b in blocks)

@@ -33,7 +33,10 @@ public class Leaderboard : MonoBehaviour
     {
         cachedRequests = new List<ScoreBatch>();
         scoreQueue = ScoreQueue.CreateScoreQueue();
-        leaderboardServices = new LeaderboardService[0];
+        leaderboardServices = Array.FindAll(new LeaderboardService[] {
+            new PlayerIOLeaderboardService(services.GetService(Service.PlayerIO), LeaderboardType.PaladinArena),
+            new DummyLeaderboardService(services.GetService(Service.Facebook), LeaderboardType.Dummy) },
+            s => s.CorrespondingService() != null);
     }
 
     #endregion

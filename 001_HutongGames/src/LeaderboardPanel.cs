@@ -48,10 +48,10 @@ public class LeaderboardPanel : MonoBehaviour
 
 				currentOffset = 0;
 				currentIdx = m_CurrentUserIdx;
-				// With 10 rows and user index 13 the offset becomes 3; an index of exactly 10
-				// keeps offset 0.
-				if(currentIdx > m_AllScoreEntries.Length){
-					currentOffset = currentIdx - m_AllScoreEntries.Length;
+				// With 10 rows and user index 13 the offset becomes 4, so the user is on the bottom
+				// row; an index of 9 keeps offset 0.
+				if(currentIdx >= m_AllScoreEntries.Length){
+					currentOffset = currentIdx - (m_AllScoreEntries.Length - 1);
 				}
 
 				if(data.Length <= m_AllScoreEntries.Length){

@@ -19,7 +19,7 @@ public class LootHeart : Loot {
         }
     }
 
-    private void Update() {
+    private void LateUpdate() {
         if (!_hasDied && _hasBeenDropped) {
             counter += Time.deltaTime * RotationSpeed;
             Vector3 curRot = _localTransform.localEulerAngles;

@@ -84,9 +84,9 @@ public class MobileGameInput : IGameInput
 			_flipperRightUp = true;
 		}
 		
-		// Presses steer when tap-to-fly is on or the device has no tilt. Otherwise the
-		// accelerometer steers.
-		if (!TapToFly && supportsTiltControl)
+		// The accelerometer steers when the tilt setting (TapToFly, saved as "UseTiltControl") is on
+		// and the device has tilt. Otherwise presses steer.
+		if (TapToFly && supportsTiltControl)
 			TiltFloatControls();
 		else
 			PressFloatControls(touchedLeft, touchedRight);

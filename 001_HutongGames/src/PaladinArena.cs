@@ -61,11 +61,11 @@ public class PaladinArena : SingletonMonoBehaviour<PaladinArena>
 	}
 
 	/// <summary>
-	/// The game's servers are the in-process PlayerIO stand-in here, so they are always reachable.
+	/// True while the device can reach the internet.
 	/// </summary>
 	public static bool HasNetworkConnection()
 	{
-		return true;
+		return Application.internetReachability != NetworkReachability.NotReachable;
 	}
 
 	protected override void Awake()

@@ -373,8 +373,6 @@ public class PointsManager : SingletonMonoBehaviour<PointsManager>
 			}
 			
 			foreach (Guard guard in allGuards) {
-				// Guards count here whatever their loot type, while TotalStars counts only star
-				// guards.
 				total += guard.NumberOfStarsPickedUp;
 			}
 			return total;

@@ -10,8 +10,7 @@ using System.Collections;  using System.Collections.Generic;
 public class ProgressionManager : SingletonMonoBehaviour<ProgressionManager> {
 	
 	/// <summary>
-	/// Length of every stored per-table array; a level id of 13 or more would index past the end in
-	/// every method here but Unlock.
+	/// Length of every stored per-table array: one entry for each LevelName.
 	/// </summary>
 	private const int levelCount = 13;
 	

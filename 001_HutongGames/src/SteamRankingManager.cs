@@ -280,7 +280,7 @@ public class SteamRankingManager : MonoBehaviour
 
     /// <summary>
     /// A success records the upload in ProgressionManager: globally for category 0, otherwise per
-    /// level with category cast to LevelName.
+    /// level; category is the level's LevelNumber, one more than its LevelName.
     /// </summary>
     void OnScoreUploaded(LeaderboardScoreUploaded_t pScoreUploaded, bool pFailure)
     {
@@ -298,7 +298,7 @@ public class SteamRankingManager : MonoBehaviour
 				SingletonMonoBehaviour<ProgressionManager>.Instance.GlobalScoreUploaded = true;
 			}
 			else {
-				SingletonMonoBehaviour<ProgressionManager>.Instance.SetScoreUploaded((LevelName)category);
+				SingletonMonoBehaviour<ProgressionManager>.Instance.SetScoreUploaded((LevelName)(category - 1));
 			}
         }
     }

@@ -13,15 +13,16 @@ public class SteamScoreManager {
 
 	public static uint GetScore(int level)
 	{
-		// Reloads all saved scores on every call; level must be a valid index or this throws.
+		// Reloads all saved scores on every call. level is a level's LevelNumber (1 for the first),
+		// so its score is at index level - 1; a number outside the levels throws.
 		Highscore[] s = ProgressionManager.Instance.LoadScores();
-		return (uint)s[level].Score;
+		return (uint)s[level - 1].Score;
 	}
 
 	public static bool IsScoreUploaded(int level)
 	{
 		Highscore[] s = ProgressionManager.Instance.LoadScores();
-		return s[level].Uploaded;
+		return s[level - 1].Uploaded;
 	}
 
 }

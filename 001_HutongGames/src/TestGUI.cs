@@ -68,7 +68,12 @@ public class TestGUI : MonoBehaviour
 		if( GUI.Button( new Rect( screenMargin+((buttonWidth+buttonMargin)*2), screenMargin,
 			buttonWidth, buttonHeight ), "PlayerIO Data" ) )
 		{
-			
+			// Fetches the board the upload posts to; the FriendRequest toggle picks the friends.
+			GetScoreParameters param = new GetScoreParameters();
+			param.leaderboardType = LeaderboardType.PaladinArena;
+			param.leaderboardId = "StartoftheJourney";
+			param.userScope = bToggled ? UserScopeConflicted.Friends : UserScopeConflicted.Global;
+			PaladinArena.Instance.Leaderboard.GetScoreData( 99, param, ScoreCallback );
 		}
 		
 		bToggled = GUI.Toggle( new Rect( Screen.width-screenMargin-toggleLength,

@@ -12,6 +12,11 @@ public class UILevelButtonNgui : MonoBehaviour {
 	public UILabel DescriptionLabel;
 	public GameObject LockSprite;
 
+	void Start ()
+	{
+		FillOut();
+	}
+
 	/// <summary>
 	/// Writes the level's name and description and shows the lock while the level is locked.
 	/// </summary>

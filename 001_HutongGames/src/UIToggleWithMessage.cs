@@ -8,9 +8,7 @@ public class UIToggleWithMessage : UIToggle {
 	
 	public override int ToggleIntClick ()
 	{
-		// The clamp allows v to equal Messages.Length, so Messages needs more entries than the
-		// highest toggle value for the lookup to stay in range.
-		int v = Mathf.Clamp(base.ToggleIntClick(),0,Messages.Length);
+		int v = Mathf.Clamp(base.ToggleIntClick(),0,Messages.Length-1);
 		createPopUp(LocalizationEngine.GetString(TranslationFile, Messages[v]));
 		return v;
 	}

@@ -443,7 +443,6 @@ public class VictoryPanelController : UIPanelController<VictoryPanelController>
 	
 	void setScoreStarsVisible(float points) {
 		try {
-			// Strictly greater: a score equal to a requirement does not light that star.
 			Star1.enabled = (points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.OneStarScoreRequirement);
 			Star2.enabled = (points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.TwoStarScoreRequirement);
 			Star3.enabled = (points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.ThreeStarScoreRequirement);

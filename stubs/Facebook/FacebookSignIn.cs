@@ -3,8 +3,11 @@
 // The game's own FacebookService (Arena.Services) logs in through this class and reads the user,
 // the access token and the friends list from it. The Player and tests set LocalUser, AccessToken
 // and Friends (LocalUser = null: no account, so every login fails); Reset restores the defaults.
+// As the SDK answers through its own GameObject, LogIn and RequestFriends answer on a later frame,
+// from the Update of a "FacebookSignIn" object made on first use.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace FB
 {
@@ -62,17 +65,22 @@ namespace FB
 			AccessToken = "local-access-token";
 			Friends = new List<Profile>();
 			IsLoggedIn = false;
+			Answers.Clear();
 		}
 
 		/// <summary>
 		/// Logs the game in with the local account. The callback gets (true, null), or (false,
-		/// reason) when there is no account. It runs before LogIn returns.
+		/// reason) when there is no account, on a later frame.
 		/// </summary>
 		public static void LogIn(Action<bool, string> callback)
 		{
-			IsLoggedIn = LocalUser != null;
-			if (callback != null)
-				callback(IsLoggedIn, IsLoggedIn ? null : "No Facebook account is signed in");
+			Answer(delegate
+			{
+				IsLoggedIn = LocalUser != null;
+				Debug.Log(IsLoggedIn ? "Facebook: logged in as " + LocalUser.Name : "Facebook: no account to log in with");
+				if (callback != null)
+					callback(IsLoggedIn, IsLoggedIn ? null : "No Facebook account is signed in");
+			});
 		}
 
 		public static void LogOut()
@@ -81,15 +89,45 @@ namespace FB
 		}
 
 		/// <summary>
-		/// Answers with a copy of Friends, or (false, null, reason) while logged out. The callback
-		/// runs before RequestFriends returns.
+		/// Answers on a later frame with a copy of Friends, or (false, null, reason) while logged out.
 		/// </summary>
 		public static void RequestFriends(Action<bool, List<Profile>, string> callback)
 		{
-			if (!IsLoggedIn)
-				callback(false, null, "Not logged in to Facebook");
-			else
-				callback(true, new List<Profile>(Friends ?? new List<Profile>()), null);
+			Answer(delegate
+			{
+				if (!IsLoggedIn)
+					callback(false, null, "Not logged in to Facebook");
+				else
+					callback(true, new List<Profile>(Friends ?? new List<Profile>()), null);
+			});
+		}
+
+		private static readonly List<KeyValuePair<int, Action>> Answers = new List<KeyValuePair<int, Action>>();
+		private static Answerer answerer;
+
+		private static void Answer(Action answer)
+		{
+			if (answerer == null)
+			{
+				GameObject go = new GameObject("FacebookSignIn");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				answerer = go.AddComponent<Answerer>();
+			}
+			Answers.Add(new KeyValuePair<int, Action>(Time.frameCount, answer));
+		}
+
+		/// <summary>Gives each answer in the first Update after the frame it was asked in.</summary>
+		private class Answerer : MonoBehaviour
+		{
+			private void Update()
+			{
+				while (Answers.Count > 0 && Answers[0].Key < Time.frameCount)
+				{
+					Action answer = Answers[0].Value;
+					Answers.RemoveAt(0);
+					answer();
+				}
+			}
 		}
 	}
 }

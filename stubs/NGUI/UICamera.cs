@@ -1,7 +1,8 @@
 // Stand-in for NGUI 2.x UICamera (see README), with the project's patched
 // SetSelectedObjectAndStartObject. Nothing is ray-cast: the host (Player, tests) says which object
 // the user clicks, drags, hovers or which key goes to the selection, and UICamera delivers NGUI's
-// messages (OnHover, OnPress, OnSelect, OnClick, OnDrag, OnKey) by SendMessage.
+// messages (OnHover, OnPress, OnSelect, OnClick, OnDrag, OnKey) by SendMessage; arrow and submit keys
+// pressed (Input) reach the selection as OnKey / a click, as NGUI's keyboard navigation sends them.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -42,6 +43,22 @@ public class UICamera : MonoBehaviour
 	{
 		mStart = go;
 		selectedObject = go;
+	}
+
+	static UICamera mKeyCamera;
+	static readonly KeyCode[] mNavigationKeys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow,
+		KeyCode.Return, KeyCode.KeypadEnter, KeyCode.JoystickButton0 };
+
+	/// <summary>
+	/// The arrow and submit keys pressed this frame go to the selection as Key sends them, through one UICamera of
+	/// the scene (the first one that updates while the one before is gone or switched off).
+	/// </summary>
+	void Update()
+	{
+		if (mKeyCamera == null || !mKeyCamera.enabled || !mKeyCamera.gameObject.activeInHierarchy) mKeyCamera = this;
+		if (mKeyCamera != this) return;
+		foreach (KeyCode key in mNavigationKeys)
+			if (Input.GetKeyDown(key)) Key(key);
 	}
 
 	// ---- Host API: the Player and the tests stand for the user's pointer and keyboard. ----

@@ -1,5 +1,6 @@
 // Stand-in for Steamworks.NET's SteamFriends (see README): persona names of the local user, of
-// friends and of the other users met on leaderboards.
+// friends and of the other users met on leaderboards (the friends come from STEAM_FRIENDS,
+// SteamStore.cs).
 namespace Steamworks
 {
 	public static class SteamFriends
@@ -20,7 +21,7 @@ namespace Steamworks
 		{
 			SteamStore store = SteamStore.Load();
 			store.Names[steamID.m_SteamID] = personaName;
-			store.Friends.Add(steamID.m_SteamID);
+			store.AddFriend(steamID.m_SteamID);
 			store.Save();
 		}
 	}

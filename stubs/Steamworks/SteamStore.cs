@@ -1,6 +1,13 @@
-// Part of the Steam client stand-in (see README): the local user's account data, kept in the file
-// steam.txt beside the PlayerPrefs file. It is read when first needed (again if
-// PlayerPrefs.FilePath moves) and written after every change.
+// Part of the Steam client stand-in (see README): the account data of the Steam users met on this
+// machine (persona names, each user's stats and achievements) and the leaderboards, kept in the
+// file steam.txt beside the PlayerPrefs file (or at STEAM_FILE). It is read when first needed and
+// again whenever the file changed (another run may have written it), and written after every
+// change. Who the local user is and who their friends are comes from settings read from the
+// environment, so runs as different users fill one board:
+//   STEAM_USER    "<steam id>[:<persona name>]", the local user (default 76561198000000001:Player)
+//   STEAM_FRIENDS the local user's friends, steam ids separated by commas
+//   STEAM_OFFLINE "1": the client runs but the user is not logged on
+//   STEAM_FILE    the store file, to share one board between different PlayerPrefs folders
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,6 +20,7 @@ namespace Steamworks
 	internal sealed class SteamStore
 	{
 		public const string FileName = "steam.txt";
+		public const ulong DefaultUser = 76561198000000001UL;
 
 		internal sealed class Entry
 		{
@@ -23,12 +31,16 @@ namespace Steamworks
 		private static SteamStore current;
 
 		private readonly string path;
+		private DateTime stamp;
 
-		public ulong LocalUser = 76561198000000001UL;
+		/// <summary>From STEAM_USER, set on every Load.</summary>
+		public ulong LocalUser = DefaultUser;
 		public readonly Dictionary<ulong, string> Names = new Dictionary<ulong, string>();
+		/// <summary>STEAM_FRIENDS and the friends added by the test hook (those are not kept in the file).</summary>
 		public readonly HashSet<ulong> Friends = new HashSet<ulong>();
-		public readonly Dictionary<string, int> Stats = new Dictionary<string, int>();
-		public readonly HashSet<string> Achievements = new HashSet<string>();
+		private readonly HashSet<ulong> addedFriends = new HashSet<ulong>();
+		private readonly Dictionary<ulong, Dictionary<string, int>> stats = new Dictionary<ulong, Dictionary<string, int>>();
+		private readonly Dictionary<ulong, HashSet<string>> achievements = new Dictionary<ulong, HashSet<string>>();
 		/// <summary>Leaderboard names; a board's handle is its index + 1.</summary>
 		public readonly List<string> Boards = new List<string>();
 		/// <summary>Entries per board in the order their scores were reached.</summary>
@@ -37,13 +49,55 @@ namespace Steamworks
 		private SteamStore(string path)
 		{
 			this.path = path;
-			Names[LocalUser] = "Player";
+		}
+
+		/// <summary>The local user's stats.</summary>
+		public Dictionary<string, int> Stats
+		{
+			get { return StatsOf(LocalUser); }
+		}
+
+		/// <summary>The local user's unlocked achievements.</summary>
+		public HashSet<string> Achievements
+		{
+			get { return AchievementsOf(LocalUser); }
+		}
+
+		private Dictionary<string, int> StatsOf(ulong user)
+		{
+			Dictionary<string, int> found;
+			if (!stats.TryGetValue(user, out found))
+			{
+				stats[user] = found = new Dictionary<string, int>();
+			}
+			return found;
+		}
+
+		private HashSet<string> AchievementsOf(ulong user)
+		{
+			HashSet<string> found;
+			if (!achievements.TryGetValue(user, out found))
+			{
+				achievements[user] = found = new HashSet<string>();
+			}
+			return found;
+		}
+
+		/// <summary>False when STEAM_OFFLINE is "1".</summary>
+		public static bool LoggedOn
+		{
+			get { return Environment.GetEnvironmentVariable("STEAM_OFFLINE") != "1"; }
 		}
 
 		public static string FilePath
 		{
 			get
 			{
+				string setting = Environment.GetEnvironmentVariable("STEAM_FILE");
+				if (!string.IsNullOrEmpty(setting))
+				{
+					return Path.GetFullPath(setting);
+				}
 				string prefs = UnityEngine.PlayerPrefs.FilePath;
 				string folder = string.IsNullOrEmpty(prefs) ? null : Path.GetDirectoryName(Path.GetFullPath(prefs));
 				return Path.Combine(folder ?? Directory.GetCurrentDirectory(), FileName);
@@ -53,15 +107,75 @@ namespace Steamworks
 		public static SteamStore Load()
 		{
 			string path = FilePath;
-			if (current == null || current.path != path)
+			DateTime written = File.Exists(path) ? File.GetLastWriteTimeUtc(path) : DateTime.MinValue;
+			if (current == null || current.path != path || current.stamp != written)
 			{
-				current = new SteamStore(path);
+				SteamStore read = new SteamStore(path);
+				if (current != null && current.path == path)
+				{
+					read.addedFriends.UnionWith(current.addedFriends);
+				}
+				current = read;
 				if (File.Exists(path))
 				{
 					current.Read();
 				}
+				current.stamp = written;
 			}
+			current.ApplySettings();
 			return current;
+		}
+
+		/// <summary>Test hook of SteamFriends.AddFriend: a friend for as long as the file stays where it is.</summary>
+		public void AddFriend(ulong user)
+		{
+			addedFriends.Add(user);
+			Friends.Add(user);
+		}
+
+		/// <summary>The local user and their friends from STEAM_USER and STEAM_FRIENDS.</summary>
+		private void ApplySettings()
+		{
+			LocalUser = DefaultUser;
+			string name = null;
+			string user = Environment.GetEnvironmentVariable("STEAM_USER");
+			if (!string.IsNullOrEmpty(user))
+			{
+				string[] parts = user.Split(new[] { ':' }, 2);
+				ulong id;
+				if (ulong.TryParse(parts[0].Trim(), NumberStyles.None, CultureInfo.InvariantCulture, out id))
+				{
+					LocalUser = id;
+					name = parts.Length > 1 && parts[1].Trim().Length > 0 ? parts[1].Trim() : null;
+				}
+				else
+				{
+					UnityEngine.Debug.LogWarning("STEAM_USER \"" + user + "\" is not \"<steam id>[:<persona name>]\"; the default user is logged on");
+				}
+			}
+			if (name != null)
+			{
+				Names[LocalUser] = name;
+			}
+			else if (!Names.ContainsKey(LocalUser))
+			{
+				Names[LocalUser] = "Player";
+			}
+
+			Friends.Clear();
+			Friends.UnionWith(addedFriends);
+			string friends = Environment.GetEnvironmentVariable("STEAM_FRIENDS");
+			if (!string.IsNullOrEmpty(friends))
+			{
+				foreach (string friend in friends.Split(','))
+				{
+					ulong id;
+					if (ulong.TryParse(friend.Trim(), NumberStyles.None, CultureInfo.InvariantCulture, out id))
+					{
+						Friends.Add(id);
+					}
+				}
+			}
 		}
 
 		public string BoardName(SteamLeaderboard_t board)
@@ -109,18 +223,23 @@ namespace Steamworks
 		public void Save()
 		{
 			StringBuilder text = new StringBuilder();
-			text.Append("me\t").Append(LocalUser).Append('\n');
 			foreach (KeyValuePair<ulong, string> user in Names)
 			{
-				text.Append("user\t").Append(user.Key).Append('\t').Append(Friends.Contains(user.Key) ? 1 : 0).Append('\t').Append(Clean(user.Value)).Append('\n');
+				text.Append("user\t").Append(user.Key).Append('\t').Append(Clean(user.Value)).Append('\n');
 			}
-			foreach (KeyValuePair<string, int> stat in Stats)
+			foreach (KeyValuePair<ulong, Dictionary<string, int>> user in stats)
 			{
-				text.Append("stat\t").Append(stat.Value.ToString(CultureInfo.InvariantCulture)).Append('\t').Append(Clean(stat.Key)).Append('\n');
+				foreach (KeyValuePair<string, int> stat in user.Value)
+				{
+					text.Append("stat\t").Append(user.Key).Append('\t').Append(stat.Value.ToString(CultureInfo.InvariantCulture)).Append('\t').Append(Clean(stat.Key)).Append('\n');
+				}
 			}
-			foreach (string achievement in Achievements)
+			foreach (KeyValuePair<ulong, HashSet<string>> user in achievements)
 			{
-				text.Append("achievement\t").Append(Clean(achievement)).Append('\n');
+				foreach (string achievement in user.Value)
+				{
+					text.Append("achievement\t").Append(user.Key).Append('\t').Append(Clean(achievement)).Append('\n');
+				}
 			}
 			foreach (string board in Boards)
 			{
@@ -136,13 +255,16 @@ namespace Steamworks
 				Directory.CreateDirectory(folder);
 			}
 			File.WriteAllText(path, text.ToString());
+			stamp = File.GetLastWriteTimeUtc(path);
 		}
 
-		/// <summary>Lines of tab-separated fields; an "entry" line belongs to the "leaderboard" line above it.</summary>
+		/// <summary>
+		/// Lines of tab-separated fields: "user id name", "stat user value name", "achievement user
+		/// name", "leaderboard name", and "entry user score" for the "leaderboard" line above it.
+		/// </summary>
 		private void Read()
 		{
 			string board = null;
-			Names.Clear();
 			foreach (string line in File.ReadAllLines(path))
 			{
 				string[] f = line.Split('\t');
@@ -150,22 +272,16 @@ namespace Steamworks
 				{
 					switch (f[0])
 					{
-						case "me":
-							LocalUser = ulong.Parse(f[1], CultureInfo.InvariantCulture);
-							break;
 						case "user":
-							ulong id = ulong.Parse(f[1], CultureInfo.InvariantCulture);
-							Names[id] = f[3];
-							if (f[2] == "1")
-							{
-								Friends.Add(id);
-							}
+							Names[ulong.Parse(f[1], CultureInfo.InvariantCulture)] = f[2];
 							break;
 						case "stat":
-							Stats[f[2]] = int.Parse(f[1], CultureInfo.InvariantCulture);
+							int value = int.Parse(f[2], CultureInfo.InvariantCulture);
+							StatsOf(ulong.Parse(f[1], CultureInfo.InvariantCulture))[f[3]] = value;
 							break;
 						case "achievement":
-							Achievements.Add(f[1]);
+							string achievement = f[2];
+							AchievementsOf(ulong.Parse(f[1], CultureInfo.InvariantCulture)).Add(achievement);
 							break;
 						case "leaderboard":
 							board = f[1];
@@ -189,10 +305,6 @@ namespace Steamworks
 					}
 					throw;
 				}
-			}
-			if (!Names.ContainsKey(LocalUser))
-			{
-				Names[LocalUser] = "Player";
 			}
 		}
 

@@ -71,5 +71,15 @@ namespace UnityEngine
 		{
 			Debug.Log("Application.OpenURL: " + url);
 		}
+
+		/// <summary>Reachable unless the host says otherwise (EngineLoop.Reset makes it reachable again).</summary>
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable,
+		ReachableViaCarrierDataNetwork,
+		ReachableViaLocalAreaNetwork
 	}
 }

@@ -49,7 +49,8 @@ namespace UnityEngine
 		{
 			EngineLoop.RecordException(exception);
 			Console.Out.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message);
-			Console.Out.WriteLine(exception.StackTrace);
+			if (exception.StackTrace != null)
+				Console.Out.WriteLine(exception.StackTrace);
 		}
 
 		private static void Write(string prefix, object message)

@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// The player loop on a simulated clock, for the Player and the tests: scenes are builders
 	/// registered by name, prefabs are objects built with BuildAsset, and each Step is one frame of
 	/// 0.02 s. Frame order: Start; per fixed step FixedUpdate, EngineFixedUpdate, WaitForFixedUpdate
-	/// coroutines; Update; coroutines; Invoke; EngineUpdate; LateUpdate; WaitForEndOfFrame
+	/// coroutines; Update; coroutines; Invoke; EngineUpdate; LateUpdate; OnGUI; WaitForEndOfFrame
 	/// coroutines; deferred destroys; scene loads.
 	/// </summary>
 	public static partial class EngineLoop
@@ -72,6 +72,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Screen.Reset();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			PlayerPrefs.Forget();
 			QuitRequested = false;
 			s_QuitHandled = false;
@@ -205,6 +206,14 @@ namespace UnityEngine
 				if ((object)mb != null && Updatable(mb))
 					ScriptMessages.Call(mb, mb.Messages.LateUpdate);
 			}
+			GUI.BeginPass();
+			foreach (Component c in all)
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				if ((object)mb != null && Updatable(mb))
+					ScriptMessages.Call(mb, mb.Messages.OnGUI);
+			}
+			GUI.EndPass();
 			RunCoroutines(Coroutine.Wait.EndOfFrame);
 			ProcessDestroys();
 			ProcessLoads();

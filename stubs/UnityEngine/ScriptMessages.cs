@@ -48,7 +48,7 @@ namespace UnityEngine
 		}
 
 		internal MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy;
-		internal MethodInfo OnLevelWasLoaded, OnApplicationQuit, OnApplicationPause;
+		internal MethodInfo OnLevelWasLoaded, OnApplicationQuit, OnApplicationPause, OnGUI;
 
 		internal static ScriptMessages Of(Type type)
 		{
@@ -67,6 +67,7 @@ namespace UnityEngine
 				m.OnLevelWasLoaded = Find(type, "OnLevelWasLoaded", 1);
 				m.OnApplicationQuit = Find(type, "OnApplicationQuit", 0);
 				m.OnApplicationPause = Find(type, "OnApplicationPause", 1);
+				m.OnGUI = Find(type, "OnGUI", 0);
 				s_ByType[type] = m;
 			}
 			return m;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
@@ -8,13 +9,16 @@ namespace Arena.Config
 {
 	/// <summary>
 	/// The game's remote key/value configuration, such as the links the main menu opens. There is
-	/// no config server here: the config is the JSON object in the text asset
-	/// Resources/Config/ExternalConfig. A load is answered on the next frame, as a request would be,
-	/// to every caller that asked for it meanwhile; ClearReferences drops the callers still waiting.
+	/// no config server here: the config is the JSON object in the file at FilePath, which the
+	/// Player points at. A load is answered on the next frame, as a request would be, to every
+	/// caller that asked for it meanwhile; ClearReferences drops the callers still waiting.
 	/// </summary>
 	public class ExternalConfig
 	{
-		private const string ResourcePath = "Config/ExternalConfig";
+		/// <summary>
+		/// The file the config is read from; a load fails while it is unset or absent.
+		/// </summary>
+		public static string FilePath;
 
 		private MonoBehaviour host;
 		private List<Action<bool, ExternalConfig, string>> callbacks = new List<Action<bool, ExternalConfig, string>>();
@@ -78,16 +82,15 @@ namespace Arena.Config
 
 		private bool Read(out string message)
 		{
-			TextAsset asset = Resources.Load(ResourcePath, typeof(TextAsset)) as TextAsset;
-			if (asset == null)
+			if (string.IsNullOrEmpty(FilePath) || !File.Exists(FilePath))
 			{
-				message = "External config not found: " + ResourcePath;
+				message = "External config not found: " + FilePath;
 				return false;
 			}
 
 			try
 			{
-				using (JsonDocument document = JsonDocument.Parse(asset.text))
+				using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(FilePath)))
 				{
 					if (document.RootElement.ValueKind != JsonValueKind.Object)
 					{

@@ -33,7 +33,7 @@ namespace Arena.Leaderboards
 		private void GenerateFakeRequestData()
 		{
 			List<ScoreHolder> holders = new List<ScoreHolder>();
-			for (int i = 1; i < param.maxSearchResults; i++)
+			for (int i = 0; i < param.maxSearchResults; i++)
 			{
 				ScoreHolder sc = new ScoreHolder(("Test User " + i), ("Test User " + i), string.Empty, param.leaderboardId, UnityEngine.Random.Range(Leaderboard.WorstPossibleScore()/100000, Leaderboard.GetBestPossibleScore()/100000), false);
 				holders.Add(sc);
@@ -61,7 +61,7 @@ namespace Arena.Leaderboards
 					else
 					{
 						List<ScoreHolder> holders = new List<ScoreHolder>();
-						for (int i = 1; i < users.Count; i++)
+						for (int i = 0; i < users.Count; i++)
 						{
 								ScoreHolder sc = new ScoreHolder(users[i].ID, users[i].Name, users[i].IconUrl, param.leaderboardId, UnityEngine.Random.Range(Leaderboard.WorstPossibleScore() / 100000, Leaderboard.GetBestPossibleScore() / 100000), true);
 								holders.Add(sc);

@@ -90,7 +90,7 @@ namespace Arena.Leaderboards
 					param.leaderboardId, 
 					PaladinArena.Instance.PlayerioIndexSortByScore, null, 
 					Leaderboard.GetBestPossibleScore(),
-					-Leaderboard.GetBestPossibleScore(),
+					Leaderboard.WorstPossibleScore(),
 					param.maxSearchResults, 
 					LoadRangeCallback, 
 					FailedRequest);

@@ -186,6 +186,7 @@ namespace Arena.Services
 			facebookService.RequestFriendsList( (bool succes, System.Collections.Generic.List<FacebookUser> list)=>{
 			    if( succes )
 			    {
+			        friends = list;
 			        userIds = new string[list.Count+1];
 			        for( int i = 0; i < list.Count; i++ )
 			        {
@@ -201,6 +202,8 @@ namespace Arena.Services
 			});
 		}
 		
+		private System.Collections.Generic.List<FacebookUser> friends = new System.Collections.Generic.List<FacebookUser>();
+		
 		public FacebookUser GetFacebookUsers( string key )
 		{
 			FacebookUser user = null;
@@ -212,19 +215,15 @@ namespace Arena.Services
 				return user;
 			}
 			
-			facebookService.RequestFriendsList((bool succes, System.Collections.Generic.List<FacebookUser> list)=>{
-			   if( succes )
-			   {
-			       foreach( FacebookUser f in list  )
-			       {
-			           if( key == f.ID )
-			           {
-			               user = f;
-			               break;
-			           }
-			       }
-			   }
-			});
+			// The friends are those the last GetIDsForFriendRequest received.
+			foreach( FacebookUser f in friends  )
+			{
+			    if( key == f.ID )
+			    {
+			        user = f;
+			        break;
+			    }
+			}
 				
 			return user;
 		}

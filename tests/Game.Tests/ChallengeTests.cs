@@ -1,0 +1,175 @@
+using System.IO;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The challenge cycle, and each challenge kind met and failed in the level scene that holds it,
+	/// played with the Player's commands (touch, hold, release, wait) from the start button of the
+	/// next-challenge screen to the level's end.
+	/// </summary>
+	public class ChallengeTests
+	{
+		static ScoreLevel Level(LevelName id)
+		{
+			return (ScoreLevel)GameManager.Instance.GetLevel(id);
+		}
+
+		/// <summary>
+		/// Boots on a new save whose ranks below rank are done, starts the level as the level select
+		/// does, presses the start button and returns the challenge that started.
+		/// </summary>
+		static Challenge Play(LevelName id, int rank)
+		{
+			Host.Boot(TestWorld.NewPrefsFile());
+			ChallengeManager.Instance.UpdateList(Enumerable.Range(1, rank - 1).Select(r => (int)id * 10 + r).ToArray());
+			GameManager.Instance.StartLevel(Level(id));
+			Host.RunSeconds(6f);
+			Do("click StartButton", "wait 0.5");
+			Challenge challenge = ChallengeManager.Instance.CurrentChallenge;
+			Assert.Equal(rank, challenge.Rank);
+			Assert.Equal(id, challenge.LevelID);
+			return challenge;
+		}
+
+		/// <summary>
+		/// Runs Player commands; a command the scene cannot carry out fails the test.
+		/// </summary>
+		static void Do(params string[] lines)
+		{
+			var output = new StringWriter();
+			var commands = new Commands(output);
+			foreach (string line in lines.SelectMany(l => l.Split(';')))
+				commands.Execute(line.Trim());
+			Assert.Equal(string.Empty, output.ToString());
+		}
+
+		/// <summary>
+		/// Ends the level at its goal and returns whether the challenge was completed.
+		/// </summary>
+		static bool Finish(Challenge challenge)
+		{
+			Do("touch Momo LevelEnd", "wait 1");
+			return ChallengeManager.Instance.CompletedChallengeThisLevel == challenge && challenge.Completed;
+		}
+
+		static string HudText()
+		{
+			return HUDController.Instance.ChallengeLabel.text;
+		}
+
+		[Fact]
+		public void MetChallengeCompletesAtLevelEndAndTheNextRankSurvivesARestart()
+		{
+			string prefs = TestWorld.NewPrefsFile();
+			Host.Boot(prefs);
+			ChallengeManager manager = ChallengeManager.Instance;
+			ScoreLevel mandrake = Level(LevelName.Mandrake);
+			Challenge first = manager.ActiveChallenge(mandrake);
+			Assert.Equal(1, first.Rank);
+			Assert.Equal(2, manager.NextChallenge(mandrake).Rank);
+
+			GameManager.Instance.CurrentLevel = mandrake;
+			manager.OnLevelStart(mandrake);
+			Assert.Null(manager.CurrentChallenge);
+			Host.Step();
+			Assert.Same(first, manager.CurrentChallenge);
+			manager.OnLevelCompleted();
+			GameManager.SavePCGame();
+
+			Assert.Same(first, manager.CompletedChallengeThisLevel);
+			Assert.True(first.Completed);
+			Assert.Equal(2, manager.ActiveChallenge(mandrake).Rank);
+
+			Host.Boot(prefs);
+			manager = ChallengeManager.Instance;
+			mandrake = Level(LevelName.Mandrake);
+			Assert.Equal(new[] { 1 }, manager.GetCompletedChallengesForLevel(mandrake).Select(c => c.Rank));
+			Assert.Equal(2, manager.ActiveChallenge(mandrake).Rank);
+			Assert.Equal(1, manager.NumCompletedChallenges());
+		}
+
+		/// <summary>
+		/// Kinds that count the parts they watch: met once each has fired, not met with one left.
+		/// The stalactite case breaks only the three shown stalactites, which the challenge finds
+		/// both in its group and among the active blocks: each counts once.
+		/// </summary>
+		[Theory]
+		[InlineData(LevelName.Mandrake, 2, "TableStar1 TableStar2 TableStar3", true)]
+		[InlineData(LevelName.Mandrake, 2, "TableStar1 TableStar3", false)]
+		[InlineData(LevelName.Superman, 4, "Block1 Block2 Block3", true)]
+		[InlineData(LevelName.Superman, 4, "Block1 Block3", false)]
+		[InlineData(LevelName.Catwoman, 3, "Block1 Block2 Block3 Stalactite1 Stalactite2 Stalactite3", true)]
+		[InlineData(LevelName.Catwoman, 3, "Stalactite1 Stalactite2 Stalactite3", false)]
+		[InlineData(LevelName.Wolverine, 2, "SecretDoor1 SecretDoor2", true)]
+		[InlineData(LevelName.Wolverine, 2, "SecretDoor2", false)]
+		[InlineData(LevelName.Wolverine, 1, "SecretRoom SecretDoor1", true)]
+		[InlineData(LevelName.Wolverine, 1, "SecretRoom", false)]
+		[InlineData(LevelName.Wolverine, 3, "Slalom1 Slalom2 Slalom3 SecretDoor1", true)]
+		[InlineData(LevelName.Wolverine, 3, "Slalom1 SecretStar Slalom2 Slalom3 SecretDoor1", false)]
+		[InlineData(LevelName.Silversurfer, 2, "ChallengeTarget1 ChallengeTarget2 FlipperTarget", true)]
+		[InlineData(LevelName.Silversurfer, 2, "ChallengeTarget1 ChallengeTarget2", false)]
+		public void CountingKindsAreMetOnceEveryWatchedPartFired(LevelName level, int rank, string touched, bool met)
+		{
+			Challenge challenge = Play(level, rank);
+			foreach (string part in touched.Split(' '))
+				Do("touch Momo " + part, "wait 0.1");
+			Assert.Equal(met, Finish(challenge));
+		}
+
+		/// <summary>
+		/// Kinds that count flipper shots (the ball on a flipper as it swings up): each flipper's
+		/// uses, all shots, shots before the targets are hit, and which flipper the ball last left
+		/// before it hit a target.
+		/// </summary>
+		[Theory]
+		[InlineData(LevelName.Mandrake, 3, 10, 10, "", true)]
+		[InlineData(LevelName.Mandrake, 3, 11, 0, "", false)]
+		[InlineData(LevelName.Superman, 3, 15, 15, "", true)]
+		[InlineData(LevelName.Superman, 3, 16, 15, "", false)]
+		[InlineData(LevelName.Silversurfer, 2, 15, 0, "ChallengeTarget1 ChallengeTarget2 ChallengeTarget3", true)]
+		[InlineData(LevelName.Silversurfer, 2, 16, 0, "ChallengeTarget1 ChallengeTarget2 ChallengeTarget3", false)]
+		[InlineData(LevelName.Silversurfer, 1, 1, 0, "Target1 Target2 AnimatedTarget", true)]
+		[InlineData(LevelName.Silversurfer, 1, 0, 1, "Target1 Target2 AnimatedTarget", false)]
+		public void FlipperKindsCountTheShots(LevelName level, int rank, int left, int right, string touched, bool met)
+		{
+			Challenge challenge = Play(level, rank);
+			for (int i = 0; i < left + right; i++)
+			{
+				string side = i < left ? "Left" : "Right";
+				Do("touch Momo " + side + "Flipper", "hold " + side + "Arrow", "wait 0.1", "release " + side + "Arrow", "wait 0.5");
+			}
+			foreach (string part in touched.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries))
+				Do("touch Momo " + part, "wait 0.1");
+			Assert.Equal(met, Finish(challenge));
+		}
+
+		/// <summary>
+		/// Kinds that are met unless something happens in play: time running out (the level's
+		/// clock, the time between points), a bell rung twice, a life lost, the loot box broken, a
+		/// precision target left until its time is up.
+		/// </summary>
+		[Theory]
+		[InlineData(LevelName.Mandrake, 4, "wait 100", true)]
+		[InlineData(LevelName.Mandrake, 4, "wait 121", false)]
+		[InlineData(LevelName.Superman, 2, "wait 8; touch Momo TableStar1; wait 8; touch Momo TableStar2; wait 5", true)]
+		[InlineData(LevelName.Superman, 2, "wait 8; touch Momo TableStar1; wait 11", false)]
+		[InlineData(LevelName.Superman, 1, "touch Momo Bell1; touch Momo Bell2", true)]
+		[InlineData(LevelName.Superman, 1, "touch Momo Bell1; touch Momo Bell2; touch Momo Bell1", false)]
+		[InlineData(LevelName.Mandrake, 5, "touch Momo TableStar1; wait 3", true)]
+		[InlineData(LevelName.Mandrake, 5, "touch Momo Drain; wait 3", false)]
+		[InlineData(LevelName.Catwoman, 1, "touch Momo Block1", true)]
+		[InlineData(LevelName.Catwoman, 1, "touch Momo Lootbox; wait 1", false)]
+		[InlineData(LevelName.Loki, 2, "touch Momo PrecisionStrikeZone1; touch Momo PrecisionTarget11; touch Momo PrecisionTarget12; touch Momo PrecisionStrikeZone2; touch Momo PrecisionTarget21; touch Momo PrecisionTarget22", true)]
+		[InlineData(LevelName.Loki, 2, "touch Momo PrecisionStrikeZone1; touch Momo PrecisionTarget11; wait 21", false)]
+		public void KindsMetUnlessPlayBreaksTheirRule(LevelName level, int rank, string script, bool met)
+		{
+			Challenge challenge = Play(level, rank);
+			Do(script);
+			Assert.Equal(met, Finish(challenge));
+		}
+	}
+}

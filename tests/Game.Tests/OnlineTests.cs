@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Arena.Leaderboards;
+using Arena.Services;
+using FB;
+using Player;
+using PlayerIOClient;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class OnlineTests
+	{
+		private const string Board = "StartoftheJourney";
+
+		private static string Boot(string prefs = null)
+		{
+			FacebookSignIn.Reset();
+			BigDB.ResetForTests();
+			DummyLeaderboardService.STORED_USER = null;
+			prefs = prefs ?? TestWorld.NewPrefsFile();
+			Host.Boot(prefs);
+			return prefs;
+		}
+
+		private static Leaderboard Scores { get { return PaladinArena.Instance.Leaderboard; } }
+
+		private static FacebookService Facebook
+		{
+			get { return PaladinArena.Instance.Services.GetService(Service.Facebook) as FacebookService; }
+		}
+
+		private static void LogInFacebook()
+		{
+			Facebook.Authenticate(null);
+			Host.RunSeconds(0.1f);
+			Assert.True(Facebook.isAuthenticated());
+		}
+
+		/// <summary>A score another player left on the game server.</summary>
+		private static void Seed(string key, string name, int score)
+		{
+			PlayerIO.Connect("seed", "public", key, null, null, client =>
+				client.BigDB.LoadOrCreate(Board, key, row =>
+				{
+					row.Set(Leaderboard.PlayerioDBIdentifierScore, score);
+					row.Set(Leaderboard.PlayerioDBIdentifierUsername, name);
+					row.Set(Leaderboard.PlayerioDBIdentifierDate, DateTime.Now);
+					client.BigDB.SaveChanges(false, false, new[] { row }, null, null);
+				}, null), null);
+		}
+
+		private static ScoreHolder[] Fetch(LeaderboardType type, UserScopeConflicted scope, out string message, int max = 10)
+		{
+			var param = new GetScoreParameters { leaderboardType = type, leaderboardId = Board, userScope = scope, maxSearchResults = max };
+			ScoreHolder[] rows = null;
+			string said = "no answer";
+			Scores.GetScoreData(7, param, (id, scores, m) => { rows = scores; said = m; });
+			Host.RunSeconds(0.1f);
+			message = said;
+			return rows;
+		}
+
+		private static bool Post(int score, LeaderboardType type = LeaderboardType.PaladinArena)
+		{
+			bool? ok = null;
+			Scores.SetLeaderboardHighScore(3, type, Board, score, (id, succes, m) => ok = succes);
+			Host.RunSeconds(0.1f);
+			Assert.True(ok.HasValue);
+			return ok.Value;
+		}
+
+		private static string Log(Action act)
+		{
+			TextWriter stdout = Console.Out;
+			var log = new StringWriter();
+			Console.SetOut(log);
+			try { act(); }
+			finally { Console.SetOut(stdout); }
+			return log.ToString();
+		}
+
+		// ---- one per job ----
+
+		[Fact]
+		public void APostedScoreComesBackInTheGlobalListWithTheUserMarked()
+		{
+			Boot();
+			Seed("someone", "Someone", 3000);
+			LogInFacebook();
+
+			Assert.True(Post(1200));
+			string message;
+			ScoreHolder[] rows = Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message);
+
+			Assert.Equal(new[] { "Someone:3000:False", "Local User:1200:True" },
+				rows.Select(r => r.UserName + ":" + r.Score.NumaricScore + ":" + r.IsUser));
+		}
+
+		[Fact]
+		public void TheMenuButtonLogsInToFacebookThenTheFriendsListArrives()
+		{
+			Boot();
+			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("ann", "Ann", "ann.png"));
+			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("bob", "Bob", "bob.png"));
+
+			UICamera.Click(Commands.Find("FacebookConnectButton"));
+			Host.RunSeconds(0.1f);
+			Assert.True(Facebook.isAuthenticated());
+			Assert.Equal(1, PlayerPrefs.GetInt("DidLoginToFacebook"));
+
+			List<FacebookUser> friends = null;
+			Facebook.RequestFriendsList((succes, list) => friends = list);
+			Host.RunSeconds(0.1f);
+			Assert.Equal(new[] { "ann Ann", "bob Bob" }, friends.Select(f => f.ID + " " + f.Name));
+		}
+
+		[Fact]
+		public void APostWhileOfflineIsQueuedAndResentWithTheNextPost()
+		{
+			Boot();
+			LogInFacebook();
+			Application.internetReachability = NetworkReachability.NotReachable;
+			string said = null;
+			Scores.SetLeaderboardHighScore(3, LeaderboardType.PaladinArena, Board, 900, (id, ok, m) => said = ok + " " + m);
+			Assert.Equal("False No Internet Connection: Request Was Stored", said);
+
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Assert.True(Post(100));
+
+			string message;
+			Assert.Equal(900, Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message).Single().Score.NumaricScore);
+		}
+
+		[Theory]
+		[InlineData("{\"Facebook\": \"https://fb.example/override\"}", "https://fb.example/override")]
+		[InlineData(null, "http://www.facebook.com/examplestudio")]
+		[InlineData("{\"Facebook\": 12}", "http://www.facebook.com/examplestudio")]
+		public void TheRemoteConfigOverridesAMenuLinkOnlyWhenItSetsIt(string config, string opened)
+		{
+			string prefs = TestWorld.NewPrefsFile();
+			if (config != null)
+				File.WriteAllText(Path.Combine(Path.GetDirectoryName(prefs), "ExternalConfig.json"), config);
+			Boot(prefs);
+
+			string log = Log(() => StartScreenController.Instance.SendMessage("OnFacebookButtonClicked"));
+
+			Assert.Equal("Application.OpenURL: " + opened, log.Trim());
+		}
+
+		[Fact]
+		public void SocialProviderGetScoreWalksEveryScoreLevel()
+		{
+			Boot();
+			ScoreLevel[] levels = GameManager.Instance.ScoreLevels;
+			for (int i = 0; i < levels.Length; i++)
+				ProgressionManager.Instance.SaveScore(levels[i].UniqueID, 100 * (i + 1));
+			GameObject pling = EngineLoop.BuildAsset(() => new GameObject("PointsPling"));
+
+			string log = Log(() =>
+			{
+				new GameObject("PointsManager").AddComponent<PointsManager>().PointsPlingPrefab = pling;
+				Host.Step();
+			});
+
+			// Each callback asks for the next level before it prints, so the log runs back from the last.
+			Assert.Equal(levels.Select((l, i) => l.UniqueID + "   " + 100 * (i + 1)).Reverse(),
+				log.Split('\n').Select(s => s.Trim()).Where(s => s.Contains("   ")));
+		}
+
+		[Fact]
+		public void TestGuiLogsInUploadsAndFetchesTheListIntoItsLog()
+		{
+			Boot();
+			var commands = new Commands(new StringWriter());
+			foreach (string line in new[] { "load TestGUI", "gui Login Facebook", "wait 0.1", "type 1200", "gui Upload IO Score", "gui PlayerIO Data", "wait 0.1" })
+				commands.Execute(line);
+
+			Assert.Equal(new[] { " Scores : " + Board, "   0: Local User :score 1200", "PaladinArena Score Stoed : True", "Facebook Login : True Messages: ", "Top Message" },
+				GUI.Drawn.SkipWhile(l => !l.StartsWith("[ ]")).Skip(1));
+		}
+
+		[Fact]
+		public void FacebookTestLogsInWhenItsSceneStarts()
+		{
+			Boot();
+			string log = Log(() => { new Commands(new StringWriter()).Execute("load FacebookTest"); Host.RunSeconds(0.1f); });
+
+			Assert.Contains("DidSucceed: True, Error: ", log);
+		}
+
+		// ---- the rules the jobs rest on ----
+
+		[Fact]
+		public void TheBatchAnswersAFreshIdenticalRequestAndDropsAStaleOne()
+		{
+			Boot();
+			Seed("first", "First", 10);
+			string message;
+			Assert.Single(Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message));
+			Assert.Null(message);
+
+			Seed("second", "Second", 20);
+			Assert.Single(Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message));
+			Assert.Equal("Request was batched", message);
+
+			Host.RunSeconds(61f);
+			Assert.Equal(2, Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message).Length);
+			Assert.Null(message);
+		}
+
+		[Theory]
+		[InlineData(Order.LargerThen, true, int.MinValue, int.MaxValue)]
+		[InlineData(Order.SmallerThen, false, int.MaxValue, int.MinValue)]
+		public void TheScoreOrderDecidesReplaceWorstAndBest(Order order, bool twentyBeatsTen, int worst, int best)
+		{
+			Boot();
+			Scores.leaderboardScoreOrder = order;
+
+			Assert.Equal(twentyBeatsTen, Leaderboard.ShouldReplaceScore(10, 20));
+			Assert.Equal(!twentyBeatsTen, Leaderboard.ShouldReplaceScore(20, 10));
+			Assert.False(Leaderboard.ShouldReplaceScore(10, 10));
+			Assert.Equal(worst, Leaderboard.WorstPossibleScore());
+			Assert.Equal(best, Leaderboard.GetBestPossibleScore());
+		}
+
+		[Theory]
+		[InlineData(Order.LargerThen, new[] { 300, 200, 100 })]
+		[InlineData(Order.SmallerThen, new[] { 100, 200, 300 })]
+		public void TheGlobalListHoldsEveryScoreBestFirstInEitherOrder(Order order, int[] expected)
+		{
+			Boot();
+			Scores.leaderboardScoreOrder = order;
+			Seed("a", "A", 200);
+			Seed("b", "B", 100);
+			Seed("c", "C", 300);
+
+			string message;
+			Assert.Equal(expected, Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message).Select(r => r.Score.NumaricScore));
+		}
+
+		[Fact]
+		public void AnUnsupportedLeaderboardTypeThrows()
+		{
+			Boot();
+
+			Assert.Throws<NotSupportedException>(() => Scores.GetScoreData(1, new GetScoreParameters { leaderboardType = LeaderboardType.GameCenter }, (id, s, m) => { }));
+			Assert.Throws<NotSupportedException>(() => Scores.SetLeaderboardHighScore(1, LeaderboardType.GooglePlayGame, Board, 5, (id, s, m) => { }));
+		}
+
+		[Fact]
+		public void AFetchWhileOfflineThrows()
+		{
+			Boot();
+			Application.internetReachability = NetworkReachability.NotReachable;
+
+			Assert.Throws<InvalidOperationException>(() => Scores.GetScoreData(1, new GetScoreParameters(), (id, s, m) => { }));
+		}
+
+		[Fact]
+		public void UnsentPostsAreKeptAtQuitAndResentAfterARestart()
+		{
+			string prefs = Boot();
+			Assert.False(Post(700));
+			Application.Quit();
+			Host.Step();
+
+			Boot(prefs);
+			LogInFacebook();
+			Assert.True(Post(50));
+
+			string message;
+			Assert.Equal(700, Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message).Single().Score.NumaricScore);
+		}
+
+		[Fact]
+		public void TheFriendsListNamesFriendsWhoseProfilesArriveOnALaterFrame()
+		{
+			Boot();
+			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("ann", "Ann", "ann.png"));
+			Seed("ann", "Ann", 400);
+			Seed("stranger", "Stranger", 900);
+			LogInFacebook();
+			Assert.True(Post(250));
+
+			string message;
+			ScoreHolder[] rows = Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Friends, out message);
+
+			Assert.Equal(new[] { "Ann:400:ann.png:False", "Local User:250::True" },
+				rows.Select(r => r.UserName + ":" + r.Score.NumaricScore + ":" + r.IconUrl + ":" + r.IsUser));
+		}
+
+		[Theory]
+		[InlineData(UserScopeConflicted.Global, 4)]
+		[InlineData(UserScopeConflicted.Friends, 2)]
+		public void TheDummyBoardMakesARowPerRequestedUserAndShowsThePostedScore(UserScopeConflicted scope, int made)
+		{
+			Boot();
+			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("ann", "Ann", "ann.png"));
+			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("bob", "Bob", "bob.png"));
+			LogInFacebook();
+			Assert.True(Post(5, LeaderboardType.Dummy));
+
+			string message;
+			ScoreHolder[] rows = Fetch(LeaderboardType.Dummy, scope, out message, 4);
+
+			Assert.Equal(made + 1, rows.Length);
+			Assert.Contains(rows, r => r.UserName == "DummyUser" && r.Score.NumaricScore == 5);
+			if (scope == UserScopeConflicted.Friends)
+				Assert.Equal(new[] { "Ann", "Bob" }, rows.Where(r => r.IsFriend).Select(r => r.UserName).OrderBy(n => n));
+		}
+	}
+}
