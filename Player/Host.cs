@@ -34,6 +34,10 @@ namespace Player
 		public static void Prepare(string prefsFile)
 		{
 			EngineLoop.Reset();
+			// A fresh start of the player: the game's statics that outlive scenes start over.
+			GameManager.IsLoading = false;
+			GameManager.LevelStarted = false;
+			typeof(GameInput).GetField("_input", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(prefsFile)));
 			PlayerPrefs.FilePath = prefsFile;
 			Scenes.RegisterAll();

@@ -119,7 +119,8 @@ namespace Player
 		}
 
 		/// <summary>
-		/// A button of the main column: it pulses (PaladinButton) while it holds the selection.
+		/// A button of the main column: it pulses and flashes its highlight (PaladinButton) while it
+		/// holds the selection.
 		/// </summary>
 		private static GameObject MenuButton(GameObject panel, string name, string function, string textId, float y)
 		{
@@ -131,6 +132,13 @@ namespace Player
 			pulse.style = UITweener.Style.PingPong;
 			pulse.enabled = false;
 			button.AddComponent<PaladinButton>().tween = pulse;
+			// The highlight the button flashes when it gains the selection.
+			GameObject highlight = Scenes.Child(button, "Highlight");
+			highlight.AddComponent<UISprite>();
+			highlight.AddComponent<NGUIColorChanger>();
+			var flash = highlight.AddComponent<Animation>();
+			flash.AddClip(new AnimationClip { name = "ButtonFlash", length = 0.4f }, "ButtonFlash");
+			flash.clip = flash.GetClip("ButtonFlash");
 			return button;
 		}
 
@@ -225,7 +233,7 @@ namespace Player
 			GameObject go = Scenes.Child(panel, "MessagePopUp");
 			var popUp = go.AddComponent<UIPopUp>();
 			popUp.alphaAnimation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.2f, 1f), new Keyframe(1.8f, 1f), new Keyframe(2f, 0f));
-			Scenes.Child<UISprite>(go, "Background").spriteName = "popup_background";
+			Scenes.Child<UISprite>(go, "Background");
 			Scenes.Child<UILabel>(go, "Message");
 			return popUp;
 		}

@@ -14,8 +14,8 @@ namespace Player
 
 		/// <summary>
 		/// The credits: the lines of the credits table and a back button, pressed by a click,
-		/// Return or Escape, that takes the player back to the main menu (the panel's
-		/// OnBackClicked loads "Main" while the panel is shown).
+		/// Return, Escape or the pad's back button, that takes the player back to the main menu
+		/// (the panel's OnBackClicked loads "Main" while the panel is shown).
 		/// </summary>
 		private static void BuildCredits()
 		{
@@ -32,6 +32,16 @@ namespace Player
 			var binding = back.AddComponent<UIButtonKeyBindingPaladin>();
 			binding.keyDown = InputType.BackButtonDown;
 			binding.keyUp = InputType.BackButtonUp;
+			// The back key's prompt shows the key of the device last used; the selection stays on
+			// the back button.
+			var prompts = panel.AddComponent<buttonSpriteChanger>();
+			prompts.m_ButtonBackSpriteKeyboard = Child<UISprite>(back, "KeyboardPrompt").gameObject;
+			prompts.m_ButtonBackSpriteKeyboard.GetComponent<UISprite>().spriteName = "prompt_key_escape";
+			prompts.m_ButtonBackSpriteGamepad = Child<UISprite>(back, "GamepadPrompt").gameObject;
+			prompts.m_ButtonBackSpriteGamepad.GetComponent<UISprite>().spriteName = "prompt_pad_b";
+			var focus = panel.AddComponent<ButtonFocusHack>();
+			focus.m_DefaultButton = back;
+			focus.m_AllButtons = new[] { back };
 			new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
 		}
 	}

@@ -231,7 +231,7 @@ public class ArenaVictoryPanelController : UIPanelController<ArenaVictoryPanelCo
 	
 	void setScoreStarsVisible(float points)
 	{
-		Star1.enabled = points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.OneStarScoreRequirement;
+		Star1.enabled = points >= SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.OneStarScoreRequirement;
 		Star2.enabled = points >= SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.TwoStarScoreRequirement;
 		Star3.enabled = points >= SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.ThreeStarScoreRequirement;
 
@@ -274,7 +274,7 @@ public class ArenaVictoryPanelController : UIPanelController<ArenaVictoryPanelCo
 		okAndSkipButton.normalSprite = oKSpriteName1;
 		okAndSkipButton.hoverSprite = oKSpriteName1;
 		okAndSkipButton.pressedSprite = oKSpriteName1;
-		okAndSkipButton.target.name = oKSpriteName1;
+		okAndSkipButton.target.spriteName = oKSpriteName1;
 		okAndSkipButton.UpdateImage();
 				
 		// The final label shows the PointsManager arena total, not the counted value, so a skipped

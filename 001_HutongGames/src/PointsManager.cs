@@ -373,7 +373,9 @@ public class PointsManager : SingletonMonoBehaviour<PointsManager>
 			}
 			
 			foreach (Guard guard in allGuards) {
-				total += guard.NumberOfStarsPickedUp;
+				if(guard.LootType == LootType.Stars) {
+					total += guard.NumberOfStarsPickedUp;
+				}
 			}
 			return total;
 		}

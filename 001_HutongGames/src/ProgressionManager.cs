@@ -12,7 +12,7 @@ public class ProgressionManager : SingletonMonoBehaviour<ProgressionManager> {
 	/// <summary>
 	/// Length of every stored per-table array: one entry for each LevelName.
 	/// </summary>
-	private const int levelCount = 13;
+	private const int levelCount = 14;
 	
 	private const string PlayerprefsChallengesKey = "challenges";
 	/// <summary>

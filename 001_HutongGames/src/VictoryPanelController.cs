@@ -443,9 +443,9 @@ public class VictoryPanelController : UIPanelController<VictoryPanelController>
 	
 	void setScoreStarsVisible(float points) {
 		try {
-			Star1.enabled = (points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.OneStarScoreRequirement);
-			Star2.enabled = (points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.TwoStarScoreRequirement);
-			Star3.enabled = (points > SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.ThreeStarScoreRequirement);
+			Star1.enabled = (points >= SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.OneStarScoreRequirement);
+			Star2.enabled = (points >= SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.TwoStarScoreRequirement);
+			Star3.enabled = (points >= SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.ThreeStarScoreRequirement);
 		} catch {
 			Debug.Log("Set score stars exception catched");
 		}

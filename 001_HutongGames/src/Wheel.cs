@@ -80,7 +80,9 @@ public class Wheel : MonoBehaviour
 		arm -= axis * Vector3.Dot(arm, axis);
 		if (arm.sqrMagnitude < 0.0001f)
 			return;
-		Vector3 velocity = collision.rigidbody != null ? collision.rigidbody.velocity : collision.relativeVelocity;
+		// The ball's velocity against the wheel as it hits; its body's own velocity is already the
+		// one after the contact.
+		Vector3 velocity = collision.relativeVelocity;
 		// Angular speed the push gives the rim, (arm x velocity) along the axle over arm squared.
 		float push = Vector3.Dot(Vector3.Cross(arm, velocity), axis) / arm.sqrMagnitude * Mathf.Rad2Deg;
 		speed = Mathf.Clamp(speed + push * Sensitivity, -MaxSpeed, MaxSpeed);

@@ -20,7 +20,8 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Boots on a new save whose ranks below rank are done, starts the level as the level select
-		/// does, presses the start button and returns the challenge that started.
+		/// does, presses the start button, launches the ball with the plunger (which starts the
+		/// level's clock) and returns the challenge that started.
 		/// </summary>
 		static Challenge Play(LevelName id, int rank)
 		{
@@ -28,7 +29,7 @@ namespace Game.Tests
 			ChallengeManager.Instance.UpdateList(Enumerable.Range(1, rank - 1).Select(r => (int)id * 10 + r).ToArray());
 			GameManager.Instance.StartLevel(Level(id));
 			Host.RunSeconds(6f);
-			Do("click StartButton", "wait 0.5");
+			Do("click StartButton", "wait 0.5", "hold DownArrow", "wait 1", "release DownArrow", "wait 0.5");
 			Challenge challenge = ChallengeManager.Instance.CurrentChallenge;
 			Assert.Equal(rank, challenge.Rank);
 			Assert.Equal(id, challenge.LevelID);
@@ -139,8 +140,12 @@ namespace Game.Tests
 			Challenge challenge = Play(level, rank);
 			for (int i = 0; i < left + right; i++)
 			{
+				// The ball comes to rest on the flipper, unless it still lies on it from the shot
+				// before (the stand-in table has no slope to roll it back).
 				string side = i < left ? "Left" : "Right";
-				Do("touch Momo " + side + "Flipper", "hold " + side + "Arrow", "wait 0.1", "release " + side + "Arrow", "wait 0.5");
+				if (!TableContacts.AreTouching(GameObject.Find("Momo"), GameObject.Find(side + "Flipper")))
+					Do("touch Momo " + side + "Flipper");
+				Do("hold " + side + "Arrow", "wait 0.1", "release " + side + "Arrow", "wait 0.5");
 			}
 			foreach (string part in touched.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries))
 				Do("touch Momo " + part, "wait 0.1");
@@ -170,6 +175,59 @@ namespace Game.Tests
 			Challenge challenge = Play(level, rank);
 			Do(script);
 			Assert.Equal(met, Finish(challenge));
+		}
+
+		const string Drain = "touch Momo Drain; wait 3";
+		const string AllOwls = Drain + "; touch Momo Owl1; touch Momo Owl2; touch Momo OwlSpawnZone; wait 3; touch Momo ChallengeOwl1; touch Momo OwlSpawnZone; wait 3; touch Momo ChallengeOwl2";
+		const string TwelveStars = "; wait 3; touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone)";
+
+		/// <summary>
+		/// Kinds played against the owls (the drain's cannon leaves them open to a hit; the
+		/// challenge owls drop in a wave each while the ball is in their zone) and the stars that
+		/// owls and the loot box drop: all defeated, one at a time, never too long apart, the gem
+		/// owl's gem found, every dropped star picked up before it fades.
+		/// </summary>
+		[Theory]
+		[InlineData(LevelName.Batman, 1, AllOwls, true)]
+		[InlineData(LevelName.Batman, 1, Drain + "; touch Momo Owl1; wait 31", false)]
+		[InlineData(LevelName.Batman, 2, AllOwls + TwelveStars, true)]
+		[InlineData(LevelName.Batman, 2, Drain + "; touch Momo Owl1; wait 33", false)]
+		[InlineData(LevelName.Batman, 3, Drain + "; touch Momo OwlSpawnZone; wait 3; touch Momo ChallengeOwl1; touch Momo OwlSpawnZone; wait 3; touch Momo ChallengeOwl2", true)]
+		[InlineData(LevelName.Batman, 4, AllOwls, true)]
+		[InlineData(LevelName.Batman, 5, Drain + "; touch Momo Owl1; touch Momo HiddenGem", true)]
+		[InlineData(LevelName.Batman, 5, Drain + "; touch Momo Owl1", false)]
+		[InlineData(LevelName.Catwoman, 2, "touch Momo Lootbox; wait 3; touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone)", true)]
+		[InlineData(LevelName.Catwoman, 2, "touch Momo Lootbox; wait 3; touch Momo LootStar(Clone); touch Momo LootStar(Clone)", false)]
+		public void OwlAndLootKindsFollowTheDefeatsAndTheDroppedStars(LevelName level, int rank, string script, bool met)
+		{
+			Challenge challenge = Play(level, rank);
+			Do(script);
+			Assert.Equal(met, Finish(challenge));
+		}
+
+		/// <summary>
+		/// The owl kinds' rules that the table's own waves never break: two challenge owls standing
+		/// at once (the second wave dropped early), and an attack of Fry that defeats no owl.
+		/// </summary>
+		[Fact]
+		public void KillOwlsOneByOneFailsWhenTwoChallengeOwlsStand()
+		{
+			Challenge challenge = Play(LevelName.Batman, 3);
+			Do("touch Momo OwlSpawnZone", "wait 3");
+			GameObject.Find("ChallengeOwl2").GetComponent<GuardSpawn>().Spawn();
+			Do("wait 3", Drain, "touch Momo ChallengeOwl1", "touch Momo ChallengeOwl2");
+			Assert.False(Finish(challenge));
+		}
+
+		[Fact]
+		public void AccuracyFailsWhenAnAttackOfFryDefeatsNoOwl()
+		{
+			Challenge challenge = Play(LevelName.Batman, 4);
+			Fry.Instance.AttackCommander();
+			Do("wait 1");
+			Fry.Instance.FollowMomo();
+			Do("wait 1", AllOwls);
+			Assert.False(Finish(challenge));
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -26,28 +25,11 @@ namespace Game.Tests
 	/// The game's input classes (GameInput, PcInput, MobileGameInput) and the key navigation of the
 	/// menus (UICamera keys, UIButtonKeysPaladin, UIButtonKeyBindingPaladin).
 	/// </summary>
-	public class InputTests : IDisposable
+	public class InputTests
 	{
 		public InputTests()
 		{
-			GameManager.IsLoading = false;
 			Host.Boot(TestWorld.NewPrefsFile());
-			FreshGameInput();
-		}
-
-		/// <summary>
-		/// GameInput keeps its input for the whole process, as the game does; each test world
-		/// starts with a new one, as a new start of the game would.
-		/// </summary>
-		internal static void FreshGameInput()
-		{
-			typeof(GameInput).GetField("_input", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-
-		public void Dispose()
-		{
-			GameInput.Instance.LockInputs = false;
-			GameInput.Instance.ResetFloatAxis();
 		}
 
 		private static void Run(string command)
@@ -188,6 +170,21 @@ namespace Game.Tests
 					Run("release " + key);
 			}
 			Assert.Equal(keyboard, GameInput.Instance.KeyboardUsed);
+		}
+
+		[Fact]
+		public void CreditsBackPromptShowsTheKeyOfTheDeviceLastUsed()
+		{
+			Run("click CreditsButton");
+			Run("wait 2");
+			Assert.Contains("BackButton/GamepadPrompt: (prompt_pad_b)", Commands.Screen());
+
+			Run("key A");
+			Assert.Contains("BackButton/KeyboardPrompt: (prompt_key_escape)", Commands.Screen());
+			Assert.DoesNotContain("GamepadPrompt", Commands.Screen());
+
+			Run("key Joystick1Button3");
+			Assert.Contains("BackButton/GamepadPrompt: (prompt_pad_b)", Commands.Screen());
 		}
 
 		[Theory]

@@ -16,10 +16,8 @@ namespace Game.Tests
 		private static string Boot(string prefs = null)
 		{
 			FacebookSignIn.Reset();
-			GameManager.IsLoading = false;
 			prefs = prefs ?? TestWorld.NewPrefsFile();
 			Host.Boot(prefs);
-			InputTests.FreshGameInput();
 			return prefs;
 		}
 
@@ -67,8 +65,9 @@ namespace Game.Tests
 		{
 			Boot();
 			Level first = GameManager.Instance.GetLevel(LevelName.Mandrake);
-			first.BeenPlayed = played;
-			if (!played)
+			if (played)
+				ProgressionManager.Instance.SetBeenPlayed(first);
+			else
 				scene = first.Scene;
 
 			Run("click PlayButton");
@@ -96,14 +95,18 @@ namespace Game.Tests
 				Assert.Equal(0, SteamRankingManager.Category);
 		}
 
-		[Fact]
-		public void CreditsBackButtonReturnsToTheMainMenu()
+		[Theory]
+		[InlineData("click BackButton")]
+		[InlineData("key Return")]
+		[InlineData("key Escape")]
+		[InlineData("key Joystick1Button1")]
+		public void CreditsBackButtonReturnsToTheMainMenu(string command)
 		{
 			Boot();
 			Run("click CreditsButton");
 			Run("wait 2");
 
-			Run("click BackButton");
+			Run(command);
 			Run("wait 2");
 
 			Assert.Equal("Main", Application.loadedLevelName);

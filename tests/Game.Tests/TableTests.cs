@@ -344,5 +344,72 @@ namespace Game.Tests
 			Assert.Equal(activity, ball.CurrentActivity);
 			Assert.Equal("Ball", fsm.ActiveState.Name);
 		}
+		[Theory]
+		[InlineData(KeyCode.LeftArrow, false, 1)]
+		[InlineData(KeyCode.RightArrow, false, -1)]
+		[InlineData(KeyCode.LeftArrow, true, -1)]
+		public void ADoubleSidedFlipperTurnsItsMotorByTheFlipperKeyHeld(KeyCode key, bool swap, int direction)
+		{
+			StartAndLaunch();
+			GameObject go = new GameObject("DoubleFlipper");
+			var hinge = go.AddComponent<HingeJoint>();
+			hinge.useSpring = true;
+			var flipper = go.AddComponent<DoubleSidedFlipper>();
+			flipper.swapDirection = swap;
+			flipper.minAngle = -40f;
+			flipper.maxAngle = 40f;
+			Host.Step();
+			Assert.Equal(40f, hinge.limits.max);
+
+			Input.SetKey(key, true);
+			Host.Step();
+			Assert.True(hinge.useMotor);
+			Assert.Equal(direction * flipper._speed, hinge.motor.targetVelocity);
+
+			Input.SetKey(key, false);
+			Host.Step();
+			Assert.False(hinge.useMotor);
+			Assert.True(hinge.useSpring);
+		}
+
+		[Theory]
+		[InlineData(BossBarType.Kuton, "BossBar")]
+		[InlineData(BossBarType.None, null)]
+		public void SetHUDActiveShowsTheHudWithTheBossBarItNames(BossBarType bar, string shown)
+		{
+			StartAndLaunch();
+			var fsm = ((PlayMakerFSM)Object.FindObjectOfType(typeof(PlayMakerFSM))).Fsm;
+			fsm.AddState("Boss", new SetHUDActive { Activate = true, ShowBossBar = bar });
+			fsm.AddTransition(LevelScene.PlayState, "BOSS", "Boss");
+			HUDController.Instance.Hide();
+
+			fsm.Event("BOSS");
+
+			Assert.False(HUDController.Instance.Hidden);
+			Assert.Equal(shown != null, HUDController.Instance.BossBar.activeSelf);
+			Assert.True(HUDController.Instance.Lives.activeSelf);
+			Assert.False(HUDController.Instance.ArenaBonusHUD.activeSelf);
+		}
+
+		[Fact]
+		public void TheArenaBonusHudCountsTheArenaPointsAndHidingTheLivesLastsThroughShow()
+		{
+			StartAndLaunch();
+			var hud = HUDController.Instance;
+
+			hud.ShowArenaBonusHUD();
+			hud.HideLifes();
+			hud.UpdateChallengeText("Hit three owls");
+			Host.Step();
+			hud.Hide();
+			hud.Show();
+			Host.Step();
+
+			Assert.True(hud.ArenaBonusHUD.activeSelf);
+			Assert.False(hud.PandaBonusHUD.activeSelf);
+			Assert.False(hud.Lives.activeSelf);
+			Assert.Equal(PointsManager.Instance.TotalPointsArenaLevel.ToString(), hud.ArenaBonusLabel.text);
+			Assert.Contains("HUD/ChallengeText: Hit three owls", Commands.Screen());
+		}
 	}
 }
