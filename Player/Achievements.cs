@@ -92,6 +92,7 @@ namespace Player
 		/// </summary>
 		private static void BuildScene()
 		{
+			Scenes.MenuMusic();
 			GameObject root = Scenes.UiRoot("UI Root (Achievements)");
 			GameObject panel = Scenes.Child(root, "AchievementsPanel");
 			var controller = panel.AddComponent<AchievementScenePanelController>();

@@ -22,7 +22,7 @@ namespace Player
 			{ "button_click", "0.2" },
 		};
 
-		static partial void FillAudio(GameObject audioManager, GameObject musicPlayer)
+		static partial void FillAudio(GameObject audioManager)
 		{
 			for (int i = 0; i < AudioClips.GetLength(0); i++)
 			{

@@ -62,11 +62,12 @@ namespace Player
 			Add<FlipperUsageChallenge>(c, l, 4, "FLIPPER_USAGE").TargetAmount = 8;
 			Add<SpeedChallenge>(c, l, 5, "SPEED").TargetTime = 80;
 
+			// The panda's level.
 			l = LevelName.Aquaman;
-			Add<GetAllStarsChallenge>(c, l, 1, "GET_ALL_STARS");
-			Add<LeftFlipperTargets>(c, l, 2, "LEFT_FLIPPER_TARGETS");
-			Add<OnTargetChallenge>(c, l, 3, "ON_TARGET").targetAmount = 10;
-			Add<EfficiencyChallenge>(c, l, 4, "EFFICIENCY").targetAmount = 20;
+			Add<LevelCompleteChallenge>(c, l, 1, "LEVEL_COMPLETE");
+			Add<PandasLeftStickChallenge>(c, l, 2, "PANDAS_LEFT_STICK");
+			Add<PandaStarChallenge>(c, l, 3, "PANDA_STAR");
+			Add<StarsBeforePandaChallenge>(c, l, 4, "STARS_BEFORE_PANDA");
 			Add<DontLoseLifeChallenge>(c, l, 5, "DONT_LOSE_LIFE");
 
 			l = LevelName.Greenlantern;
@@ -79,12 +80,13 @@ namespace Player
 			super.NumberOfAimedShotsScalar = super.NumberOfRapidShotsScalar = 1.5f;
 			Add<DontLoseLifeChallenge>(c, l, 5, "DONT_LOSE_LIFE");
 
+			// The bonus run: no table, only the run's clock, points and lives.
 			l = LevelName.Riddler;
 			Add<LevelCompleteChallenge>(c, l, 1, "LEVEL_COMPLETE");
-			Add<PandasLeftStickChallenge>(c, l, 2, "PANDAS_LEFT_STICK");
-			Add<PandaStarChallenge>(c, l, 3, "PANDA_STAR");
-			Add<StarsBeforePandaChallenge>(c, l, 4, "STARS_BEFORE_PANDA");
-			Add<SpeedChallenge>(c, l, 5, "SPEED").TargetTime = 150;
+			Add<ComboChallenge>(c, l, 2, "COMBO").TargetSeconds = 5;
+			Add<SpeedChallenge>(c, l, 3, "SPEED").TargetTime = 60;
+			Add<DontLoseLifeChallenge>(c, l, 4, "DONT_LOSE_LIFE");
+			Add<ComboChallenge>(c, l, 5, "COMBO").TargetSeconds = 3;
 
 			l = LevelName.Magneto;
 			Add<LevelCompleteChallenge>(c, l, 1, "LEVEL_COMPLETE");
@@ -146,6 +148,7 @@ namespace Player
 			}
 			if (kinds.Count == 0)
 				return;
+			scene.AddChallengeCompletePanel();
 			scene.challengeParts = Scenes.Child(scene.Table, "ChallengeParts");
 
 			if (kinds.Contains(typeof(BellChallenge)))
@@ -279,6 +282,35 @@ namespace Player
 						scene.ChallengeStar("Stage" + stage + "Star" + i, "Stage" + stage + " Star");
 				}
 			}
+		}
+
+		/// <summary>
+		/// The level UI's challenge-complete panel: the challenge completed in this level with the
+		/// five rank slots (done, new). It waits hidden until shown.
+		/// </summary>
+		private void AddChallengeCompletePanel()
+		{
+			GameObject panel = Scenes.Child(UiRoot, "ChallengeCompletePanel");
+			var controller = panel.AddComponent<ChallengeCompleteController>();
+			controller.Scoreboost = Scenes.Child<UILabel>(panel, "Scoreboost");
+			controller.ChallengeTitle = Scenes.Child<UILabel>(panel, "ChallengeTitle");
+			controller.ChallengeText = Scenes.Child<UILabel>(panel, "ChallengeText");
+			controller.ChallengeIcon = Scenes.Child<UISprite>(panel, "ChallengeIcon");
+			controller.smallIcons = new UISprite[5];
+			controller.newIcons = new UISprite[5];
+			controller.CompleteIcons = new UISprite[5];
+			for (int i = 0; i < 5; i++)
+			{
+				GameObject slot = Scenes.Child(panel, "Slot" + (i + 1));
+				controller.smallIcons[i] = Scenes.Child<UISprite>(slot, "Icon");
+				controller.smallIcons[i].spriteName = (i + 1).ToString();
+				controller.newIcons[i] = Scenes.Child<UISprite>(slot, "New");
+				controller.newIcons[i].spriteName = "challenge_new";
+				controller.CompleteIcons[i] = Scenes.Child<UISprite>(slot, "Complete");
+				controller.CompleteIcons[i].spriteName = "challenge_done";
+			}
+			panel.SetChildrenActive(false);
+			controller.Hidden = true;
 		}
 
 		/// <summary>

@@ -207,7 +207,11 @@ namespace Player
 						sb.Append(" animation " + state.name);
 			}
 			if (go.audio != null && go.audio.isPlaying && go.audio.clip != null)
+			{
 				sb.Append(" sound " + go.audio.clip.name);
+				if (go.audio.volume < 1f)
+					sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, " volume {0:0.##}", go.audio.volume);
+			}
 			return sb.ToString();
 		}
 	}

@@ -21,6 +21,7 @@ namespace Player
 
 		private static void BuildScene()
 		{
+			Scenes.MenuMusic();
 			var manager = new GameObject("SteamRankingManager").AddComponent<SteamRankingManager>();
 			manager.TitleTranslationFile = TranslationFile;
 			manager.LeaderboardTextID = "LEADERBOARDS";

@@ -253,6 +253,7 @@ namespace Player
 			UiRoot = Scenes.UiRoot("UI Root (Level)");
 			UiCamera = UiRoot.GetComponentInChildren<Camera>();
 			Gui = UiRoot.AddComponent<IngameGUIControllerNgui>();
+			Achievements.AddPanel(UiRoot);
 
 			GameObject hud = Scenes.Child(UiRoot, "HUD");
 			Hud = hud.AddComponent<HUDController>();

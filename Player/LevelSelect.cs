@@ -15,6 +15,7 @@ namespace Player
 	{
 		public static void Build()
 		{
+			Scenes.MenuMusic();
 			GameObject root = Scenes.UiRoot("UI Root (LevelSelect)");
 			GameObject panel = Scenes.Child(root, "LevelSelect");
 			Scenes.Label(panel, "Title", "Momonga", "MENU_LEVEL_SELECT");

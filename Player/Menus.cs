@@ -19,6 +19,7 @@ namespace Player
 		/// </summary>
 		private static void BuildCredits()
 		{
+			MenuMusic();
 			GameObject root = UiRoot("UI Root (Credits)");
 			GameObject panel = Child(root, "CreditsPanel");
 			panel.AddComponent<DemoBuyScenePanelController>();

@@ -16,7 +16,7 @@ namespace Player
 
 		/// <summary>
 		/// GameManager with the managers that live as long as it does: progression, challenges,
-		/// sound effects, music and the online layer.
+		/// sound effects and the online layer (each menu scene holds its own MusicPlayer).
 		/// </summary>
 		public static GameObject GameMngr
 		{
@@ -36,14 +36,7 @@ namespace Player
 						player.AddComponent<AudioSource>();
 						player.AddComponent<AudioPlayer>();
 					}
-					var music = Scenes.Child(root, "MusicPlayer");
-					music.AddComponent<AudioSource>();
-					var musicPlayer = music.AddComponent<MusicPlayer>();
-					musicPlayer.MenuMusicString = "music_menu";
-					musicPlayer.DramaMusicString = "music_drama";
-					musicPlayer.WinningMusicString = "music_winning";
-					musicPlayer.CreditsMusicString = "music_credits";
-					FillAudio(audio, music);
+					FillAudio(audio);
 					var arena = Scenes.Child<PaladinArena>(root, "PaladinArena").gameObject;
 					FillPaladinArena(arena);
 					return root;
@@ -54,7 +47,7 @@ namespace Player
 		// Each area fills the prefab parts it owns in its own file. The objects are made before the
 		// calls: a call to a partial method without a body is dropped with its arguments.
 		static partial void FillChallengeManager(GameObject challengeManager);
-		static partial void FillAudio(GameObject audioManager, GameObject musicPlayer);
+		static partial void FillAudio(GameObject audioManager);
 		static partial void FillPaladinArena(GameObject paladinArena);
 		static partial void FillStatsManager(GameObject statsManager);
 		static partial void FillAchievementManager(GameObject achievementManager);

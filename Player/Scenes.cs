@@ -57,6 +57,7 @@ namespace Player
 			init.AchievementManager = Prefabs.AchievementManager;
 			init.AnimationCurves = Prefabs.AnimationCurves;
 			new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+			MenuMusic();
 			MainMenu.Build();
 		}
 
@@ -106,6 +107,7 @@ namespace Player
 		{
 			var button = Child(parent, name);
 			button.AddComponent<BoxCollider>();
+			button.AddComponent<UIButtonSound>().audioClip = (AudioClip)Resources.Load("Audio/button_click");
 			var message = button.AddComponent<UIButtonMessage>();
 			message.target = target;
 			message.functionName = function;

@@ -166,7 +166,7 @@ public class PlayerEnvironmentSpawner : EnvironmentSpawner {
 				
 				// When a closed block ends a path that was open for two rows, a neighbour that
 				// opened in the last row is opened instead so the path can turn.
-				if(toTryOpenLeft > 0 && oldRow[toTryOpenLeft] == BlockOccupation.Open && olderRow[toTryOpenLeft] == BlockOccupation.Closed) {
+				if(toTryOpenLeft >= 0 && oldRow[toTryOpenLeft] == BlockOccupation.Open && olderRow[toTryOpenLeft] == BlockOccupation.Closed) {
 					if(newRow[toTryOpenLeft] == BlockOccupation.Unassigned) {
 						adjancesBlocks.Remove(toTryOpenLeft);
 					} else if(newRow[toTryOpenLeft] == BlockOccupation.Closed){
@@ -175,7 +175,7 @@ public class PlayerEnvironmentSpawner : EnvironmentSpawner {
 						i--;
 					}
 					newRow[toTryOpenLeft] = BlockOccupation.Open;
-				} else if(toTryOpenRight < NumberOfBlocks - 1 && oldRow[toTryOpenRight] == BlockOccupation.Open && olderRow[toTryOpenRight] == BlockOccupation.Closed) {
+				} else if(toTryOpenRight < NumberOfBlocks && oldRow[toTryOpenRight] == BlockOccupation.Open && olderRow[toTryOpenRight] == BlockOccupation.Closed) {
 					if(newRow[toTryOpenRight] == BlockOccupation.Unassigned) {
 						adjancesBlocks.Remove(toTryOpenRight);
 					} else if(newRow[toTryOpenRight] == BlockOccupation.Closed){

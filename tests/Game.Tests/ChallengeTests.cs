@@ -54,6 +54,7 @@ namespace Game.Tests
 		static bool Finish(Challenge challenge)
 		{
 			Do("touch Momo LevelEnd", "wait 1");
+			Assert.Empty(EngineLoop.Exceptions);
 			return ChallengeManager.Instance.CompletedChallengeThisLevel == challenge && challenge.Completed;
 		}
 
@@ -62,35 +63,46 @@ namespace Game.Tests
 			return HUDController.Instance.ChallengeLabel.text;
 		}
 
+		/// <summary>
+		/// The cycle from the Player: the next-challenge screen shows the level's active challenge,
+		/// the HUD its briefing; met and the level finished, it is completed on the victory screen
+		/// and the next rank is active, and after a restart on the same save the next start shows
+		/// that rank.
+		/// </summary>
 		[Fact]
 		public void MetChallengeCompletesAtLevelEndAndTheNextRankSurvivesARestart()
 		{
 			string prefs = TestWorld.NewPrefsFile();
 			Host.Boot(prefs);
-			ChallengeManager manager = ChallengeManager.Instance;
 			ScoreLevel mandrake = Level(LevelName.Mandrake);
-			Challenge first = manager.ActiveChallenge(mandrake);
+			Challenge first = ChallengeManager.Instance.ActiveChallenge(mandrake);
 			Assert.Equal(1, first.Rank);
-			Assert.Equal(2, manager.NextChallenge(mandrake).Rank);
+			Do("click PlayButton", "wait 6");
+			Assert.Contains("NextChallenge/ChallengeTitle: " + first.Formatted_Title, Commands.Screen());
+			Assert.Null(ChallengeManager.Instance.CurrentChallenge);
 
-			GameManager.Instance.CurrentLevel = mandrake;
-			manager.OnLevelStart(mandrake);
-			Assert.Null(manager.CurrentChallenge);
-			Host.Step();
-			Assert.Same(first, manager.CurrentChallenge);
-			manager.OnLevelCompleted();
-			GameManager.SavePCGame();
-
-			Assert.Same(first, manager.CompletedChallengeThisLevel);
+			Do("click StartButton", "wait 0.5");
+			Assert.Same(first, ChallengeManager.Instance.CurrentChallenge);
+			Assert.Equal(first.Formatted_Briefing, HudText());
+			Do("hold DownArrow", "wait 1", "release DownArrow", "touch Momo LevelEnd", "wait 1");
+			Assert.Same(first, ChallengeManager.Instance.CompletedChallengeThisLevel);
 			Assert.True(first.Completed);
-			Assert.Equal(2, manager.ActiveChallenge(mandrake).Rank);
+			Assert.Equal(2, ChallengeManager.Instance.ActiveChallenge(mandrake).Rank);
+			Assert.Contains("ChallengeContainer/ChallengeTitle: " + first.Formatted_Title, Commands.Screen());
+			Assert.Equal(5, PointsManager.Instance.ChallengeBonusPercentage);
+			ChallengeCompleteController.Instance.Show();
+			Assert.Equal(first.Formatted_Title, ChallengeCompleteController.Instance.ChallengeTitle.text);
+			Assert.Equal(new[] { true, false, false, false, false }, ChallengeCompleteController.Instance.CompleteIcons.Select(i => i.enabled));
+			Assert.Equal(new[] { true, false, false, false, false }, ChallengeCompleteController.Instance.newIcons.Select(i => i.enabled));
+			Assert.Empty(EngineLoop.Exceptions);
 
 			Host.Boot(prefs);
-			manager = ChallengeManager.Instance;
 			mandrake = Level(LevelName.Mandrake);
-			Assert.Equal(new[] { 1 }, manager.GetCompletedChallengesForLevel(mandrake).Select(c => c.Rank));
-			Assert.Equal(2, manager.ActiveChallenge(mandrake).Rank);
-			Assert.Equal(1, manager.NumCompletedChallenges());
+			Challenge second = ChallengeManager.Instance.ActiveChallenge(mandrake);
+			Assert.Equal(2, second.Rank);
+			Assert.Equal(new[] { 1 }, ChallengeManager.Instance.GetCompletedChallengesForLevel(mandrake).Select(c => c.Rank));
+			Do("click PlayButton", "wait 2", "click Mandrake", "wait 6");
+			Assert.Contains("NextChallenge/ChallengeTitle: " + second.Formatted_Title, Commands.Screen());
 		}
 
 		/// <summary>
@@ -215,7 +227,9 @@ namespace Game.Tests
 			Challenge challenge = Play(LevelName.Batman, 3);
 			Do("touch Momo OwlSpawnZone", "wait 3");
 			GameObject.Find("ChallengeOwl2").GetComponent<GuardSpawn>().Spawn();
-			Do("wait 3", Drain, "touch Momo ChallengeOwl1", "touch Momo ChallengeOwl2");
+			Do("wait 3");
+			Assert.Equal(challenge.Formatted_Failed_sentence, HudText());
+			Do(Drain, "touch Momo ChallengeOwl1", "touch Momo ChallengeOwl2");
 			Assert.False(Finish(challenge));
 		}
 
@@ -226,8 +240,71 @@ namespace Game.Tests
 			Fry.Instance.AttackCommander();
 			Do("wait 1");
 			Fry.Instance.FollowMomo();
-			Do("wait 1", AllOwls);
+			Do("wait 1");
+			Assert.Equal(challenge.Formatted_Failed_sentence, HudText());
+			Do(AllOwls);
 			Assert.False(Finish(challenge));
+		}
+
+		/// <summary>
+		/// The panda kinds, with the stick hits that the panda fight's stages report
+		/// (Panda.StickHit): the stick hit only while on the left, every star the stick drops
+		/// picked up, each stage's stars collected before the panda moves on.
+		/// </summary>
+		[Theory]
+		[InlineData(2, true, 0, "touch Momo PandaStick", true)]
+		[InlineData(2, false, 0, "touch Momo PandaStick", false)]
+		[InlineData(3, true, 9, "wait 3; touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone); touch Momo LootStar(Clone)", true)]
+		[InlineData(3, true, 1, "wait 35", false)]
+		[InlineData(4, true, 0, "touch Momo Stage1Star1; touch Momo Stage1Star2; hit 4; touch Momo Stage2Star1; touch Momo Stage2Star2", true)]
+		[InlineData(4, true, 0, "touch Momo Stage1Star1; hit 4; touch Momo Stage1Star2; touch Momo Stage2Star1; touch Momo Stage2Star2", false)]
+		public void PandaKindsFollowTheStickAndItsStars(int rank, bool stickLeft, int hits, string script, bool met)
+		{
+			Challenge challenge = Play(LevelName.Aquaman, rank);
+			Panda.Instance.StickLeft = stickLeft;
+			for (int i = 0; i < hits; i++)
+				Panda.Instance.StickHit();
+			foreach (string line in script.Split(';'))
+			{
+				if (line.Trim().StartsWith("hit "))
+				{
+					for (int i = int.Parse(line.Trim().Substring(4)); i > 0; i--)
+						Panda.Instance.StickHit();
+					Do("wait 0.1");
+				}
+				else
+					Do(line);
+			}
+			Assert.Equal(met, Finish(challenge));
+		}
+
+		/// <summary>
+		/// Kinds met by finishing the level are not met when it is lost: the last life drained,
+		/// the game-over screen, and the same challenge still to play.
+		/// </summary>
+		[Theory]
+		[InlineData(LevelName.Mandrake, 1)]
+		[InlineData(LevelName.Greenlantern, 4)]
+		public void KindsMetByFinishingAreNotMetWhenTheLevelIsLost(LevelName level, int rank)
+		{
+			Challenge challenge = Play(level, rank);
+			Do(Drain, Drain, Drain, "wait 2");
+			Assert.Equal(0, InventoryManager.Instance.LivesLeft);
+			Assert.False(GameOverPanelController.Instance.Hidden);
+			// Play has stopped for the challenge: reaching the end now records nothing.
+			ChallengeManager.Instance.OnLevelCompleted();
+			Assert.Null(ChallengeManager.Instance.CompletedChallengeThisLevel);
+			Assert.False(challenge.Completed);
+			Assert.Same(challenge, ChallengeManager.Instance.ActiveChallenge(Level(level)));
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+
+		[Fact]
+		public void SuperKutonMakesKutonStrongerAndIsMetByFinishing()
+		{
+			Challenge challenge = Play(LevelName.Greenlantern, 4);
+			Assert.True(Kuton.Instance.SuperKuton);
+			Assert.True(Finish(challenge));
 		}
 	}
 }

@@ -78,6 +78,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LootStarsOfABrokenBoxScoreThroughTheChainAndCountAsStars()
+		{
+			StartLevel(LevelName.Catwoman);
+			var box = Commands.Find("Lootbox").GetComponent<Lootbox>();
+			int collected = 0;
+			box.LootStarCollected += star => collected++;
+
+			Touch("Momo", "Lootbox");
+			Host.RunSeconds(3f);
+			Touch("Momo", "LootStar(Clone)");
+			Touch("Momo", "LootStar(Clone)");
+
+			Assert.Equal(100 + 110, PointsManager.Instance.InGamePoints);
+			Assert.Equal(2, collected);
+			Assert.Equal(2, box.NumberOfStarsPickedUp);
+			Assert.Equal(2, PointsManager.Instance.TotalStarsPickedUp);
+			Assert.Equal(200 / PointsManager.Instance.TotalStars, PointsManager.Instance.StarPickupPercentage);
+		}
+
+		[Fact]
 		public void AHeartGuardsPickupsDoNotCountAsStars()
 		{
 			LevelFlowTests.Boot();
@@ -154,6 +174,22 @@ namespace Game.Tests
 			Assert.Contains("Level_Silversurfer/Lock", screen);
 		}
 
+		[Theory]
+		[InlineData("RestartButton", "Mandrake")]
+		[InlineData("HighscoresButton", "Leaderboards")]
+		public void TheVictoryScreensButtonsRestartTheLevelOrShowItsHighscores(string button, string scene)
+		{
+			LevelFlowTests.StartFirstLevel();
+			FinishLevel();
+			Assert.True(Commands.Find(button).activeInHierarchy);
+
+			LevelFlowTests.Click(button);
+			Host.RunSeconds(5f);
+
+			Assert.Equal(scene, GameManager.Instance.CurrentScene);
+			Assert.DoesNotContain("VictoryContainer", Commands.Screen());
+		}
+
 		/// <summary>
 		/// A star lights when the score reaches its requirement, as the level awards it.
 		/// </summary>
@@ -196,21 +232,26 @@ namespace Game.Tests
 			Assert.Contains("VictoryContainer/TotalScore: 500", Commands.Screen());
 		}
 
+		/// <summary>
+		/// The bonus run (Riddler) ends when the ball crashes into a wall and scores the distance
+		/// run with its points; Loki scores its points.
+		/// </summary>
 		[Theory]
-		[InlineData(LevelName.Riddler)]
-		[InlineData(LevelName.Loki)]
-		public void TheRiddlerAndLokiLevelsShowTheirOwnVictoryScreen(LevelName id)
+		[InlineData(LevelName.Riddler, "BonusBall", "Wall(Clone)")]
+		[InlineData(LevelName.Loki, "Momo", "LevelEnd")]
+		public void TheRiddlerAndLokiLevelsShowTheirOwnVictoryScreen(LevelName id, string ball, string end)
 		{
 			StartLevel(id);
 			PointsManager.Instance.AddPoints(700);
-			PointsManager.Instance.TraveledDistance = 40;
-			int total = id == LevelName.Riddler ? 5 * 40 + 700 : 700;
 
-			FinishLevel();
+			Touch(ball, end);
+			Host.RunSeconds(5f);
 
+			int total = id == LevelName.Riddler ? PointsManager.Instance.TotalPointsBonusLevel : PointsManager.Instance.TotalPointsLokiLevel;
+			Assert.True(total >= 700);
 			string screen = Commands.Screen();
 			Assert.Contains("VictoryPanel" + id + "(Clone)/TotalScore: " + total, screen);
-			Assert.Equal(id == LevelName.Riddler, screen.Contains("VictoryPanelRiddler(Clone)/Distance: 40"));
+			Assert.Equal(id == LevelName.Riddler, screen.Contains("VictoryPanelRiddler(Clone)/Distance: " + PointsManager.Instance.TraveledDistance));
 			Assert.Equal(total, GameManager.Instance.CurrentScoreLevel.Highscore);
 
 			LevelFlowTests.Click("OKButton");

@@ -27,9 +27,7 @@ namespace HutongGames.PlayMaker.Actions
         void Instance_Completed(EventArgs args)
         {
             if (ArenaWaveGenerator.Instance) {
-                // This removes Instance_Completed from Failed, where it is not subscribed, so the
-                // Completed handler stays attached until OnExit.
-                ArenaWaveGenerator.Instance.Failed -= Instance_Completed;
+                ArenaWaveGenerator.Instance.Completed -= Instance_Completed;
 
                 // The final wave sends Endlevel instead of Completed, so the state needs a
                 // transition for both events.
