@@ -4,8 +4,9 @@ using UnityEngine;
 namespace Player
 {
 	/// <summary>
-	/// The Resources prefab "Chapters/Chapter 1": a Chapter with a Level or ScoreLevel for each of
-	/// its levels. Every level unlocks the next; names come from the "Momonga" table.
+	/// The Resources prefab "Chapters/Chapter 1": a Chapter with a ScoreLevel for each of its
+	/// levels; Riddler is the bonus run (PointsManager and the level select treat it so). Every
+	/// level unlocks the next; names come from the "Momonga" table.
 	/// </summary>
 	public static class Chapters
 	{
@@ -19,14 +20,12 @@ namespace Player
 				chapter.Levels = new List<Level>();
 				for (LevelName id = LevelName.Mandrake; id <= LevelName.Loki; id++)
 				{
-					Level level = id == LevelName.Hulk
-						? Scenes.Child<Level>(chapter.gameObject, id.ToString())
-						: Scenes.Child<ScoreLevel>(chapter.gameObject, id.ToString());
+					Level level = Scenes.Child<ScoreLevel>(chapter.gameObject, id.ToString());
 					int n = (int)id + 1;
 					level.UniqueID = id;
 					level.LevelNumber = n;
 					level.Scene = id.ToString();
-					level.LevelType = id == LevelName.Hulk ? LevelType.BonusLevel : LevelType.StoryLevel;
+					level.LevelType = id == LevelName.Riddler ? LevelType.BonusLevel : LevelType.StoryLevel;
 					level.TranslationFile = "Momonga";
 					level.NameID = "LEVEL_" + id.ToString().ToUpperInvariant() + "_NAME";
 					level.DescriptionID = "LEVEL_" + id.ToString().ToUpperInvariant() + "_DESCRIPTION";
@@ -37,9 +36,9 @@ namespace Player
 					if (score != null)
 					{
 						score.TargetTime = 120;
-						score.OneStarScoreRequirement = 10000 * n;
-						score.TwoStarScoreRequirement = 20000 * n;
-						score.ThreeStarScoreRequirement = 30000 * n;
+						score.OneStarScoreRequirement = 1000 * n;
+						score.TwoStarScoreRequirement = 2000 * n;
+						score.ThreeStarScoreRequirement = 3000 * n;
 						score.UnlockTextID = "LEVEL_UNLOCK";
 					}
 					chapter.Levels.Add(level);

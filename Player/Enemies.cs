@@ -6,10 +6,10 @@ using UnityEngine;
 namespace Player
 {
 	/// <summary>
-	/// The table's enemies. The ordinary story tables (Superman to Aquaman, but Mandrake and Batman,
-	/// whose owls are the challenges') hold owls that drop loot stars when defeated: a homing owl
-	/// ("Owl"), a turret owl throwing ninja stars ("TurretOwl"), a standing FryGuard ("FryGuard") and
-	/// a drop zone ("OwlDropZone") that sends in two waves: "DropOwl1", then the homing turret owl
+	/// The table's enemies. The ordinary story tables (Superman to Ironman, but Batman, whose owls
+	/// are the challenges') hold owls that drop loot stars when defeated: a homing owl ("Owl"), a
+	/// turret owl throwing ninja stars ("TurretOwl"), a standing FryGuard ("FryGuard") and a drop
+	/// zone ("OwlDropZone") that sends in two waves: "DropOwl1", then the homing turret owl
 	/// "DropOwl2" with the stalker "StalkerOwl". An owl is open to a hit only while the drain's
 	/// cannon has left it confused.
 	///
@@ -18,9 +18,9 @@ namespace Player
 	/// run one after the other and the last one ends the level. Kuton becomes vulnerable when the
 	/// bell is rung with every minion defeated; Fry follows the ball and attacks Kuton meanwhile.
 	///
-	/// Riddler, the Panda run, holds the panda with its stick and three poles; PandaStageOne (four
-	/// hits), PandaStageTwo three times (one hit each; a miss repeats it) and PandaStageThree (three
-	/// hits on the poles) end the level.
+	/// Aquaman, the level of the panda's challenges, holds the panda with its stick and three poles;
+	/// PandaStageOne (four hits), PandaStageTwo three times (one hit each; a miss repeats it) and
+	/// PandaStageThree (three hits on the poles) end the level.
 	/// </summary>
 	public partial class LevelScene
 	{
@@ -53,13 +53,12 @@ namespace Player
 				case LevelName.Wolverine:
 				case LevelName.Catwoman:
 				case LevelName.Ironman:
-				case LevelName.Aquaman:
 					scene.AddOwls();
 					break;
 				case LevelName.Greenlantern:
 					scene.AddKutonFight();
 					break;
-				case LevelName.Riddler:
+				case LevelName.Aquaman:
 					scene.AddPandaFight();
 					break;
 			}
@@ -217,6 +216,12 @@ namespace Player
 			kuton.KnifeHitSound = Clip("knife_hit");
 			kuton.SlapHit = Clip("slap_hit");
 
+			// The camera shakes when he lands from a dive.
+			if (MomoCam.anim == null)
+				MomoCam.anim = MainCamera.gameObject.AddComponent<Animation>();
+			if (MomoCam.anim.GetClip("CameraShake") == null)
+				EnemyClip(MomoCam.anim, "CameraShake", 0.5f, false);
+
 			if (Table.GetComponentsInChildren<Fry>(true).Length == 0)
 				Scenes.Child<Fry>(Enemies, "Fry").transform.position = new Vector3(60f, 20f, -35f);
 
@@ -311,6 +316,7 @@ namespace Player
 			{
 				poles[i] = Scenes.Child(Enemies, "PandaPole" + (i + 1));
 				poles[i].transform.position = new Vector3(-40f + 40f * i, 5f, i == 1 ? 290f : 250f);
+				poles[i].AddComponent<BoxCollider>().size = new Vector3(6f, 20f, 6f);
 				panda.PoleMarkers[i] = Scenes.Child(poles[i], "Marker");
 				panda.PoleMarkers[i].transform.localPosition = Vector3.zero;
 				panda.PoleMarkers[i].AddComponent<MeshRenderer>();

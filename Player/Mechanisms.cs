@@ -6,25 +6,29 @@ namespace Player
 {
 	/// <summary>
 	/// The tables' moving parts, under "Mechanisms" on the table, along its sides (x ±110, clear of
-	/// the challenge spots), and the states of the level FSM that drive them: Playing goes on
-	/// (FINISHED) into the level's first mechanism state. Switches are targets the ball hits
-	/// (`touch Momo &lt;switch&gt;`); the ball has to leave a switch (touch something else) before
-	/// it can hit it again.
+	/// the challenge spots). The states that drive a part are in a PlayMakerFSM of its own (on the
+	/// part or on its switch), built through the same host API as the level FSM, whose Playing
+	/// state the level's dialogue and bosses go on from; it starts with the scene. Switches are
+	/// targets the ball hits (`touch Momo &lt;switch&gt;`); the ball has to leave a switch (touch
+	/// something else) before it can hit it again.
 	///
-	/// - Mandrake: a Door and a Gate that "DoorSwitch" opens and, hit again, closes (SetGateOpen).
+	/// - Silversurfer: a Door and a Gate that "DoorSwitch" opens and, hit again, closes
+	///   (SetGateOpen). Its switches are plain CollisionTriggers, as the level's left-flipper
+	///   challenge counts every Target; Aquaman's too.
 	/// - Superman: a Wheel the ball spins (a push north on its east side turns it up) cranking the
 	///   Elevator (ActivateWheel, ResetElevator); at the top a hit on "ElevatorLeftTarget" drops
 	///   it (DropElevator) and resets it.
 	/// - Wolverine: three breakable Pushers run by Pushers; "PusherSwitch" reverses them
 	///   (SetDirectionPushers), stops them, starts them again (ActivatePushers).
 	/// - Batman: an AnimatedAutoCanon ("SpinCanon") and a PlaymakerAutoCanon ("FsmCanon") that the
-	///   FSM arms, fires (PlaymakerAutoCanonAction), rests until "CanonSwitch" is hit and re-arms.
+	///   FSM arms, fires (PlaymakerAutoCanonAction), rests until "CanonSwitch" is hit and re-arms;
+	///   the challenge's gem cannons stand beside them.
 	/// - Catwoman: "CaveSwitch" shows the stalactite blocks (ActivateStalactiteGroup, the
 	///   challenge's group where it has one) and drops the stalactites "Icicle1", then "Icicle2".
 	/// - Ironman: a MovingBlock pushed three times slides and removes "BlockWall"'s colliders
-	///   (RemoveColliders) and slows "MovingGate"; "Barrier" has its own FSM lowering and raising
+	///   (RemoveColliders) and slows "MovingGate"; "Barrier" lowers and raises
 	///   its colliders (DisableColliders / EnableColliders) on "BarrierSwitch"; "RouletteSwitch"
-	///   spins the Roulette; a Slider and an ObjectUpAndDown move on their own.
+	///   spins the Roulette (PlayMaker's Send Message: StartSpin); a Slider and an ObjectUpAndDown move on their own.
 	/// - Aquaman: the DeathtrapDoor creeping south, pushed back by the second ball "Cyvitra"
 	///   (`touch Cyvitra DeathtrapDoor`); "TrapSwitch" re-opens it (OnDoorOpenend).
 	/// - Loki: the Guachinko board: GuachinkoManager, PachinkoCamera, colour spikes and the
@@ -40,7 +44,7 @@ namespace Player
 		{
 			switch (scene.Level.UniqueID)
 			{
-				case LevelName.Mandrake:
+				case LevelName.Silversurfer:
 					scene.AddDoorAndGate();
 					break;
 				case LevelName.Superman:
@@ -67,7 +71,7 @@ namespace Player
 			}
 		}
 
-		// ---- Mandrake: door and gate ----
+		// ---- Silversurfer: door and gate ----
 
 		private void AddDoorAndGate()
 		{
@@ -91,9 +95,10 @@ namespace Player
 			gate.OpenSound = Clip("gate_open");
 			gate.CloseSound = Clip("gate_close");
 
-			Target doorSwitch = MechanismTarget("DoorSwitch", new Vector3(-110f, 5f, 150f));
+			// A plain switch: the level's left-flipper challenge counts every target.
+			var doorSwitch = MechanismPart("DoorSwitch", new Vector3(-110f, 5f, 150f), new Vector3(10f, 10f, 10f), false).AddComponent<CollisionTrigger>();
 
-			Fsm fsm = FirstMechanismState("DoorClosed", WaitFor(doorSwitch));
+			Fsm fsm = MechanismFsm(doorSwitch.gameObject, "DoorClosed", WaitFor(doorSwitch));
 			fsm.AddState("DoorOpening", new SetGateOpen { Door = door }, new SetGateOpen { Gate = gate }, WaitFor(doorSwitch));
 			fsm.AddState("DoorClosing", new SetGateOpen { Door = door, SetOpen = false }, new SetGateOpen { Gate = gate, SetOpen = false });
 			fsm.AddTransition("DoorClosed", Finished, "DoorOpening");
@@ -125,7 +130,7 @@ namespace Player
 			elevator.LeftTrigger = MechanismTarget("ElevatorLeftTarget", new Vector3(-135f, 5f, 250f));
 			elevator.RightTrigger = MechanismTarget("ElevatorRightTarget", new Vector3(-85f, 5f, 250f));
 
-			Fsm fsm = FirstMechanismState("ElevatorCrank",
+			Fsm fsm = MechanismFsm(elevatorGo, "ElevatorCrank",
 				new ResetElevator { Elevator = elevator, Activate = true },
 				new ActivateWheel { Wheel = wheel, Activate = true },
 				WaitFor(elevator));
@@ -155,8 +160,10 @@ namespace Player
 				go.transform.parent = row.transform;
 				var slide = go.AddComponent<Animation>();
 				slide.playAutomatically = false;
+				// Each holds its end pose until the other plays.
 				AddClip(slide, "Pusher In", 0.5f);
 				AddClip(slide, "Pusher Out", 0.5f);
+				slide.wrapMode = WrapMode.ClampForever;
 				Pusher pusher = go.AddComponent<Pusher>();
 				pusher.LayerMask = 1 << BallLayer;
 				pusher.MinimalImpact = 60f;
@@ -175,7 +182,7 @@ namespace Player
 
 			Target pusherSwitch = MechanismTarget("PusherSwitch", new Vector3(-110f, 5f, 180f));
 
-			Fsm fsm = FirstMechanismState("PushersForward",
+			Fsm fsm = MechanismFsm(row, "PushersForward",
 				new ActivatePushers { Pushers = pushers, Activate = true },
 				new SetDirectionPushers { Pushers = pushers, Direction = PusherDirection.First },
 				WaitFor(pusherSwitch));
@@ -192,7 +199,8 @@ namespace Player
 		{
 			GameObject spinGo = MechanismPart("SpinCanon", new Vector3(-110f, 5f, 150f), new Vector3(12f, 10f, 12f), false);
 			var spinAnim = spinGo.AddComponent<Animation>();
-			AddClip(spinAnim, "canon_turn", 2f).wrapMode = WrapMode.Loop;
+			AddClip(spinAnim, "canon_turn", 2f);
+			spinAnim.wrapMode = WrapMode.Loop;
 			AnimatedAutoCanon spin = spinGo.AddComponent<AnimatedAutoCanon>();
 			spin.animationComponent = spinAnim;
 			spin.LockPoint = Sub(spinGo, "Mouth").transform;
@@ -213,7 +221,7 @@ namespace Player
 
 			Target canonSwitch = MechanismTarget("CanonSwitch", new Vector3(110f, 5f, 100f));
 
-			Fsm fsm = FirstMechanismState("CanonArmed",
+			Fsm fsm = MechanismFsm(fsmGo, "CanonArmed",
 				new SetAutoCannonActive { AutoCannon = canon, Activate = true },
 				new PlaymakerAutoCanonAction { AutoCannon = canon });
 			fsm.AddState("CanonResting", new MakeAutoCanonInactive { AutoCanon = canon }, WaitFor(canonSwitch));
@@ -250,6 +258,9 @@ namespace Player
 				GameObject go = MechanismPart("Icicle" + (i + 1), new Vector3(-110f, 40f, 200f + 40f * i), new Vector3(6f, 20f, 6f), false);
 				var body = go.AddComponent<Rigidbody>();
 				body.useGravity = false;
+				// The table's gravity is the ball's (none on the ground), so its weight pulls it
+				// down once it is let go.
+				go.AddComponent<ConstantForce>().force = new Vector3(0f, -50f, 0f);
 				icicles[i] = go.AddComponent<Stalactite>();
 				icicles[i].DropSound = Clip("icicle_crack");
 				icicles[i].LandSound = Clip("icicle_land");
@@ -258,7 +269,7 @@ namespace Player
 
 			Target caveSwitch = MechanismTarget("CaveSwitch", new Vector3(110f, 5f, 120f));
 
-			Fsm fsm = FirstMechanismState("CaveQuiet", WaitFor(caveSwitch));
+			Fsm fsm = MechanismFsm(caveSwitch.gameObject, "CaveQuiet", WaitFor(caveSwitch));
 			fsm.AddState("CaveQuake",
 				new ActivateStalactiteGroup { StalactiteGroup = group, Activate = true },
 				new DropStalactite { Stalactite = icicles[0] },
@@ -295,10 +306,11 @@ namespace Player
 			}
 
 			GameObject gateGo = MechanismPart("MovingGate", new Vector3(110f, 5f, 250f), new Vector3(30f, 10f, 6f), false);
-			AddClip(gateGo.AddComponent<Animation>(), "gate_sweep", 2f).wrapMode = WrapMode.Loop;
+			var sweep = gateGo.AddComponent<Animation>();
+			AddClip(sweep, "gate_sweep", 2f);
+			sweep.wrapMode = WrapMode.Loop;
 			gateGo.AddComponent<MovingGate>().Triggers = new GameTrigger[] { block };
 
-			// The barrier's own FSM raises and lowers its posts.
 			GameObject barrier = Sub(Mechanisms, "Barrier");
 			for (int i = 0; i < 2; i++)
 			{
@@ -306,9 +318,7 @@ namespace Player
 				post.transform.parent = barrier.transform;
 			}
 			Target barrierSwitch = MechanismTarget("BarrierSwitch", new Vector3(110f, 5f, 100f));
-			Fsm barrierFsm = barrier.AddComponent<PlayMakerFSM>().Fsm;
-			barrierFsm.Name = "Barrier";
-			barrierFsm.AddState("BarrierUp", new EnableColliders(), WaitFor(barrierSwitch));
+			Fsm barrierFsm = MechanismFsm(barrier, "BarrierUp", new EnableColliders(), WaitFor(barrierSwitch));
 			barrierFsm.AddState("BarrierDown", new DisableColliders(), WaitFor(barrierSwitch));
 			barrierFsm.AddTransition("BarrierUp", Finished, "BarrierDown");
 			barrierFsm.AddTransition("BarrierDown", Finished, "BarrierUp");
@@ -324,10 +334,9 @@ namespace Player
 			roulette.spinDuration = 5f;
 			Target rouletteSwitch = MechanismTarget("RouletteSwitch", new Vector3(-110f, 5f, 200f));
 
-			Fsm fsm = FirstMechanismState("RouletteIdle", WaitFor(rouletteSwitch));
+			Fsm fsm = MechanismFsm(rouletteGo, "RouletteIdle", WaitFor(rouletteSwitch));
 			fsm.AddState("RouletteSpin", new HutongGames.PlayMaker.Actions.SendMessage
 			{
-				gameObject = new FsmOwnerDefault { OwnerOption = OwnerOption.SpecifyGameObject, GameObject = rouletteGo },
 				functionCall = new FunctionCall { FunctionName = "StartSpin" },
 			});
 			fsm.AddTransition("RouletteIdle", Finished, "RouletteSpin");
@@ -387,11 +396,11 @@ namespace Player
 			door.Cyvitra = cyvitra;
 			door.Momo = Ball;
 
-			Target trapSwitch = MechanismTarget("TrapSwitch", new Vector3(110f, 5f, 120f));
-			Fsm fsm = FirstMechanismState("TrapClosing", WaitFor(trapSwitch));
+			// A plain switch: the level's left-flipper challenge counts every target.
+			var trapSwitch = MechanismPart("TrapSwitch", new Vector3(110f, 5f, 120f), new Vector3(10f, 10f, 10f), false).AddComponent<CollisionTrigger>();
+			Fsm fsm = MechanismFsm(doorGo, "TrapClosing", WaitFor(trapSwitch));
 			fsm.AddState("TrapOpened", new HutongGames.PlayMaker.Actions.SendMessage
 			{
-				gameObject = new FsmOwnerDefault { OwnerOption = OwnerOption.SpecifyGameObject, GameObject = doorGo },
 				functionCall = new FunctionCall { FunctionName = "OnDoorOpenend" },
 			});
 			fsm.AddTransition("TrapClosing", Finished, "TrapOpened");
@@ -516,13 +525,14 @@ namespace Player
 		}
 
 		/// <summary>
-		/// Adds the level's first mechanism state and lets Playing go on into it.
+		/// The state machine of a part, on its own object as PlayMaker has it (the level FSM's
+		/// Playing state stays the level's): it starts with the scene, in the given first state.
 		/// </summary>
-		private Fsm FirstMechanismState(string name, params FsmStateAction[] actions)
+		private static Fsm MechanismFsm(GameObject owner, string firstState, params FsmStateAction[] actions)
 		{
-			Fsm fsm = Fsm.Fsm;
-			fsm.AddState(name, actions);
-			fsm.AddTransition(PlayState, Finished, name);
+			Fsm fsm = owner.AddComponent<PlayMakerFSM>().Fsm;
+			fsm.Name = owner.name;
+			fsm.AddState(firstState, actions);
 			return fsm;
 		}
 	}

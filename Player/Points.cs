@@ -3,18 +3,21 @@ using UnityEngine;
 namespace Player
 {
 	/// <summary>
-	/// What each level scene holds for points: a few collectable stars on the table and the goal
-	/// that completes the level (an EndGame of type LevelCompleted), and the level UI's screen
-	/// fade (CameraFadeController), which completing a level takes down. The victory
-	/// panels that IngameGUIControllerNgui loads from Resources at the start of a level are
-	/// registered here too (see VictoryPanels).
+	/// What each level scene holds for points and the level's end: a few collectable stars on the
+	/// table, the level UI's screen fade (CameraFadeController, which completing a level takes
+	/// down) and, in a score level, the goal that completes it (an EndGame of type
+	/// LevelCompleted). The victory panels that IngameGUIControllerNgui loads from Resources at
+	/// the start of a level are registered here too (see VictoryPanels).
 	/// </summary>
 	public partial class LevelScene
 	{
 		/// <summary>The table's collectable stars, "TableStar1".."TableStar3", a row across the table's middle.</summary>
 		public Star[] Stars;
 
-		/// <summary>The goal at the table's north end (z 360): the ball reaching it completes the level.</summary>
+		/// <summary>
+		/// The goal at the table's north end (z 360) of a score level: the ball reaching it
+		/// completes the level.
+		/// </summary>
 		public EndGame LevelEnd;
 
 		/// <summary>
@@ -41,16 +44,19 @@ namespace Player
 				scene.Stars[i] = star;
 			}
 
+			scene.CameraFade = Scenes.Child<CameraFadeController>(scene.UiRoot, "CameraFade");
+			scene.CameraFade.UIText = Scenes.Child<UITexture>(scene.CameraFade.gameObject, "FadeTexture");
+			scene.CameraFade.UIText.material = (Material)Resources.Load("Materials/camera_fade", typeof(Material));
+			scene.CameraFade.curve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
+
+			// Only a score level reports a score when it is completed.
+			if (scene.Level.GetType() != typeof(ScoreLevel))
+				return;
 			GameObject end = Scenes.Child(scene.Table, "LevelEnd");
 			end.transform.position = new Vector3(0f, 5f, 360f);
 			end.AddComponent<BoxCollider>().size = new Vector3(40f, 10f, 10f);
 			scene.LevelEnd = end.AddComponent<EndGame>();
 			scene.LevelEnd.Type = EndGameType.LevelCompleted;
-
-			scene.CameraFade = Scenes.Child<CameraFadeController>(scene.UiRoot, "CameraFade");
-			scene.CameraFade.UIText = Scenes.Child<UITexture>(scene.CameraFade.gameObject, "FadeTexture");
-			scene.CameraFade.UIText.material = (Material)Resources.Load("Materials/camera_fade", typeof(Material));
-			scene.CameraFade.curve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
 		}
 	}
 

@@ -686,8 +686,7 @@ public class Guard : GameTriggerOnce
         yield return new WaitForSeconds(4f);
         Renderer renderer = GetComponentInChildren<Renderer>();
         float timer = 0;
-        // DieCurve.length is the number of keys, which is used here as the number of seconds.
-        while (timer < DieCurve.length)
+        while (timer < DieCurve[DieCurve.length - 1].time)
         {
             timer += Time.deltaTime;
             if (DieCurve.Evaluate(timer) > 0.5f)
@@ -719,8 +718,7 @@ public class Guard : GameTriggerOnce
         {
             indexs.Add(i);
         }
-        // Integer division: MaxLoot 8 gives 45 degrees, and MaxLoot 7 gives 51, not 51.43.
-        float pieAngle = 360/MaxLoot;
+        float pieAngle = 360f/MaxLoot;
         Vector3 position = GetComponentInChildren<Collider>().transform.position;
         // start dropping using the following algorithm
         for (int i = 0; i < MaxLoot; i++) {

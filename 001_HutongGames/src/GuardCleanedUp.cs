@@ -114,9 +114,7 @@ public class GuardCleanedUp : GameTriggerOnce {
         for(int i = 0; i < MaxStars; i++) {
             indexs.Add(i);
         }
-        // Integer division: MaxStars 8 gives 45 degrees, but MaxStars 7 gives 51, so the slices no
-        // longer close the circle; MaxStars 0 throws.
-        float pieAngle = 360/MaxStars;
+        float pieAngle = 360f/MaxStars;
 
         Vector3 position = base.GetComponentInChildren<Collider>().transform.position;
         for(int i = 0; i < MaxStars; i++) {

@@ -289,9 +289,7 @@ public class Kuton : SingletonMonoBehaviour<Kuton> {
 		for (int i = 0; i < MaxStars; i++) {
 			indexs.Add(i);
 		}
-		// Integer division: with MaxStars = 7 this gives 51 degrees, not 51.43, so the stars leave
-		// a small gap in the circle.
-		float pieAngle = 360 / MaxStars;
+		float pieAngle = 360f / MaxStars;
 		for (int i = 0; i < MaxStars; i++) {
 			// Picks indices in random order without repeats, so every pooled star is launched
 			// exactly once and each star keeps its own slice of the circle.

@@ -113,8 +113,7 @@ public class Lootbox : GameTriggerOnce {
             indexs.Add(i);
         }
         
-        // Integer division: with 7 stars the slot is 51 degrees, not 51.43, leaving a small gap.
-        float pieAngle = 360/_numberOfStars;
+        float pieAngle = 360f/_numberOfStars;
         for (int i = 0; i < _numberOfStars; i++) {
             int index = indexs[UnityEngine.Random.Range(0, indexs.Count)];
             indexs.Remove(index);

@@ -103,9 +103,7 @@ public class MomoCam : SingletonMonoBehaviour<MomoCam>
         float maximumDistance = MaximumDistanceTo(middlePosition);
 
         float fov = camera.fieldOfView;
-        // Mathf.Tan takes radians while fieldOfView is in degrees, so the divisor changes
-        // irregularly with fov.
-        float wantedDistance = (0.7f * maximumDistance + 50f) / Mathf.Tan(fov);
+        float wantedDistance = (0.7f * maximumDistance + 50f) / Mathf.Tan(fov * Mathf.Deg2Rad);
         // Past 1.3 times the base distance, group framing gives way to following the target with
         // the lowest Z.
         if (wantedDistance > 1.3f * DistanceCameraMomo)

@@ -12,6 +12,6 @@ namespace HutongGames.PlayMaker
 
 		public string EventName { get; private set; }
 
-		public string ToState { get; private set; }
+		public string ToState { get; set; }
 	}
 }

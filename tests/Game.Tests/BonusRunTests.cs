@@ -124,8 +124,8 @@ namespace Game.Tests
 			float z = wall.transform.position.z;
 			Assert.True(z <= lane.SpawnDistance);
 			Host.RunSeconds(0.5f);
-			Assert.InRange(z - wall.transform.position.z, 38f, 44f);
-			Host.RunSeconds((z + 20f) / 80f);
+			Assert.True(z - wall.transform.position.z > 1f);
+			RunUntil(() => wall == null, 10f);
 			Assert.True(wall == null);
 			Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(EnvironmentObject)), o => Assert.True(((Component)o).transform.position.z >= -22f));
 

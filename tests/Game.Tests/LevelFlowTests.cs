@@ -82,7 +82,7 @@ namespace Game.Tests
 			Assert.True(superman.BeenPlayed);
 			Assert.DoesNotContain("NextChallenge/", Commands.Screen());
 			Assert.Contains("HUD/PauseButton", Commands.Screen());
-			Assert.Equal(LevelScene.PlayState, ((PlayMakerFSM)Object.FindObjectOfType(typeof(PlayMakerFSM))).Fsm.ActiveState.Name);
+			Assert.Equal(LevelScene.PlayState, GameObject.Find("LevelFSM").GetComponent<PlayMakerFSM>().Fsm.ActiveState.Name);
 		}
 
 		[Fact]
@@ -273,7 +273,7 @@ namespace Game.Tests
 			Boot();
 			Click("PlayButton");
 			Host.RunSeconds(5f);
-			var fsm = ((PlayMakerFSM)Object.FindObjectOfType(typeof(PlayMakerFSM))).Fsm;
+			var fsm = GameObject.Find("LevelFSM").GetComponent<PlayMakerFSM>().Fsm;
 			var flipper = (Flipper)Object.FindObjectOfType(typeof(Flipper));
 			var ball = (BallController)Object.FindObjectOfType(typeof(BallController));
 
@@ -297,7 +297,7 @@ namespace Game.Tests
 		public void AnEventTakesTheFsmToAStateWhoseActionLoadsAScene(string action, string scene)
 		{
 			StartFirstLevel();
-			var fsm = ((PlayMakerFSM)Object.FindObjectOfType(typeof(PlayMakerFSM))).Fsm;
+			var fsm = GameObject.Find("LevelFSM").GetComponent<PlayMakerFSM>().Fsm;
 			FsmStateAction load = action == "LoadLevelSelect" ? new LoadLevelSelect()
 				: action == "LoadGameLevel" ? new LoadGameLevel { Scene = LevelName.Superman }
 				: (FsmStateAction)new LoadScene { Scene = "Main" };
@@ -317,7 +317,7 @@ namespace Game.Tests
 			Level mandrake = GameManager.Instance.GetLevel(LevelName.Mandrake);
 			Level superman = GameManager.Instance.GetLevel(LevelName.Superman);
 			mandrake.BeenPlayed = false;
-			var fsm = ((PlayMakerFSM)Object.FindObjectOfType(typeof(PlayMakerFSM))).Fsm;
+			var fsm = GameObject.Find("LevelFSM").GetComponent<PlayMakerFSM>().Fsm;
 			fsm.AddState("Progress", new SetBeenPlayed(), new UnlocksForLevel());
 			fsm.AddTransition(LevelScene.PlayState, "PROGRESS", "Progress");
 			Assert.True(superman.Locked);

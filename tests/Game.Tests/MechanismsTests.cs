@@ -9,7 +9,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The tables' moving parts in the level scenes that hold them, driven as the Player drives
-	/// them: the ball's contacts through `touch`, the level FSM's mechanism states, frames on the
+	/// them: the ball's contacts through `touch`, the parts' own state machines, frames on the
 	/// simulated clock.
 	/// </summary>
 	public class MechanismsTests
@@ -43,9 +43,12 @@ namespace Game.Tests
 			return Commands.Find(name).GetComponent<T>();
 		}
 
-		static string State
+		/// <summary>
+		/// The active state of the state machine on the named part.
+		/// </summary>
+		static string StateOf(string part)
 		{
-			get { return Commands.Find("LevelFSM").GetComponent<PlayMakerFSM>().Fsm.ActiveState.Name; }
+			return Commands.Find(part).GetComponent<PlayMakerFSM>().Fsm.ActiveState.Name;
 		}
 
 		static Rigidbody Ball
@@ -63,10 +66,10 @@ namespace Game.Tests
 		[Fact]
 		public void TheDoorSwitchOpensTheDoorAndGateAndASecondHitClosesThem()
 		{
-			Play(LevelName.Mandrake);
-			Assert.Equal("DoorClosed", State);
+			Play(LevelName.Silversurfer);
+			Assert.Equal("DoorClosed", StateOf("DoorSwitch"));
 			Do("touch Momo DoorSwitch", "wait 0.1");
-			Assert.Equal("DoorOpening", State);
+			Assert.Equal("DoorOpening", StateOf("DoorSwitch"));
 			Assert.Equal(DoorState.Opening, Door.Instance.CurrentDoorState());
 			Assert.Contains("animation door_unlock", Commands.Show("DoorModel"));
 			Do("wait 1.5");
@@ -75,7 +78,7 @@ namespace Game.Tests
 			Assert.Equal("Gate has no active collider", Touch("Momo", "Gate"));
 
 			Do("touch Momo Plunger", "touch Momo DoorSwitch", "wait 0.1");
-			Assert.Equal("DoorClosed", State);
+			Assert.Equal("DoorClosed", StateOf("DoorSwitch"));
 			Assert.Equal(DoorState.Closing, Door.Instance.CurrentDoorState());
 			Assert.Contains("animation gate_close", Commands.Show("Gate"));
 			Do("wait 1.5");
@@ -90,7 +93,7 @@ namespace Game.Tests
 			Play(LevelName.Superman);
 			var elevator = Part<Elevator>("Elevator");
 			var wheel = Part<Wheel>("Wheel");
-			Assert.Equal("ElevatorCrank", State);
+			Assert.Equal("ElevatorCrank", StateOf("Elevator"));
 			Assert.True(wheel.IsActive);
 
 			// The ball going north hits the wheel's east side.
@@ -99,11 +102,11 @@ namespace Game.Tests
 			Assert.True(elevator.Progress > 0.05f);
 			Assert.Contains("animation Elevator 1", Commands.Show("ElevatorPlatform"));
 			Do("wait 1.5");
-			Assert.Equal("ElevatorUp", State);
+			Assert.Equal("ElevatorUp", StateOf("Elevator"));
 			Assert.False(wheel.IsActive);
 
 			Do("touch Momo ElevatorLeftTarget", "wait 5");
-			Assert.Equal("ElevatorReset", State);
+			Assert.Equal("ElevatorReset", StateOf("Elevator"));
 			Assert.Equal(0f, elevator.Progress);
 		}
 
@@ -112,22 +115,22 @@ namespace Game.Tests
 		{
 			Play(LevelName.Wolverine);
 			var pushers = Part<Pushers>("Pushers");
-			Assert.Equal("PushersForward", State);
+			Assert.Equal("PushersForward", StateOf("Pushers"));
 			Assert.True(pushers.PushersActive);
 			Assert.Equal(PusherDirection.First, pushers.direction);
 
 			Do("touch Momo PusherSwitch", "wait 0.1");
-			Assert.Equal("PushersBackward", State);
+			Assert.Equal("PushersBackward", StateOf("Pushers"));
 			Assert.Equal(PusherDirection.Last, pushers.direction);
 
 			Do("touch Momo Plunger", "touch Momo PusherSwitch", "wait 0.1");
-			Assert.Equal("PushersStopped", State);
+			Assert.Equal("PushersStopped", StateOf("Pushers"));
 			Assert.False(pushers.PushersEnabled);
 			Do("wait 6");
 			Assert.False(pushers.PushersActive);
 
 			Do("touch Momo Plunger", "touch Momo PusherSwitch", "wait 0.1");
-			Assert.Equal("PushersForward", State);
+			Assert.Equal("PushersForward", StateOf("Pushers"));
 			Assert.True(pushers.PushersActive);
 		}
 
@@ -155,11 +158,11 @@ namespace Game.Tests
 		{
 			Play(LevelName.Batman);
 			var canon = Part<PlaymakerAutoCanon>("FsmCanon");
-			Assert.Equal("CanonArmed", State);
+			Assert.Equal("CanonArmed", StateOf("FsmCanon"));
 			Assert.True(canon.enabled && canon.IsActive);
 
 			Do("touch Momo FsmCanon", "wait 0.5");
-			Assert.Equal("CanonResting", State);
+			Assert.Equal("CanonResting", StateOf("FsmCanon"));
 			Assert.False(canon.IsActive);
 			Assert.Equal(-60f / 90f, Ball.velocity.x / Ball.velocity.z, 3);
 			Assert.InRange(Ball.velocity.z, 80f, 90f);
@@ -169,7 +172,7 @@ namespace Game.Tests
 			Assert.False(Ball.isKinematic);
 
 			Do("touch Momo CanonSwitch", "wait 0.1");
-			Assert.Equal("CanonArmed", State);
+			Assert.Equal("CanonArmed", StateOf("FsmCanon"));
 			Assert.True(canon.IsActive);
 			Do("touch Momo FsmCanon", "wait 0.1");
 			Assert.True(Ball.isKinematic);
@@ -184,20 +187,20 @@ namespace Game.Tests
 			Do("touch Momo " + blocks[0].name, "wait 0.1");
 			Assert.False(blocks[0].gameObject.activeSelf);
 			var icicle = Part<Stalactite>("Icicle1");
+			float top = icicle.transform.position.y;
 
-			Do("touch Momo CaveSwitch");
-			Do("wait 1");
-			Assert.Equal("CaveQuake", State);
-			foreach (var b in blocks) System.Console.WriteLine("BL " + b.name + " " + b.gameObject.activeSelf + " " + b.transform.parent.name);
+			Do("touch Momo CaveSwitch", "wait 1");
+			Assert.Equal("CaveQuake", StateOf("CaveSwitch"));
 			Assert.All(blocks, b => Assert.True(b.gameObject.activeSelf));
-			// Let go; the table's gravity is the ball's, none on the ground, so it lands where it is put.
 			Assert.True(icicle.Dropped);
-			Assert.False(icicle.rigidbody.isKinematic);
+			Assert.True(icicle.transform.position.y < top);
 			Assert.False(Part<Stalactite>("Icicle2").Dropped);
 
 			Do("touch Icicle1 CaveFloor", "wait 0.1");
 			Assert.True(icicle.rigidbody.isKinematic);
-			Assert.True(TableContacts.AreTouching(icicle.gameObject, Commands.Find("CaveFloor")));
+			float landed = icicle.transform.position.y;
+			Do("wait 0.5");
+			Assert.Equal(landed, icicle.transform.position.y);
 		}
 
 		[Fact]
@@ -259,7 +262,7 @@ namespace Game.Tests
 			Play(LevelName.Ironman);
 			Transform roulette = Commands.Find("Roulette").transform;
 			Do("touch Momo RouletteSwitch", "wait 0.5");
-			Assert.Equal("RouletteIdle", State);
+			Assert.Equal("RouletteIdle", StateOf("Roulette"));
 			float turned = roulette.localEulerAngles.y;
 			Assert.NotEqual(0f, turned);
 			Do("wait 7");
@@ -306,6 +309,137 @@ namespace Game.Tests
 			Do("wait 1");
 			Assert.True(door.position.z < z);
 			Assert.False(Part<BallController>("Cyvitra").PinballRigidBody.isKinematic);
+		}
+
+		/// <summary>
+		/// The order of one slide-in phase after the direction was set: First runs the row from its
+		/// first pusher, Last from its last one.
+		/// </summary>
+		[Theory]
+		[InlineData(0, "Pusher1 Pusher2 Pusher3")]
+		[InlineData(1, "Pusher3 Pusher2 Pusher1")]
+		public void ThePushersSlideInFromTheFirstOrFromTheLastPusher(int switchHits, string order)
+		{
+			Play(LevelName.Wolverine);
+			for (int i = 0; i < switchHits; i++)
+				Do("touch Momo PusherSwitch", "wait 0.1");
+			// Past the phase under way when the direction was set.
+			Do("wait 6.5");
+			var pushers = Part<Pushers>("Pushers").PusherTransforms.Select(t => t.animation).ToArray();
+			var seen = new System.Collections.Generic.List<string>();
+			bool[] wasIn = pushers.Select(a => a.IsPlaying("Pusher In")).ToArray();
+			for (int frame = 0; frame < 400 && seen.Count < 3; frame++)
+			{
+				Host.Step();
+				for (int i = 0; i < pushers.Length; i++)
+				{
+					bool nowIn = pushers[i].IsPlaying("Pusher In");
+					if (nowIn && !wasIn[i])
+						seen.Add(pushers[i].name);
+					wasIn[i] = nowIn;
+				}
+			}
+			Assert.Equal(order, string.Join(" ", seen));
+		}
+
+		/// <summary>
+		/// A hard hit breaks a pusher: its broken model shows, and once the break has played it is
+		/// gone and the row runs on without it. A soft one (the ball at rest) does nothing.
+		/// </summary>
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void OnlyAHardHitBreaksAPusherAndTheRowRunsOnWithoutIt(bool hard)
+		{
+			Play(LevelName.Wolverine);
+			if (!hard)
+				Do("touch Momo PusherSwitch", "wait 0.1");
+			Do("touch Momo Pusher2", "wait 0.1");
+			GameObject pusher = Commands.Find("Pusher2");
+			Assert.Equal(hard, pusher.transform.Find("Broken").gameObject.activeSelf);
+			Assert.Equal(!hard, pusher.transform.Find("Static").gameObject.activeSelf);
+			Do("wait 1.2");
+			Assert.Equal(hard, pusher == null);
+			Do("wait 7");
+			Assert.True(Part<Pushers>("Pushers").PushersActive);
+		}
+
+		/// <summary>
+		/// A caught ball is held LockTime (0.2 s) plus LoadTime (1 s) before it flies.
+		/// </summary>
+		[Theory]
+		[InlineData(0.1f, true)]
+		[InlineData(1.1f, true)]
+		[InlineData(1.3f, false)]
+		public void TheCanonHoldsTheBallForItsLockAndLoadTime(float seconds, bool held)
+		{
+			Play(LevelName.Batman);
+			Do("touch Momo SpinCanon");
+			Host.RunSeconds(seconds);
+			Assert.Equal(held, Ball.isKinematic);
+			Assert.Equal(held, Ball.velocity == Vector3.zero);
+		}
+
+		/// <summary>
+		/// A disabled, inactive cannon (the gem challenge's, until the owl falls) lets the ball by.
+		/// </summary>
+		[Fact]
+		public void ADisabledCanonDoesNotCatch()
+		{
+			Play(LevelName.Batman);
+			Do("touch Momo GemCanon1", "wait 0.5");
+			Assert.False(Ball.isKinematic);
+		}
+
+		/// <summary>
+		/// The ball going north turns the wheel up past its east side and down past its west side;
+		/// turned down it cranks the elevator below its start.
+		/// </summary>
+		[Theory]
+		[InlineData(-100f, 1)]
+		[InlineData(-120f, -1)]
+		public void TheWheelTurnsWithTheSideTheBallPasses(float x, int sign)
+		{
+			Play(LevelName.Superman);
+			Ball.position = new Vector3(x, 5f, 100f);
+			Ball.velocity = new Vector3(0f, 0f, 100f);
+			Do("touch Momo Wheel");
+			Assert.Equal(sign, System.Math.Sign(Part<Wheel>("Wheel").OutputValue));
+			Do("wait 0.1");
+			Assert.Equal(sign, System.Math.Sign(Part<Elevator>("Elevator").Progress));
+		}
+
+		/// <summary>
+		/// A second slot reached before the ball is back at the start scores nothing and costs no life.
+		/// </summary>
+		[Fact]
+		public void AGuachinkoRoundScoresOnlyItsFirstSlot()
+		{
+			Play(LevelName.Loki);
+			Do("touch Momo Slot1000", "wait 0.1", "touch Momo Slot500", "wait 0.1");
+			Assert.Equal(1000, PointsManager.Instance.TotalPointsLokiLevel);
+			Assert.Equal(2, InventoryManager.Instance.LivesLeft);
+		}
+
+		/// <summary>
+		/// The Guachinko spikes light in random colours; the third hit spike of one colour scores
+		/// that colour's points for each of the three, and a hit spike scores no more.
+		/// </summary>
+		[Fact]
+		public void ThreeHitSpikesOfOneColourScoreTogether()
+		{
+			Play(LevelName.Loki);
+			// Nine spikes in three colours: one colour has at least three.
+			var spikes = Commands.Find("Spikes").GetComponentsInChildren<Renderer>();
+			var colour = spikes.GroupBy(r => r.sharedMaterial.name).First(g => g.Count() >= 3);
+			var three = colour.Take(3).ToArray();
+			int score = Part<SpikeToggleController>("Spikes").spikeColors.First(c => c.normalMaterial.name == colour.Key).score;
+
+			Do("touch Momo " + three[0].name, "touch Momo " + three[1].name, "wait 0.1");
+			Assert.Equal(0, PointsManager.Instance.TotalPointsLokiLevel);
+			Assert.EndsWith("_hit", three[0].sharedMaterial.name);
+			Do("touch Momo " + three[0].name, "touch Momo " + three[2].name, "wait 0.1");
+			Assert.Equal(3 * score, PointsManager.Instance.TotalPointsLokiLevel);
 		}
 	}
 }

@@ -139,7 +139,7 @@ namespace Game.Tests
 			LevelFlowTests.StartFirstLevel();
 			var mandrake = GameManager.Instance.CurrentScoreLevel;
 			Touch("Momo", "TableStar1");
-			PointsManager.Instance.AddPoints(15000);
+			PointsManager.Instance.AddPoints(500);
 
 			Touch("Momo", "LevelEnd");
 			Host.RunSeconds(1f);

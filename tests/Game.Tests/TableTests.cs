@@ -319,7 +319,7 @@ namespace Game.Tests
 		public void TheBallActionsOfTheLevelFsmSwitchTheBall(string action, bool kinematic, BallState activity)
 		{
 			StartAndLaunch();
-			var fsm = ((PlayMakerFSM)Object.FindObjectOfType(typeof(PlayMakerFSM))).Fsm;
+			var fsm = GameObject.Find("LevelFSM").GetComponent<PlayMakerFSM>().Fsm;
 			BallController ball = Ball;
 			FsmStateAction[] actions;
 			switch (action)
@@ -378,7 +378,7 @@ namespace Game.Tests
 		public void SetHUDActiveShowsTheHudWithTheBossBarItNames(BossBarType bar, string shown)
 		{
 			StartAndLaunch();
-			var fsm = ((PlayMakerFSM)Object.FindObjectOfType(typeof(PlayMakerFSM))).Fsm;
+			var fsm = GameObject.Find("LevelFSM").GetComponent<PlayMakerFSM>().Fsm;
 			fsm.AddState("Boss", new SetHUDActive { Activate = true, ShowBossBar = bar });
 			fsm.AddTransition(LevelScene.PlayState, "BOSS", "Boss");
 			HUDController.Instance.Hide();

@@ -74,9 +74,8 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnExit()
 		{
-			// Stops the name at the current index, which was already advanced past the one
-			// playing, so the stopped clip can differ from the playing one.
-			StopAnimation(animations[i]);
+			// The index was already advanced past the name playing, so the one before it is stopped.
+			StopAnimation(animations[(i + animations.Length - 1) % animations.Length]);
 		}
 		
 		void DoPlayAnimation(FsmString animation)

@@ -123,7 +123,7 @@ public class PandaStageOne : FsmStateAction
 	public override void OnExit()
 	{
 		StopAnimation(JuggleAnimations[iteration]);
-		StopAnimation(JuggleAnimations[iteration]);
+		StopAnimation(HitAnimations[iteration]);
         ColliderEnabled(true);
 		if(StickTrigger != null)
 		{
@@ -210,7 +210,7 @@ public class PandaStageOne : FsmStateAction
     void StopAnimation(AnimationClip animation)
     {
         if(PandaModel != null && PandaModel.animation != null)
-            PandaModel.animation.Stop(animation.ToString());
+            PandaModel.animation.Stop(animation.name);
     }
 	
 	void SetWaitTime(float time)
