@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
         void Instance_Completed(EventArgs args)
         {
             if (ArenaWaveGenerator.Instance) {
-                ArenaWaveGenerator.Instance.Failed -= Instance_Completed;
+                ArenaWaveGenerator.Instance.Completed -= Instance_Completed;
 
                 // The final wave sends Endlevel instead of Completed, so the state needs a
                 // transition for both events.
@@ -56,7 +56,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnExit()
         {
             if (ArenaWaveGenerator.Instance) {
-                ArenaWaveGenerator.Instance.Failed -= Instance_Completed;
+                ArenaWaveGenerator.Instance.Completed -= Instance_Completed;
                 ArenaWaveGenerator.Instance.Failed -= Instance_Failed;
             }
         }
