@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -17,11 +16,10 @@ namespace Player
 	/// Every slot of the run (E1..E4, M1..M4, H1..H4) is a pool of two variants of one kind of
 	/// wave; the generator picks one of each. Waves are inactive until started; their parts share
 	/// names across waves (the `touch` command finds the active one) and are taken off the table
-	/// when the wave is over:
+	/// when the wave is over (defeated owls fade away by themselves):
 	/// - targets: "Target1".."TargetN" at z 200 (`touch Momo Target1`);
-	/// - loot boxes: "LootBox1".. at z 220, dropping in and breaking after their hits (touch the box,
-	///   then something else, then the box again); the stars they throw ("ArenaLootStar(Clone)")
-	///   land around them;
+	/// - loot boxes: "LootBox1".. at z 220, breaking after their hits (touch the box, then something
+	///   else, then the box again); the stars they throw ("ArenaLootStar(Clone)") land around them;
 	/// - precision strikes: "StrikeTarget1".. at z 240 under the zone "StrikeZone";
 	/// - guards: "Guard1".. at z 260, dropping in; they can be hit only while confused, that is after
 	///   the ball has been through the drain cannon (`touch Momo Drain`, 3 s; it costs a life);
@@ -62,7 +60,6 @@ namespace Player
 
 			ArenaWaveGenerator generator = ArenaGenerator = Scenes.Child<ArenaWaveGenerator>(arena, "ArenaWaveGenerator");
 			generator.WaveNumberLabel = Scenes.Child<UILabel>(Hud.ArenaBonusHUD, "Wave");
-			generator.TimeLabel = Scenes.Child<UILabel>(Hud.ArenaBonusHUD, "Time");
 
 			GameObject reward = generator.WaveReward = ArenaPart(generator.gameObject, "WaveReward", new Vector3(0f, 5f, 140f), 12f, false);
 			Target rewardTarget = reward.AddComponent<Target>();
@@ -147,15 +144,17 @@ namespace Player
 		private void AddTargets(ArenaWave wave, int count, float z)
 		{
 			var targets = new GameTrigger[count];
+			var parts = new GameObject[count];
 			for (int i = 0; i < count; i++)
 			{
-				Target target = ArenaPart(wave.gameObject, "Target" + (i + 1), Row(i, count, z), 10f, false).AddComponent<Target>();
+				parts[i] = ArenaPart(wave.gameObject, "Target" + (i + 1), Row(i, count, z), 10f, false);
+				Target target = parts[i].AddComponent<Target>();
 				target.Points = 500;
 				target.HitSound = Clip("target_hit");
 				targets[i] = target;
 			}
 			wave.Triggers = targets;
-			wave.RemoveOnWaveFinish = ObjectsOf(targets);
+			wave.RemoveOnWaveFinish = parts;
 		}
 
 		private ArenaWave LootBoxWave(string name, int boxes, int hits)
@@ -168,11 +167,10 @@ namespace Player
 			return wave;
 		}
 
-		/// <summary>A box that drops in and, broken, throws five stars around it and goes.</summary>
+		/// <summary>A box that, broken, throws five stars around it and goes.</summary>
 		private Lootbox LootBox(ArenaWave wave, string name, Vector3 position, int hits)
 		{
 			GameObject go = ArenaPart(wave.gameObject, name, position, 12f, false);
-			go.AddComponent<SpawnObjectWithAnim>();
 			Lootbox box = go.AddComponent<Lootbox>();
 			box.HitsTillBreak = hits;
 			box.MaxStars = 5;
@@ -215,8 +213,8 @@ namespace Player
 					? (Guard)ArenaGuard<HomingGuard>(wave.gameObject, "Guard" + (i + 1), position, heart)
 					: ArenaGuard<Guard>(wave.gameObject, "Guard" + (i + 1), position, heart);
 			}
+			// Defeated, they fade away by themselves; the first one sinks as well.
 			wave.Triggers = guards;
-			wave.RemoveOnWaveFinish = ObjectsOf(guards);
 			return wave;
 		}
 
@@ -289,14 +287,6 @@ namespace Player
 		private static Vector3 Row(int i, int count, float z)
 		{
 			return new Vector3((i - (count - 1) / 2f) * 25f, 5f, z);
-		}
-
-		private static GameObject[] ObjectsOf(GameTrigger[] triggers)
-		{
-			var objects = new List<GameObject>();
-			foreach (GameTrigger trigger in triggers)
-				objects.Add(trigger.gameObject);
-			return objects.ToArray();
 		}
 
 		/// <summary>

@@ -5,7 +5,7 @@ namespace Player
 {
 	/// <summary>
 	/// The Resources prefab "Chapters/Chapter 1": a Chapter with a ScoreLevel for each of its
-	/// levels; Riddler is the bonus run (PointsManager and the level select treat it so). Every
+	/// levels and the cutscene EpisodeOne; Riddler is the bonus run (PointsManager and the level select treat it so). Every
 	/// level unlocks the next; names come from the "Momonga" table.
 	/// </summary>
 	public static class Chapters
@@ -20,6 +20,8 @@ namespace Player
 				chapter.Levels = new List<Level>();
 				for (LevelName id = LevelName.Mandrake; id <= LevelName.Loki; id++)
 				{
+					if (id == LevelName.Wolverine)
+						chapter.Levels.Add(BuildCutscene(chapter));
 					Level level = Scenes.Child<ScoreLevel>(chapter.gameObject, id.ToString());
 					int n = (int)id + 1;
 					level.UniqueID = id;
@@ -47,6 +49,24 @@ namespace Player
 					chapter.Levels[i].Unlocks = i + 1 < chapter.Levels.Count ? new[] { chapter.Levels[i + 1] } : new Level[0];
 				return chapter;
 			});
+		}
+
+		/// <summary>
+		/// The cutscene between Silversurfer and Wolverine: a plain Level playing Scenes.CutsceneScene.
+		/// </summary>
+		private static Level BuildCutscene(Chapter chapter)
+		{
+			Level level = Scenes.Child<Level>(chapter.gameObject, "EpisodeOne");
+			level.UniqueID = LevelName.EpisodeOne;
+			level.LevelNumber = (int)LevelName.EpisodeOne + 1;
+			level.Scene = Scenes.CutsceneScene;
+			level.LevelType = LevelType.Cutscene;
+			level.TranslationFile = "Momonga";
+			level.NameID = "LEVEL_EPISODEONE_NAME";
+			level.DescriptionID = "LEVEL_EPISODEONE_CUTSCENE_DESCRIPTION";
+			level.MusicString = "music_level";
+			level.AmbientString = "ambient_level";
+			return level;
 		}
 	}
 }

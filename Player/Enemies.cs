@@ -216,12 +216,6 @@ namespace Player
 			kuton.KnifeHitSound = Clip("knife_hit");
 			kuton.SlapHit = Clip("slap_hit");
 
-			// The camera shakes when he lands from a dive.
-			if (MomoCam.anim == null)
-				MomoCam.anim = MainCamera.gameObject.AddComponent<Animation>();
-			if (MomoCam.anim.GetClip("CameraShake") == null)
-				EnemyClip(MomoCam.anim, "CameraShake", 0.5f, false);
-
 			if (Table.GetComponentsInChildren<Fry>(true).Length == 0)
 				Scenes.Child<Fry>(Enemies, "Fry").transform.position = new Vector3(60f, 20f, -35f);
 

@@ -15,7 +15,7 @@ namespace Player
 			Prefabs.Clear();
 			EngineLoop.RegisterPlaceholderFolder("Audio", typeof(AudioClip));
 			EngineLoop.RegisterPlaceholderFolder("Materials", typeof(Material));
-			EngineLoop.RegisterPlaceholderFolder("Portraits", typeof(Texture2D));
+			EngineLoop.RegisterPlaceholderFolder("Portraits", typeof(Material));
 			EngineLoop.RegisterPlaceholderFolder("ChallengeAtlasses", typeof(Texture2D));
 
 			EngineLoop.RegisterPrefab("Chapters/Chapter 1", Chapters.BuildChapterOne());

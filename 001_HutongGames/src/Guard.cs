@@ -686,7 +686,7 @@ public class Guard : GameTriggerOnce
         yield return new WaitForSeconds(4f);
         Renderer renderer = GetComponentInChildren<Renderer>();
         float timer = 0;
-        while (timer < DieCurve.length)
+        while (timer < DieCurve[DieCurve.length - 1].time)
         {
             timer += Time.deltaTime;
             if (DieCurve.Evaluate(timer) > 0.5f)
@@ -718,7 +718,7 @@ public class Guard : GameTriggerOnce
         {
             indexs.Add(i);
         }
-        float pieAngle = 360/MaxLoot;
+        float pieAngle = 360f/MaxLoot;
         Vector3 position = GetComponentInChildren<Collider>().transform.position;
         // start dropping using the following algorithm
         for (int i = 0; i < MaxLoot; i++) {

@@ -114,7 +114,7 @@ public class GuardCleanedUp : GameTriggerOnce {
         for(int i = 0; i < MaxStars; i++) {
             indexs.Add(i);
         }
-        float pieAngle = 360/MaxStars;
+        float pieAngle = 360f/MaxStars;
 
         Vector3 position = base.GetComponentInChildren<Collider>().transform.position;
         for(int i = 0; i < MaxStars; i++) {

@@ -113,7 +113,7 @@ public class Lootbox : GameTriggerOnce {
             indexs.Add(i);
         }
         
-        float pieAngle = 360/_numberOfStars;
+        float pieAngle = 360f/_numberOfStars;
         for (int i = 0; i < _numberOfStars; i++) {
             int index = indexs[UnityEngine.Random.Range(0, indexs.Count)];
             indexs.Remove(index);

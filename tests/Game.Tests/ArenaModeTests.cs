@@ -214,16 +214,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ALootBoxDropsInBreaksAfterItsHitsAndThrowsStarsToPickUp()
+		public void ALootBoxBreaksAfterItsHitsAndThrowsStarsToPickUp()
 		{
 			StartArena();
 			PlayTo(1);
 			ArenaWave wave = Generator.CurrentWave;
 			Assert.Contains(wave, Generator.E2);
 			var box = (Lootbox)wave.Triggers[0];
-			Assert.True(box.transform.position.y > 100f);
-			Host.RunSeconds(2f);
-			Assert.Equal(5f, box.transform.position.y, 2);
 
 			for (int i = 1; i < box.HitsTillBreak; i++)
 				Hit(box.gameObject);
@@ -231,8 +228,6 @@ namespace Game.Tests
 			Hit(box.gameObject);
 			Assert.True(box.IsTriggered);
 			Assert.Equal(LevelScene.ArenaLootState, FsmState);
-			// Gone with its wave: it sinks with its colliders off, throwing its stars meanwhile.
-			Assert.False(box.collider.enabled);
 			Host.RunSeconds(2f);
 
 			LootStar star = Object.FindObjectsOfType(typeof(LootStar)).Cast<LootStar>().First(s => s.collider.enabled);
@@ -242,6 +237,39 @@ namespace Game.Tests
 			Assert.Equal(1, box.NumberOfStarsPickedUp);
 			Host.RunSeconds(2f);
 			Assert.False(box.gameObject.activeSelf);
+		}
+
+		/// <summary>
+		/// Owls drop in; they take a hit only once the drain's cannon has confused them. Defeated,
+		/// they fade away, and the first one sinks out of view with its wave.
+		/// </summary>
+		[Fact]
+		public void AnOwlWaveDropsInAndEndsWithTheOwlsHitAfterTheDrainsCannon()
+		{
+			StartArena();
+			PlayTo(3);
+			ArenaWave wave = Generator.CurrentWave;
+			Assert.Contains(wave, Generator.E4);
+			var first = (Guard)wave.Triggers[0];
+			Assert.True(first.transform.position.y > 100f);
+			Host.RunSeconds(2f);
+			Assert.Equal(5f, first.transform.position.y, 2);
+
+			Hit(first.gameObject);
+			Assert.False(first.Defeated);
+			int lives = InventoryManager.Instance.LivesLeft;
+			Touch("Drain");
+			Host.RunSeconds(3f);
+			Assert.Equal(lives - 1, InventoryManager.Instance.LivesLeft);
+			foreach (GameTrigger owl in wave.Triggers)
+				Hit(owl.gameObject);
+
+			Assert.All(wave.Triggers, owl => Assert.True(((Guard)owl).Defeated));
+			Assert.Equal(LevelScene.ArenaLootState, FsmState);
+			Host.RunSeconds(2.5f);
+			Assert.Equal(5f - 100f, first.transform.position.y, 0);
+			Host.RunSeconds(4f);
+			Assert.All(wave.Triggers, owl => Assert.False(owl.gameObject.activeSelf));
 		}
 
 		/// <summary>

@@ -14,7 +14,7 @@ namespace Game.Tests
 
 			Assert.Equal("Main", Application.loadedLevelName);
 			Assert.NotNull(GameManager.Instance);
-			Assert.Equal(13, GameManager.Instance.Levels.Length);
+			Assert.Equal(14, GameManager.Instance.Levels.Length);
 			Assert.Equal(13, GameManager.Instance.ScoreLevels.Length);
 			Assert.False(GameManager.Instance.GetLevel(LevelName.Mandrake).Locked);
 			Assert.True(GameManager.Instance.GetLevel(LevelName.Superman).Locked);

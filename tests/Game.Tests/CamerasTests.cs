@@ -134,7 +134,9 @@ namespace Game.Tests
 			Play(LevelName.Mandrake);
 			Camera main = MainCamera.GetComponent<Camera>();
 			Camera overview = Commands.Find("OverviewCamera").GetComponent<Camera>();
-			Assert.False(Fade.color.a > 0f && Commands.Find("FadeTexture").activeInHierarchy);
+			// The level's fade-in from black (1 s) is over.
+			Assert.False(Commands.Find("FadeTexture").activeInHierarchy);
+			Assert.InRange(Fade.color.a, 0f, 0.01f);
 
 			Do("touch Momo OverviewSwitch");
 			Assert.Equal(LevelScene.CameraOverviewState, CameraState);

@@ -22,39 +22,7 @@ namespace Game.Tests
 
 		static void Boot()
 		{
-			Host.Prepare(TestWorld.NewPrefsFile());
-			AddTheCutsceneLevelUntilTheChapterHoldsIt();
-			EngineLoop.LoadFirstScene(Host.BootScene);
-			for (int i = 0; i < 2000 && (Application.loadedLevelName == Host.BootScene || Application.isLoadingLevel); i++)
-				Host.Step();
-			Host.RunSeconds(1f);
-		}
-
-		/// <summary>
-		/// Chapter 1's cutscene level between Silversurfer and Wolverine, as Player/Chapters.cs is
-		/// to hold it; added here while it does not.
-		/// </summary>
-		static void AddTheCutsceneLevelUntilTheChapterHoldsIt()
-		{
-			var chapter = (Chapter)Resources.Load("Chapters/Chapter 1", typeof(Chapter));
-			if (chapter.Levels.Exists(l => l.UniqueID == LevelName.EpisodeOne))
-				return;
-			EngineLoop.BuildAsset(() =>
-			{
-				Level level = Scenes.Child<Level>(chapter.gameObject, "EpisodeOne");
-				level.UniqueID = LevelName.EpisodeOne;
-				level.LevelNumber = (int)LevelName.EpisodeOne + 1;
-				level.Scene = Scenes.CutsceneScene;
-				level.LevelType = LevelType.Cutscene;
-				level.TranslationFile = "Momonga";
-				level.NameID = "LEVEL_EPISODEONE_NAME";
-				level.DescriptionID = "LEVEL_EPISODEONE_CUTSCENE_DESCRIPTION";
-				int at = chapter.Levels.FindIndex(l => l.UniqueID == LevelName.Wolverine);
-				chapter.Levels.Insert(at, level);
-				chapter.Levels[at - 1].Unlocks = new[] { level };
-				level.Unlocks = new[] { chapter.Levels[at + 1] };
-				return level;
-			});
+			Host.Boot(TestWorld.NewPrefsFile());
 		}
 
 		static void Do(params string[] lines)

@@ -183,7 +183,8 @@ namespace Game.Tests
 
 			// Staying in the zone while an owl of the wave stands sends nothing more.
 			Do("wait 3");
-			Assert.False(second.gameObject.GetComponentInChildren<Collider>().gameObject.activeInHierarchy && second.Landed);
+			Assert.False(second.FindChild("Bone_Hip").activeSelf);
+			Assert.False(stalker.FindChild("Bone_Hip").activeSelf);
 
 			Do(ConfuseOwls, "touch Momo DropOwl1", "wait 0.5");
 			Assert.True(first.Defeated);
@@ -350,9 +351,8 @@ namespace Game.Tests
 			while (panda.LivesLeft > 0)
 			{
 				HitStick();
-				Assert.Contains(Commands.Find("PandaPole1").transform.position.x == panda.transform.position.x
-					|| Commands.Find("PandaPole2").transform.position.z == panda.transform.position.z
-					|| Commands.Find("PandaPole3").transform.position.x == panda.transform.position.x, new[] { true });
+				// It juggles, and can be hit, only on a pole.
+				Assert.Contains(panda.transform.position, Enumerable.Range(1, 3).Select(i => Commands.Find("PandaPole" + i).transform.position));
 				Do("wait 1.1");
 			}
 			Do("wait 0.5");
@@ -420,7 +420,7 @@ namespace Game.Tests
 					owl.BeginConfusion();
 					origin = owl.GetComponentInChildren<Collider>().transform.position;
 					owl.GetHit();
-					stars = Dropped(owl.gameObject, origin);
+					stars = Dropped(origin);
 					break;
 				}
 				case "GuardCleanedUp":
@@ -443,7 +443,7 @@ namespace Game.Tests
 					Host.Step();
 					origin = go.transform.position;
 					guard.SetState(GuardState.Defeated);
-					stars = Dropped(go, origin);
+					stars = Dropped(origin);
 					break;
 				}
 				case "Kuton":
@@ -453,7 +453,7 @@ namespace Game.Tests
 					Assert.Equal(KutonState.Vulnerable, kuton.State);
 					origin = kuton.transform.position;
 					kuton.KutonHit();
-					stars = Dropped(kuton.gameObject, origin);
+					stars = Dropped(origin);
 					break;
 				}
 				default:
@@ -469,7 +469,7 @@ namespace Game.Tests
 					go.SetActive(true);
 					origin = go.transform.position;
 					go.SendMessage("OnCollisionEnter");
-					stars = Dropped(go, origin);
+					stars = Dropped(origin);
 					break;
 				}
 			}
@@ -484,8 +484,8 @@ namespace Game.Tests
 				Assert.InRange(angles[k], k * 360.0 / 7 - 0.2, k * 360.0 / 7 + 0.2);
 		}
 
-		/// <summary>The stars the dropper's pool let go of, once all are out and on their way.</summary>
-		static LootStar[] Dropped(GameObject dropper, Vector3 origin)
+		/// <summary>The stars let go of near origin, once all are out and on their way.</summary>
+		static LootStar[] Dropped(Vector3 origin)
 		{
 			Host.RunSeconds(0.9f);
 			return UnityEngine.Object.FindObjectsOfType(typeof(LootStar)).Cast<LootStar>()

@@ -123,7 +123,7 @@ public class PandaStageOne : FsmStateAction
 	public override void OnExit()
 	{
 		StopAnimation(JuggleAnimations[iteration]);
-		StopAnimation(JuggleAnimations[iteration]);
+		StopAnimation(HitAnimations[iteration]);
         ColliderEnabled(true);
 		if(StickTrigger != null)
 		{
