@@ -230,6 +230,7 @@ namespace Player
 			root.AddComponent<VictoryPanelButtonController>();
 			panel.BlurryBackground = Scenes.Child<UITexture>(root, "BlurryBackground");
 			panel.MomoAnim = Scenes.Child<Animation>(root, "Momo");
+			panel.MomoAnim.playAutomatically = false;
 			foreach (string clip in new[] { "victory jump", "ballform to hitdown", "hitdown to ballform", "ballform to idle", "idle IK" })
 				LevelScene.AddClip(panel.MomoAnim, clip, 0.5f);
 
