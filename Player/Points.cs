@@ -180,22 +180,8 @@ namespace Player
 		/// </summary>
 		private static GameObject BuildPandaVictoryPanel()
 		{
-			GameObject root = new GameObject("VictoryPanelRiddler");
-			var panel = root.AddComponent<PandaVictoryPanelController>();
-			root.AddComponent<VictoryPanelButtonController>();
-			Scenes.Label(root, "VictoryLabel", "Momonga", "VICTORY_TITLE");
-			panel.DistanceLabel = Scenes.Child<UILabel>(root, "Distance");
-			panel.TotalScoreLabel = Scenes.Child<UILabel>(root, "TotalScore");
-			panel.Star1 = Sprite(root, "Star1", "star");
-			panel.Star2 = Sprite(root, "Star2", "star");
-			panel.Star3 = Sprite(root, "Star3", "star");
-			panel.NewHighscore = Sprite(root, "NewHighscore", "new_highscore");
-			panel.NewHighScoreLabel = Scenes.Label(root, "NewHighscoreLabel", "Momonga", "NEW_HIGHSCORE");
-			panel.BtnOK = Scenes.Button(root, "OKButton", root, "OnOKClick", "MENU_OK");
-			Scenes.Button(root, "RestartButton", root, "OnRestartClick", "MENU_RESTART");
-			panel.PointsCounter = LevelScene.Clip("points_counter", 0.2f);
-			panel.TotalPointsEnd = LevelScene.Clip("total_points_end");
-			return root;
+			return BuildScoreVictoryPanel<PandaVictoryPanelController>("VictoryPanelRiddler",
+				(root, panel) => panel.DistanceLabel = Scenes.Child<UILabel>(root, "Distance"));
 		}
 
 		/// <summary>
@@ -203,10 +189,22 @@ namespace Player
 		/// </summary>
 		private static GameObject BuildLokiVictoryPanel()
 		{
-			GameObject root = new GameObject("VictoryPanelLoki");
-			var panel = root.AddComponent<LokiVictoryPanelController>();
+			return BuildScoreVictoryPanel<LokiVictoryPanelController>("VictoryPanelLoki", null);
+		}
+
+		/// <summary>
+		/// A victory screen that only counts the score (ScoreVictoryPanelController); addLabels, if
+		/// given, adds the panel's own labels under its title.
+		/// </summary>
+		private static GameObject BuildScoreVictoryPanel<T>(string name, System.Action<GameObject, T> addLabels)
+			where T : ScoreVictoryPanelController<T>
+		{
+			GameObject root = new GameObject(name);
+			var panel = root.AddComponent<T>();
 			root.AddComponent<VictoryPanelButtonController>();
 			Scenes.Label(root, "VictoryLabel", "Momonga", "VICTORY_TITLE");
+			if (addLabels != null)
+				addLabels(root, panel);
 			panel.TotalScoreLabel = Scenes.Child<UILabel>(root, "TotalScore");
 			panel.Star1 = Sprite(root, "Star1", "star");
 			panel.Star2 = Sprite(root, "Star2", "star");

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// Victory panel of the Panda run (LevelName.Riddler, prefab "GUI/VictoryPanelRiddler"). It shows
@@ -7,126 +6,14 @@ using System.Collections;
 /// PointsManager.TotalPointsBonusLevel) while lighting the stars it earns, then waits for OK before
 /// handing back to IngameGUIControllerNgui. The first OK or submit only ends the count.
 /// </summary>
-public class PandaVictoryPanelController : UIPanelController<PandaVictoryPanelController>
+public class PandaVictoryPanelController : ScoreVictoryPanelController<PandaVictoryPanelController>
 {
 	public UILabel DistanceLabel;
-	public UILabel TotalScoreLabel;
 
-	public UISprite Star1;
-	public UISprite Star2;
-	public UISprite Star3;
-
-	public UISprite NewHighscore;
-	public UILabel NewHighScoreLabel;
-
-	/// <summary>
-	/// Selected when the panel opens, so keyboard and pad can press it.
-	/// </summary>
-	public GameObject BtnOK;
-
-	public AudioClip PointsCounter;
-	public AudioClip TotalPointsEnd;
-
-	public float CountTime = 2f;
-
-	private float timer;
-	private bool okClicked;
-
-	private void Update()
-	{
-		// Submit jumps the count to its end.
-		if (!Hidden && GameInput.Instance.SubmitButtonDown)
-			timer = CountTime;
-	}
-
-	public override void Show()
-	{
-		base.Show();
-		StartCoroutine(victorySequence());
-	}
-
-	private IEnumerator victorySequence()
+	protected override int ReadTotal()
 	{
 		int total = SingletonMonoBehaviour<PointsManager>.Instance.TotalPointsBonusLevel;
 		DistanceLabel.text = SingletonMonoBehaviour<PointsManager>.Instance.TraveledDistance.ToString();
-		NewHighscore.enabled = false;
-		NewHighScoreLabel.enabled = false;
-		UICamera.selectedObject = BtnOK;
-
-		yield return StartCoroutine(countScore(total));
-		showFinalScore(total);
-		yield return StartCoroutine(waitForOKClick());
-
-		SingletonMonoBehaviour<IngameGUIControllerNgui>.Instance.OnOKClickFromVictory();
-	}
-
-	private IEnumerator countScore(int total)
-	{
-		timer = 0f;
-		playSound(PointsCounter, true);
-		while (timer < CountTime)
-		{
-			// An OK during the count only ends the count.
-			if (okClicked)
-			{
-				okClicked = false;
-				break;
-			}
-			timer += Time.deltaTime;
-			// Rounded to the nearest whole point.
-			setScore((int)(total * Mathf.Clamp01(timer / CountTime) + 0.5f));
-			yield return null;
-		}
-		stopSound(PointsCounter);
-	}
-
-	private void showFinalScore(int total)
-	{
-		setScore(total);
-		playSound(TotalPointsEnd, false);
-		if (SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel.NewHighscore)
-		{
-			NewHighscore.enabled = true;
-			NewHighScoreLabel.enabled = true;
-		}
-	}
-
-	/// <summary>
-	/// A star lights once the shown score reaches its requirement, as the level awards it.
-	/// </summary>
-	private void setScore(int points)
-	{
-		ScoreLevel level = SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel;
-		TotalScoreLabel.text = points.ToString();
-		Star1.enabled = level.WouldUnlockOneStar(points);
-		Star2.enabled = level.WouldUnlockTwoStars(points);
-		Star3.enabled = level.WouldUnlockThreeStars(points);
-	}
-
-	/// <summary>
-	/// Sent by the OK button.
-	/// </summary>
-	public void OnOKClick()
-	{
-		okClicked = true;
-	}
-
-	private IEnumerator waitForOKClick()
-	{
-		while (!okClicked)
-			yield return null;
-		okClicked = false;
-	}
-
-	private void playSound(AudioClip clip, bool loop)
-	{
-		if (clip != null)
-			SingletonMonoBehaviour<AudioManager>.Instance.Play(clip, loop, this);
-	}
-
-	private void stopSound(AudioClip clip)
-	{
-		if (clip != null)
-			SingletonMonoBehaviour<AudioManager>.Instance.Stop(clip, this);
+		return total;
 	}
 }

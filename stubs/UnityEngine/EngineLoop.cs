@@ -74,6 +74,7 @@ namespace UnityEngine
 			Screen.Reset();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			PlayerPrefs.Forget();
+			EngineSettings.Reset();
 			QuitRequested = false;
 			s_QuitHandled = false;
 			s_LoadedLevelName = string.Empty;
