@@ -38,12 +38,13 @@ namespace Player
 		static partial void RegisterDialogue();
 
 		/// <summary>
-		/// The boot scene: LoadGame, with its time limit off as the scene sets it.
+		/// The boot scene: LoadGame, with its time limit off as the scene sets it, and InitGame.
 		/// </summary>
 		private static void BuildBoot()
 		{
 			var go = new GameObject("LoadGame");
 			go.AddComponent<LoadGame>().timeLimited = false;
+			go.AddComponent<InitGame>();
 		}
 
 		/// <summary>

@@ -11,6 +11,7 @@ public class InitGame : MonoBehaviour
 
     void Awake()
     {
+        SetResolutionTextures();
     }
 
     void SetResolutionTextures()

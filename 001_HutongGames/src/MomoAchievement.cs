@@ -38,9 +38,11 @@ public class MomoAchievement : MonoBehaviour
         }
     }
 
+    private float _progress;
+
     /// <summary>
     /// Percentage from 0 to 100. Example: count 7 against target 10 gives 70; a target of 0 or
-    /// below, or no stat, gives 0.
+    /// below, or no stat, gives the progress set through UpdateProgress and AddProgress.
     /// </summary>
     public float progress
     {
@@ -50,7 +52,7 @@ public class MomoAchievement : MonoBehaviour
                 return 100f;
             
             if (target <= 0 || _stat == null)
-                return 0f;
+                return _progress;
 
             float progress = ((float)_stat.count / (float)target) * 100f;
             if (progress > 100f)
@@ -111,10 +113,12 @@ public class MomoAchievement : MonoBehaviour
 
 	protected void UpdateProgress(float newProgress)
 	{
+		_progress = Mathf.Clamp(newProgress, 0f, 100f);
 	}
 
 	protected void AddProgress(float addedProgress)
 	{
+		UpdateProgress(_progress + addedProgress);
 	}
 
 }

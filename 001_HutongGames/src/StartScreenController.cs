@@ -339,6 +339,7 @@ public class StartScreenController : UIPanelController<StartScreenController> {
 	}
 
     public void OnMoregamesButtonClicked() {
+        Application.OpenURL(gamesByPaladinOnAppStoreURL);
     }
 
     public void OnFacebookButtonClicked() {

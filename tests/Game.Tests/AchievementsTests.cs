@@ -137,15 +137,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnAchievementWithoutAStatHasNoProgressUntilUnlocked()
+		public void AnAchievementWithoutAStatCountsItsOwnProgressAndUnlocksAtAHundred()
 		{
 			Host.Boot(TestWorld.NewPrefsFile());
 			MomoAchievement hitman = AchievementManager.Instance.GetMomoAchievement("hitman");
-
 			Assert.Null(hitman.stat);
-			Assert.Equal(0f, hitman.progress);
-			AchievementManager.Instance.UnlockAchievement(hitman);
-			Assert.Equal(100f, hitman.progress);
+
+			for (int i = 0; i < 99; i++)
+				hitman.OnTargetHit();
+			Host.Step();
+			Assert.Equal(99f, hitman.progress, 3);
+			Assert.False(hitman.unlocked);
+
+			hitman.OnTargetHit();
+			hitman.OnTargetHit();
+			Host.Step();
+			bool onSteam;
+			SteamUserStats.GetAchievement("hitman", out onSteam);
+			Assert.True(hitman.unlocked);
+			Assert.True(onSteam);
 		}
 
 		[Theory]

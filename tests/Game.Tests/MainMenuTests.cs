@@ -113,6 +113,15 @@ namespace Game.Tests
 			Assert.NotNull(Commands.Find("PlayButton"));
 		}
 
+		[Fact]
+		public void TheMoreGamesButtonOpensTheStudiosGames()
+		{
+			Boot(TestWorld.NewPrefsFile());
+			Run("click MarketplaceButton");
+			Run("wait 1");
+			Assert.Contains("Application.OpenURL: https://itunes.apple.com/en/artist/example-studio/id365722946" + Environment.NewLine, Log("click MoregamesButton"));
+		}
+
 		[Theory]
 		[InlineData("TwitterButton", "Twitter", "https://twitter.com/examplestudio")]
 		[InlineData("FacebookButton", "Facebook", "http://www.facebook.com/examplestudio")]
