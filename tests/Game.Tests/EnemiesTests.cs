@@ -528,5 +528,35 @@ namespace Game.Tests
 			Assert.Equal("Done", fsm.Fsm.ActiveState.Name);
 			Assert.False(anim.IsPlaying("hit left"));
 		}
+
+		/// <summary>
+		/// When PandaStageThree is left, its juggle on the pole stops.
+		/// </summary>
+		[Fact]
+		public void PandaStageThreeStopsItsJuggleWhenLeft()
+		{
+			LevelFlowTests.Boot();
+			GameManager.Instance.StartLevel(GameManager.Instance.GetLevel(LevelName.Aquaman));
+			Host.RunSeconds(6f);
+			Panda panda = Panda.Instance;
+			Animation anim = panda.animation;
+			var juggle = anim.GetClip("juggle left");
+			var fsm = new GameObject("PandaFSM").AddComponent<PlayMakerFSM>();
+			fsm.Fsm.AddState("Three", new PandaStageThree
+			{
+				PandaModel = panda.gameObject, lookAtTarget = panda.gameObject, StickTrigger = Find<CollisionTrigger>("PandaStick"),
+				CharacterJuggleTime = 4f, JuggleAnimation = juggle, HitAnimation = anim.GetClip("hit left"), CharacterJumpTime = 2f,
+				numberOfJumps = 0, JumpAnimations = new[] { juggle }, playMode = PlayMode.StopAll,
+				jumpObjects = new[] { new GameObject("Pole1"), new GameObject("Pole2"), new GameObject("Pole3") },
+			});
+			fsm.Fsm.AddState("Done");
+			fsm.Fsm.AddTransition("Three", "LEAVE", "Done");
+			fsm.Fsm.Start();
+			Host.Step();
+			Assert.True(anim.IsPlaying("juggle left"));
+
+			fsm.Fsm.Event("LEAVE");
+			Assert.False(anim.IsPlaying("juggle left"));
+		}
 	}
 }

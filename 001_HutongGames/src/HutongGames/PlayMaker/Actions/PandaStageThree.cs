@@ -163,7 +163,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			if (PandaModel != null && PandaModel.animation != null)
 			{
-				PandaModel.animation.Stop(animation.ToString());
+				PandaModel.animation.Stop(animation.name);
 			}
 		}
 		
