@@ -80,6 +80,13 @@ namespace Player
 			super.NumberOfAimedShotsScalar = super.NumberOfRapidShotsScalar = 1.5f;
 			Add<DontLoseLifeChallenge>(c, l, 5, "DONT_LOSE_LIFE");
 
+			l = LevelName.Hulk;
+			Add<LevelCompleteChallenge>(c, l, 1, "LEVEL_COMPLETE");
+			Add<GetAllStarsChallenge>(c, l, 2, "GET_ALL_STARS");
+			Add<EfficiencyChallenge>(c, l, 3, "EFFICIENCY").targetAmount = 35;
+			Add<SpeedChallenge>(c, l, 4, "SPEED").TargetTime = 110;
+			Add<DontLoseLifeChallenge>(c, l, 5, "DONT_LOSE_LIFE");
+
 			// The bonus run: no table, only the run's clock, points and lives.
 			l = LevelName.Riddler;
 			Add<LevelCompleteChallenge>(c, l, 1, "LEVEL_COMPLETE");

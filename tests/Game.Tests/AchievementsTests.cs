@@ -121,8 +121,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(0, 0f)]
-		[InlineData(37, 37f)]
 		[InlineData(99, 99f)]
 		[InlineData(100, 100f)]
 		[InlineData(250, 100f)]

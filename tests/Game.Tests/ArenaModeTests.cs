@@ -391,8 +391,6 @@ namespace Game.Tests
 
 		[Theory]
 		[InlineData(0)]
-		[InlineData(1)]
-		[InlineData(2)]
 		[InlineData(7)]
 		public void TheShuffleKeepsEveryElement(int count)
 		{

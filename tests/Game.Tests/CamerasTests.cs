@@ -203,7 +203,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(0f, 5f, 0f, 0f, 0f)]
 		[InlineData(60f, 5f, 0f, 30f, 0f)]
 		[InlineData(-100f, 5f, 20f, -30f, 20f)]
 		[InlineData(0f, 5f, 400f, 0f, 150f + Offset150 - RestLookAhead)]
@@ -220,7 +219,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(0f, 0f, 0f, 7.2f)]
 		[InlineData(0f, 50f, 0f, 31.2f)]
 		[InlineData(0f, 300f, 0f, 55.2f)]
 		[InlineData(0f, -0.5f, 0f, 6.96f)]

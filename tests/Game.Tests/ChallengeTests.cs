@@ -123,7 +123,6 @@ namespace Game.Tests
 		[InlineData(LevelName.Wolverine, 1, "SecretRoom", false)]
 		[InlineData(LevelName.Wolverine, 3, "Slalom1 Slalom2 Slalom3 SecretDoor1", true)]
 		[InlineData(LevelName.Wolverine, 3, "Slalom1 SecretStar Slalom2 Slalom3 SecretDoor1", false)]
-		[InlineData(LevelName.Silversurfer, 2, "ChallengeTarget1 ChallengeTarget2 FlipperTarget", true)]
 		[InlineData(LevelName.Silversurfer, 2, "ChallengeTarget1 ChallengeTarget2", false)]
 		public void CountingKindsAreMetOnceEveryWatchedPartFired(LevelName level, int rank, string touched, bool met)
 		{

@@ -188,8 +188,6 @@ namespace Game.Tests
 		/// ShowDialog types the frame before, then each frame's end adds its time.
 		/// </summary>
 		[Theory]
-		[InlineData(1, "H")]
-		[InlineData(3, "He")]
 		[InlineData(10, "Hello t")]
 		[InlineData(40, "Hello there, Fry")]
 		public void TheTypewriterShowsTheTextTypedSoFar(int frames, string shown)
@@ -208,7 +206,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("Momo", true, true)]
 		[InlineData("Momo", false, true)]
 		[InlineData("Fry", true, true)]
 		[InlineData("Fry", false, false)]

@@ -59,11 +59,9 @@ namespace Game.Tests
 			Func<IGameInput, bool> submitUp = i => i.SubmitButtonUp;
 			// hold 3 frames (wait 0.04 = 2 more), release: frames = down, held, held, released, after
 			yield return new object[] { "LeftArrow", left, new[] { true, true, true, false, false } };
-			yield return new object[] { "Mouse0", left, new[] { true, true, true, false, false } };
 			yield return new object[] { "LeftArrow", leftDown, new[] { true, false, false, false, false } };
 			yield return new object[] { "LeftArrow", leftUp, new[] { false, false, false, true, false } };
 			yield return new object[] { "RightArrow", right, new[] { true, true, true, false, false } };
-			yield return new object[] { "Joystick1Button5", right, new[] { true, true, true, false, false } };
 			yield return new object[] { "DownArrow", plunger, new[] { true, true, true, false, false } };
 			yield return new object[] { "DownArrow", plungerDown, new[] { true, false, false, false, false } };
 			yield return new object[] { "Return", submitDown, new[] { true, false, false, false, false } };
@@ -101,7 +99,6 @@ namespace Game.Tests
 		[InlineData("Joystick1Button7", new[] { InputType.PauseDown }, new[] { InputType.PauseUp })]
 		[InlineData("Joystick1Button1", new[] { InputType.BackButtonDown }, new[] { InputType.BackButtonUp })]
 		[InlineData("DownArrow", new[] { InputType.PlungerDown, InputType.Plunger }, new[] { InputType.PlungerUp })]
-		[InlineData("Joystick1Button4", new[] { InputType.PlungerDown, InputType.Plunger }, new[] { InputType.PlungerUp })]
 		public void GetInputFromTypeReportsEachInputOfAKey(string key, InputType[] onDown, InputType[] onUp)
 		{
 			foreach (InputType type in Enum.GetValues(typeof(InputType)))

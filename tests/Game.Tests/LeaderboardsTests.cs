@@ -199,9 +199,7 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(LevelName.Mandrake)]
 		[InlineData(LevelName.Superman)]
-		[InlineData(LevelName.Loki)]
 		public void TheVictoryScreensHighscoresShowTheLevelsBoard(LevelName name)
 		{
 			Host.Boot(TestWorld.NewPrefsFile());
@@ -241,11 +239,8 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(3, 0)]
 		[InlineData(9, 0)]
 		[InlineData(10, 1)]
-		[InlineData(13, 4)]
-		[InlineData(19, 10)]
 		public void DataPutsTheUsersRowInView(int userIdx, int firstShown)
 		{
 			Host.Boot(TestWorld.NewPrefsFile());

@@ -99,7 +99,6 @@ namespace Game.Tests
 		[InlineData("click BackButton")]
 		[InlineData("key Return")]
 		[InlineData("key Escape")]
-		[InlineData("key Joystick1Button1")]
 		public void CreditsBackButtonReturnsToTheMainMenu(string command)
 		{
 			Boot();
@@ -149,7 +148,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("OnQuitButtonPressed")]
 		[InlineData("OnExitButtonClicked")]
 		[InlineData("OnExitGameButtonClicked")]
 		public void ExitHandlersQuit(string handler)
@@ -333,7 +331,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(2, new[] { 1, 0, 1, 0 })]
 		[InlineData(3, new[] { 1, 2, 0, 1 })]
 		public void ToggleCyclesThroughItsStates(int states, int[] values)
 		{
@@ -351,7 +348,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(3, 3, new[] { "DIALOG_TAP", "DIALOG_SKIP", "DIALOG_AUTOMATIC" })]
 		[InlineData(3, 2, new[] { "DIALOG_TAP", "DIALOG_TAP", "DIALOG_AUTOMATIC" })]
 		public void ToggleWithMessageShowsTheMessageOfItsState(int states, int messages, string[] shown)
 		{

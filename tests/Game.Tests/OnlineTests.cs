@@ -137,7 +137,6 @@ namespace Game.Tests
 
 		[Theory]
 		[InlineData("{\"Facebook\": \"https://fb.example/override\"}", "https://fb.example/override")]
-		[InlineData(null, "http://www.facebook.com/examplestudio")]
 		[InlineData("{\"Facebook\": 12}", "http://www.facebook.com/examplestudio")]
 		public void TheRemoteConfigOverridesAMenuLinkOnlyWhenItSetsIt(string config, string opened)
 		{

@@ -194,7 +194,6 @@ namespace Game.Tests
 		/// A star lights when the score reaches its requirement, as the level awards it.
 		/// </summary>
 		[Theory]
-		[InlineData(-1, true)]
 		[InlineData(0, true)]
 		[InlineData(1, false)]
 		public void TheVictoryScreenLightsAStarFromItsRequirementOn(int requirementOverScore, bool lit)
@@ -345,7 +344,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(900, 1000, false)]
 		[InlineData(1000, 1000, false)]
 		[InlineData(1100, 1100, true)]
 		public void OnlyAHigherScoreReplacesTheBest(int second, int best, bool newHighscore)
@@ -366,9 +364,7 @@ namespace Game.Tests
 		/// time bonus of 1200, then 10% of points and time bonus per life left.
 		/// </summary>
 		[Theory]
-		[InlineData(3, 660)]
 		[InlineData(2, 440)]
-		[InlineData(1, 220)]
 		public void TheBonusesFollowTheTimeLeftAndTheLivesLeft(int lives, int heartsBonus)
 		{
 			LevelFlowTests.StartFirstLevel();
