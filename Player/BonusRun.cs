@@ -183,13 +183,8 @@ namespace Player
 		{
 			return EngineLoop.BuildAsset(() =>
 			{
-				var ball = new GameObject("MomoBall");
-				ball.layer = BallLayer;
-				ball.tag = "Momo";
-				var body = ball.AddComponent<Rigidbody>();
-				body.isKinematic = true;
-				body.useGravity = false;
-				ball.AddComponent<SphereCollider>().radius = 5f;
+				Rigidbody body = NewBallBody();
+				GameObject ball = body.gameObject;
 
 				var roller = Scenes.Child<Roller>(ball, "MomoWithAnims");
 				roller.Pinball = body;

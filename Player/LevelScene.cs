@@ -221,15 +221,9 @@ namespace Player
 		{
 			return EngineLoop.BuildAsset(() =>
 			{
-				var ball = new GameObject("MomoBall");
-				ball.layer = BallLayer;
-				ball.tag = "Momo";
-				var body = ball.AddComponent<Rigidbody>();
-				// Held still until the level's FSM activates it; no floor holds it, so no gravity.
-				body.isKinematic = true;
-				body.useGravity = false;
+				Rigidbody body = NewBallBody();
+				GameObject ball = body.gameObject;
 				body.drag = 0.2f;
-				ball.AddComponent<SphereCollider>().radius = 5f;
 				// BallInAirControl sets its force; it stays off, as there is no slope to roll down.
 				ball.AddComponent<ConstantForce>().enabled = false;
 				ball.AddComponent<BallInAirControl>();
@@ -246,6 +240,22 @@ namespace Player
 					AddClip(animation, clip, 0.5f);
 				return ball;
 			});
+		}
+
+		/// <summary>
+		/// A physics ball "MomoBall" tagged "Momo" on the ball layer, with a sphere collider: held
+		/// still (kinematic) until something moves it, and without gravity, as no floor holds it.
+		/// </summary>
+		public static Rigidbody NewBallBody()
+		{
+			var ball = new GameObject("MomoBall");
+			ball.layer = BallLayer;
+			ball.tag = "Momo";
+			var body = ball.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			ball.AddComponent<SphereCollider>().radius = 5f;
+			return body;
 		}
 
 		private void BuildUi()

@@ -181,27 +181,19 @@ namespace HutongGames.PlayMaker
 
 		internal void Update()
 		{
-			FsmState state = ActiveState;
-			if (state == null)
-			{
-				return;
-			}
-			int entry = entryCount;
-			foreach (FsmStateAction action in state.Actions)
-			{
-				if (!action.Finished)
-				{
-					action.OnUpdate();
-					if (entryCount != entry)
-					{
-						return;
-					}
-				}
-			}
-			CheckFinished();
+			RunActions(action => action.OnUpdate());
 		}
 
 		internal void FixedUpdate()
+		{
+			RunActions(action => action.OnFixedUpdate());
+		}
+
+		/// <summary>
+		/// Runs step on each unfinished action of the active state, stopping if one of them leaves
+		/// the state, then sends FINISHED once all are done.
+		/// </summary>
+		private void RunActions(System.Action<FsmStateAction> step)
 		{
 			FsmState state = ActiveState;
 			if (state == null)
@@ -213,7 +205,7 @@ namespace HutongGames.PlayMaker
 			{
 				if (!action.Finished)
 				{
-					action.OnFixedUpdate();
+					step(action);
 					if (entryCount != entry)
 					{
 						return;
