@@ -7,9 +7,6 @@ using UnityEngine;
 /// </summary>
 public class Fry : SingletonMonoBehaviour<Fry>
 {
-	/// <summary>
-	/// Following: how far behind and above the ball he flies.
-	/// </summary>
 	public float FollowDistance = 25f;
 	public float FollowHeight = 15f;
 
@@ -75,9 +72,6 @@ public class Fry : SingletonMonoBehaviour<Fry>
 		state = FryState.Following;
 	}
 
-	/// <summary>
-	/// Flies at Kuton and circles him until FollowMomo is called.
-	/// </summary>
 	public void AttackCommander()
 	{
 		state = FryState.AttackingBoss;
@@ -108,9 +102,6 @@ public class Fry : SingletonMonoBehaviour<Fry>
 		state = FryState.Following;
 	}
 
-	/// <summary>
-	/// The ball's physics object, looked up the first time it is needed.
-	/// </summary>
 	bool findMomo()
 	{
 		if (momo == null)
