@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Fry, the companion. He flies after the ball (Following), circles Kuton while the boss is
-/// vulnerable (AttackingBoss, set by Kuton through AttackCommander), and takes a set place around
-/// the ball during dialogues (Talking).
+/// Fry, the companion. He flies after the ball (Following), circles a confused owl until it is
+/// defeated or its confusion ends (AttackingGuard), circles Kuton while the boss is vulnerable
+/// (AttackingBoss, set by Kuton through AttackCommander), and takes a set place around the ball
+/// during dialogues (Talking).
 /// </summary>
 public class Fry : SingletonMonoBehaviour<Fry>
 {
@@ -16,7 +17,7 @@ public class Fry : SingletonMonoBehaviour<Fry>
 	public float Smoothing = 3f;
 
 	/// <summary>
-	/// Attacking the boss: radius, height and speed (degrees per second) of his circle around it.
+	/// Attacking: radius, height and speed (degrees per second) of his circle around the owl or boss.
 	/// </summary>
 	public float AttackRadius = 15f;
 	public float AttackHeight = 10f;
@@ -24,6 +25,7 @@ public class Fry : SingletonMonoBehaviour<Fry>
 
 	private FryState state = FryState.Following;
 	private GameObject momo;
+	private Guard target;
 	private float attackAngle;
 	private float dialogAngle;
 	private float dialogDistance;
@@ -43,12 +45,16 @@ public class Fry : SingletonMonoBehaviour<Fry>
 	{
 		if (!findMomo())
 			return;
+		if (state == FryState.AttackingGuard && (target.Defeated || !target.IsVulnerable))
+			state = FryState.Following;
+		else if (state == FryState.Following && (target = confusedGuard()) != null)
+			state = FryState.AttackingGuard;
 		Vector3 momoPosition = momo.transform.position;
 		Kuton kuton = SingletonMonoBehaviour<Kuton>.Instance;
-		if (state == FryState.AttackingBoss && kuton != null)
+		if (state == FryState.AttackingBoss && kuton != null || state == FryState.AttackingGuard)
 		{
 			attackAngle += AttackCircleSpeed * Time.deltaTime;
-			Vector3 center = kuton.transform.position;
+			Vector3 center = (state == FryState.AttackingGuard ? target.transform : kuton.transform).position;
 			moveTo(center + Quaternion.Euler(0, attackAngle, 0) * Vector3.forward * AttackRadius + Vector3.up * AttackHeight);
 			lookAt(center);
 		}
@@ -111,6 +117,20 @@ public class Fry : SingletonMonoBehaviour<Fry>
 				momo = ball.gameObject;
 		}
 		return momo != null;
+	}
+
+	/// <summary>
+	/// A confused owl, open to a hit. One that has not landed is still up with its spawn, out of
+	/// the ball's reach.
+	/// </summary>
+	Guard confusedGuard()
+	{
+		foreach (Guard guard in FindObjectsOfType(typeof(Guard)))
+		{
+			if (guard.IsVulnerable && !guard.Defeated && guard.Landed)
+				return guard;
+		}
+		return null;
 	}
 
 	Vector3 dialogPosition(Vector3 momoPosition)

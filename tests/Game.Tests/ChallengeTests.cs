@@ -217,8 +217,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The owl kinds' rules that the table's own waves never break: two challenge owls standing
-		/// at once (the second wave dropped early), and an attack of Fry that defeats no owl.
+		/// An owl kind's rule that the table's own waves never break: two challenge owls standing at
+		/// once (the second wave dropped early).
 		/// </summary>
 		[Fact]
 		public void KillOwlsOneByOneFailsWhenTwoChallengeOwlsStand()
@@ -232,14 +232,18 @@ namespace Game.Tests
 			Assert.False(Finish(challenge));
 		}
 
+		/// <summary>
+		/// The drain leaves the owls confused and Fry attacks one; its confusion running out with no
+		/// owl defeated ends the attack and fails Accuracy.
+		/// </summary>
 		[Fact]
 		public void AccuracyFailsWhenAnAttackOfFryDefeatsNoOwl()
 		{
 			Challenge challenge = Play(LevelName.Batman, 4);
-			Fry.Instance.AttackCommander();
-			Do("wait 1");
-			Fry.Instance.FollowMomo();
-			Do("wait 1");
+			Do(Drain);
+			Assert.Equal(FryState.AttackingGuard, Fry.Instance.State);
+			Do("wait 60");
+			Assert.Equal(FryState.Following, Fry.Instance.State);
 			Assert.Equal(challenge.Formatted_Failed_sentence, HudText());
 			Do(AllOwls);
 			Assert.False(Finish(challenge));
