@@ -20,8 +20,8 @@ public class Flipper : MonoBehaviour
 	public bool UseDontGoThroughFlipper = true;
 
 	/// <summary>
-	/// Degrees from the rest position to the up position. A left flipper turns counter-clockwise
-	/// seen from above, a right one clockwise.
+	/// Degrees from the rest position to the up position. A left flipper turns clockwise seen from
+	/// above, a right one counter-clockwise, so that each tip swings up the table (+z).
 	/// </summary>
 	public float FlipAngle = 50f;
 
@@ -50,17 +50,11 @@ public class Flipper : MonoBehaviour
 	private Plunger plunger;
 	private GameObject momo;
 
-	/// <summary>
-	/// Down and Up at rest; GoingUp and GoingDown while swinging.
-	/// </summary>
 	public FlipperState State
 	{
 		get { return state; }
 	}
 
-	/// <summary>
-	/// True from the first contact with Momo until Momo leaves the flipper.
-	/// </summary>
 	public bool TouchingMomo
 	{
 		get { return touchingMomo; }
@@ -202,11 +196,12 @@ public class Flipper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Up is a negative turn around y for a left flipper and a positive one for a right flipper.
+	/// A left flipper sits at +x (DistanceBetweenFlippers) with its blade towards -x, where a
+	/// positive turn around y lifts the tip to +z; a right flipper is its mirror image.
 	/// </summary>
 	private float swingSign()
 	{
-		return (Direction == FlipperDirection.Left) ? -1f : 1f;
+		return (Direction == FlipperDirection.Left) ? 1f : -1f;
 	}
 
 	private void findMomo()

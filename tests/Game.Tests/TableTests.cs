@@ -83,33 +83,36 @@ namespace Game.Tests
 			Assert.True(longPull > shortPull * 1.5f, shortPull + " then " + longPull);
 		}
 
-		[Fact]
-		public void AFlipperKeySwingsItsFlipperAndHitsTheBallOnIt()
+		[Theory]
+		[InlineData("Left", "Right", KeyCode.LeftArrow)]
+		[InlineData("Right", "Left", KeyCode.RightArrow)]
+		public void AFlipperKeySwingsItsFlipperAndBatsTheBallOnItUpTheTable(string side, string other, KeyCode key)
 		{
 			StartAndLaunch();
-			var left = Find<Flipper>("LeftFlipper");
-			var right = Find<Flipper>("RightFlipper");
-			Touch("Momo", "LeftFlipper");
-			Assert.True(left.TouchingMomo);
-			Assert.Same(left, GameManager.Instance.LastContactedFlipper);
+			var flipper = Find<Flipper>(side + "Flipper");
+			// From the middle star the ball comes to rest on the blade's tip, not at the pivot.
+			Touch("Momo", "TableStar2");
+			Touch("Momo", side + "Flipper");
+			Assert.True(flipper.TouchingMomo);
+			Assert.Same(flipper, GameManager.Instance.LastContactedFlipper);
 			Host.RunSeconds(0.5f);
 			Assert.Equal(Vector3.zero, Body.velocity);
 			Assert.NotEqual(BallState.Rolling, Ball.CurrentActivity);
 
-			Input.SetKey(KeyCode.LeftArrow, true);
+			Input.SetKey(key, true);
 			Host.Step();
-			Assert.Equal(FlipperState.GoingUp, left.State);
-			Assert.Equal(FlipperState.Down, right.State);
+			Assert.Equal(FlipperState.GoingUp, flipper.State);
+			Assert.Equal(FlipperState.Down, Find<Flipper>(other + "Flipper").State);
 			Host.RunSeconds(0.1f);
-			Assert.Equal(FlipperState.Up, left.State);
-			Assert.True(Body.velocity.magnitude > 10f);
+			Assert.Equal(FlipperState.Up, flipper.State);
+			Assert.True(Body.velocity.z > 10f, Body.velocity.ToString());
 
-			Input.SetKey(KeyCode.LeftArrow, false);
+			Input.SetKey(key, false);
 			Host.Step();
-			Assert.Equal(FlipperState.GoingDown, left.State);
+			Assert.Equal(FlipperState.GoingDown, flipper.State);
 			Host.RunSeconds(1f);
-			Assert.Equal(FlipperState.Down, left.State);
-			Assert.False(left.TouchingMomo);
+			Assert.Equal(FlipperState.Down, flipper.State);
+			Assert.False(flipper.TouchingMomo);
 		}
 
 		[Fact]
