@@ -132,7 +132,8 @@ namespace Player
 		}
 
 		/// <summary>
-		/// The text renderer: the active labels and sprites under each UIRoot.
+		/// The text renderer: the active labels and sprites under each UIRoot (a tiled sprite with the
+		/// number of times it repeats).
 		/// </summary>
 		public static string Screen()
 		{
@@ -172,9 +173,19 @@ namespace Player
 					sb.AppendLine("  " + name + ": " + label.text);
 				UISprite sprite = child.GetComponent<UISprite>();
 				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
-					sb.AppendLine("  " + name + ": (" + sprite.spriteName + ")");
+					sb.AppendLine("  " + name + ": (" + sprite.spriteName + ")" + Tiles(sprite));
 				Describe(child, sb, name + "/");
 			}
+		}
+
+		/// <summary>
+		/// A tiled sprite repeats its sprite over its width: " x" and the number of times it shows.
+		/// </summary>
+		private static string Tiles(UISprite sprite)
+		{
+			if (!(sprite is UITiledSprite))
+				return string.Empty;
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, " x{0:0.##}", sprite.transform.localScale.x / sprite.GetAtlasSprite().outer.width);
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ namespace Player
 	/// UILevelButtonNgui (a UIBonusLevelButtonNgui for score levels, with its star bar and unlock
 	/// text) whose first child is the button that starts the level; the button forwards drags to
 	/// the carousel and steps the selection with the arrow keys. Beside it: the bonus button and the
-	/// way back to the main menu.
+	/// way back to the main menu (also on the back key).
 	/// </summary>
 	public static class LevelSelect
 	{
@@ -25,6 +25,8 @@ namespace Player
 
 			var carousel = Scenes.Child<UICarousel>(panel, "Carousel");
 			carousel.gameObject.AddComponent<BoxCollider>();
+			// The carousel starts selected; its OnSelect hands the selection on to the level button.
+			carousel.gameObject.AddComponent<UIButtonKeysPaladin>().startsSelected = true;
 
 			GameManager manager = GameManager.Instance;
 			Level[] levels = manager.Levels;
@@ -71,7 +73,8 @@ namespace Player
 			var bonusLevel = bonusButton.AddComponent<UIBonusButton>();
 			bonusLevel.Level = (ScoreLevel)manager.GetLevel(LevelName.Riddler);
 
-			Scenes.Button(panel, "BackButton", manager.gameObject, "LoadMain", "MENU_BACK");
+			GameObject back = Scenes.Button(panel, "BackButton", manager.gameObject, "LoadMain", "MENU_BACK");
+			MainMenu.Binding(back, InputType.BackButtonDown, InputType.BackButtonUp);
 		}
 	}
 }

@@ -165,7 +165,7 @@ namespace Player
 		/// <summary>
 		/// A key binding pressing the button on an input of GameInput (InputType).
 		/// </summary>
-		private static UIButtonKeyBindingPaladin Binding(GameObject button, InputType down, InputType up)
+		public static UIButtonKeyBindingPaladin Binding(GameObject button, InputType down, InputType up)
 		{
 			var binding = button.AddComponent<UIButtonKeyBindingPaladin>();
 			binding.keyDown = down;
@@ -238,7 +238,7 @@ namespace Player
 			return popUp;
 		}
 
-		private static UIButtonKeysPaladin Keys(GameObject button)
+		public static UIButtonKeysPaladin Keys(GameObject button)
 		{
 			var keys = button.GetComponent<UIButtonKeysPaladin>();
 			return keys != null ? keys : button.AddComponent<UIButtonKeysPaladin>();
@@ -247,7 +247,7 @@ namespace Player
 		/// <summary>
 		/// Up and down move between the buttons in this order.
 		/// </summary>
-		private static void Column(params GameObject[] buttons)
+		public static void Column(params GameObject[] buttons)
 		{
 			for (int i = 0; i + 1 < buttons.Length; i++)
 			{
@@ -259,7 +259,7 @@ namespace Player
 		/// <summary>
 		/// Left and right move between the buttons in this order.
 		/// </summary>
-		private static void Row(params GameObject[] buttons)
+		public static void Row(params GameObject[] buttons)
 		{
 			for (int i = 0; i + 1 < buttons.Length; i++)
 			{

@@ -1,3 +1,4 @@
+using System.IO;
 using HutongGames.PlayMaker;
 using Player;
 using UnityEngine;
@@ -191,6 +192,20 @@ namespace Game.Tests
 			Host.RunSeconds(1f);
 			carousel = (UICarousel)Object.FindObjectOfType(typeof(UICarousel));
 			Assert.Equal(3, carousel.SelectedIndex);
+		}
+
+		[Fact]
+		public void OnTheFirstVisitTheArrowKeysAndReturnStartTheNextLevel()
+		{
+			OpenLevelSelect();
+			ProgressionManager.Instance.Unlock(LevelName.Superman);
+			var commands = new Commands(TextWriter.Null);
+
+			commands.Execute("key RightArrow");
+			commands.Execute("key Return");
+			Host.RunSeconds(5f);
+
+			Assert.Equal("Superman", GameManager.Instance.CurrentScene);
 		}
 
 		[Theory]
