@@ -7,7 +7,7 @@ namespace Player
 	/// loads) and the UI that SetRankingManagerProperties hands to it: the title, the list title
 	/// and the toggle hint (UILabelTranslation), the LeaderboardPanel with its rows, loading and
 	/// wait messages and scroll bar. SteamLeaderboardController toggles the lists (Tab) and goes
-	/// back; arrow keys on the selected row move the selection (KeypressOnDown).
+	/// back (also on the back key); arrow keys on the selected row move the selection (KeypressOnDown).
 	/// </summary>
 	public static class Leaderboards
 	{
@@ -70,7 +70,8 @@ namespace Player
 			keys.scroll = panel.m_ScrollBar;
 			keys.dragPanel = rows.transform;
 
-			Scenes.Button(screen, "BackButton", screen, "OnBackClicked", "MENU_BACK");
+			GameObject back = Scenes.Button(screen, "BackButton", screen, "OnBackClicked", "MENU_BACK");
+			MainMenu.Binding(back, InputType.BackButtonDown, InputType.BackButtonUp);
 		}
 
 		/// <summary>

@@ -289,14 +289,16 @@ namespace Player
 			Hud.GuachinkoBonusLabel = Scenes.Child<UILabel>(Hud.GuachinkoBonusHUD, "Points");
 			Hud.PandaBonusHUD = Scenes.Child(hud, "PandaBonusHUD");
 			Hud.PandaBonusLabel = Scenes.Child<UILabel>(Hud.PandaBonusHUD, "Points");
-			Scenes.Button(hud, "PauseButton", UiRoot, "OnPauseClick", "MENU_PAUSE");
+			GameObject pauseButton = Scenes.Button(hud, "PauseButton", UiRoot, "OnPauseClick", "MENU_PAUSE");
+			MainMenu.Binding(pauseButton, InputType.PauseDown, InputType.PauseUp);
 
 			GameObject pause = Scenes.Child(UiRoot, "PausePanel");
 			PausePanel = pause.AddComponent<PausePanelController>();
 			Scenes.Label(pause, "Title", "Momonga", "MENU_PAUSE");
 			PausePanel.ButtonToSelect = Scenes.Button(pause, "ResumeButton", UiRoot, "OnResumeClick", "MENU_RESUME");
-			Scenes.Button(pause, "RestartButton", UiRoot, "OnRestartClick", "MENU_RESTART");
-			Scenes.Button(pause, "MenuButton", UiRoot, "OnMenuClick", "MENU_LEVEL_SELECT");
+			GameObject restart = Scenes.Button(pause, "RestartButton", UiRoot, "OnRestartClick", "MENU_RESTART");
+			GameObject menu = Scenes.Button(pause, "MenuButton", UiRoot, "OnMenuClick", "MENU_LEVEL_SELECT");
+			MainMenu.Column(PausePanel.ButtonToSelect, restart, menu);
 
 			BuildGameOverPanel();
 
@@ -326,6 +328,7 @@ namespace Player
 			GameOverPanel.RestartButton = Scenes.Button(panel, "RetryButton", UiRoot, "OnRestartClick", "MENU_RESTART");
 			GameOverPanel.MainMenuButton = Scenes.Button(panel, "MainMenuButton", UiRoot, "OnMenuClick", "MENU_LEVEL_SELECT");
 			GameOverPanel.ButtonToSelect = GameOverPanel.RestartButton;
+			MainMenu.Row(GameOverPanel.RestartButton, GameOverPanel.MainMenuButton);
 			GameOverPanel.fadeInObjects = new[]
 			{
 				GameOverPanel.RestartButton.AddComponent<TweenColor>(),

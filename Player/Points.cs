@@ -65,7 +65,8 @@ namespace Player
 	/// "GUI/VictoryPanelRiddler" (PandaVictoryPanelController), "GUI/VictoryPanelLoki"
 	/// (LokiVictoryPanelController) and "GUI/VictoryPanelMagneto" (ArenaVictoryPanelController).
 	/// Each panel root also holds a VictoryPanelButtonController for its restart, menu and
-	/// highscores buttons; OK goes to the panel's own OnOKClick.
+	/// highscores buttons; OK goes to the panel's own OnOKClick. Left and right move between OK,
+	/// restart and highscores.
 	/// </summary>
 	public static class VictoryPanels
 	{
@@ -165,6 +166,7 @@ namespace Player
 			panel.skipSpriteName1 = SkipSprite;
 			panel.BtnRestart = Scenes.Button(victory, "RestartButton", root, "OnRestartClick", "MENU_RESTART");
 			panel.BtnHiscore = Scenes.Button(victory, "HighscoresButton", root, "OnHighscoresClicked", "MENU_HIGHSCORES");
+			MainMenu.Row(panel.BtnSkipOK, panel.BtnRestart, panel.BtnHiscore);
 
 			panel.PointsCounter = LevelScene.Clip("points_counter", 0.2f);
 			panel.PointsEnd = LevelScene.Clip("points_end");
@@ -212,7 +214,7 @@ namespace Player
 			panel.NewHighscore = Sprite(root, "NewHighscore", "new_highscore");
 			panel.NewHighScoreLabel = Scenes.Label(root, "NewHighscoreLabel", "Momonga", "NEW_HIGHSCORE");
 			panel.BtnOK = Scenes.Button(root, "OKButton", root, "OnOKClick", "MENU_OK");
-			Scenes.Button(root, "RestartButton", root, "OnRestartClick", "MENU_RESTART");
+			MainMenu.Row(panel.BtnOK, Scenes.Button(root, "RestartButton", root, "OnRestartClick", "MENU_RESTART"));
 			panel.PointsCounter = LevelScene.Clip("points_counter", 0.2f);
 			panel.TotalPointsEnd = LevelScene.Clip("total_points_end");
 			return root;
@@ -242,11 +244,12 @@ namespace Player
 			panel.NewHighscore = Sprite(victory, "NewHighscore", "new_highscore");
 			panel.NewHighScoreLabel = Scenes.Label(victory, "NewHighscoreLabel", "Momonga", "NEW_HIGHSCORE");
 
-			OkButton(victory, root, out panel.okAndSkipButton);
+			GameObject ok = OkButton(victory, root, out panel.okAndSkipButton);
 			panel.oKSpriteName1 = OkSprite;
 			panel.skipSpriteName1 = SkipSprite;
 			panel.BtnRestart = Scenes.Button(victory, "RestartButton", root, "OnRestartClick", "MENU_RESTART");
 			panel.BtnHiscore = Scenes.Button(victory, "HighscoresButton", root, "OnHighscoresClicked", "MENU_HIGHSCORES");
+			MainMenu.Row(ok, panel.BtnRestart, panel.BtnHiscore);
 
 			panel.PointsCounter = LevelScene.Clip("points_counter", 0.2f);
 			panel.PointsEnd = LevelScene.Clip("points_end");

@@ -105,6 +105,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ThePauseKeyPausesAndTheArrowKeysMoveBetweenThePauseButtons()
+		{
+			StartFirstLevel();
+			var commands = new Commands(TextWriter.Null);
+
+			commands.Execute("key Escape");
+			Assert.False(PausePanelController.Instance.Hidden);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal("ResumeButton", UICamera.selectedObject.name);
+
+			commands.Execute("key DownArrow");
+			Assert.Equal("RestartButton", UICamera.selectedObject.name);
+		}
+
+		[Fact]
 		public void RestartReloadsTheLevelAndNextLevelLoadsTheFollowingOne()
 		{
 			StartFirstLevel();
