@@ -1,34 +1,25 @@
-// Stand-in for the PlayerIOClient library's BigDB (see README): tables of DatabaseObjects held in
-// memory for the whole process and shared by every Client. Loads hand out copies; SaveChanges
-// stores them back. Callbacks run synchronously, inside the call.
+// Stand-in for the PlayerIOClient library's BigDB (see README): tables of DatabaseObjects shared by
+// every Client and kept in the file bigdb.txt beside the PlayerPrefs file (or at BIGDB_FILE, to share
+// one board between different PlayerPrefs folders). The file is read when a Client connects and
+// written whenever objects are saved, so a later run, as another user, finds the scores of the runs
+// before it. Loads hand out copies; SaveChanges stores them back. Callbacks run synchronously,
+// inside the call. An index sorts by the property of its own name.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
 
 namespace PlayerIOClient
 {
 	public class BigDB
 	{
 		private static readonly Dictionary<string, Dictionary<string, DatabaseObject>> tables = new Dictionary<string, Dictionary<string, DatabaseObject>>();
-		private static readonly Dictionary<string, string> indexes = new Dictionary<string, string>();
+		private static string tablesPath;
 
 		internal BigDB()
 		{
-		}
-
-		/// <summary>
-		/// Host API: index <paramref name="index"/> of <paramref name="table"/> sorts by property
-		/// <paramref name="property"/>. An index not defined sorts by the property of its own name.
-		/// </summary>
-		public static void DefineIndex(string table, string index, string property)
-		{
-			indexes[table + "\n" + index] = property;
-		}
-
-		/// <summary>Host API for tests: empties every table and forgets the defined indexes.</summary>
-		public static void ResetForTests()
-		{
-			tables.Clear();
-			indexes.Clear();
+			Read(FilePath);
 		}
 
 		/// <summary>One result per key, in the order of the keys; null where a key has no object.</summary>
@@ -65,11 +56,6 @@ namespace PlayerIOClient
 				PlayerIO.Fail(errorCallback, "LoadRange with a path is not supported by this stand-in");
 				return;
 			}
-			string property;
-			if (!indexes.TryGetValue(table + "\n" + index, out property))
-			{
-				property = index;
-			}
 			bool descending = start != null && stop != null && Compare(start, stop) > 0;
 			object low = descending ? stop : start;
 			object high = descending ? start : stop;
@@ -78,7 +64,7 @@ namespace PlayerIOClient
 			{
 				foreach (DatabaseObject stored in Table(table).Values)
 				{
-					object value = stored.GetValue(property);
+					object value = stored.GetValue(index);
 					if (value == null || (low != null && Compare(value, low) < 0) || (high != null && Compare(value, high) > 0))
 					{
 						continue;
@@ -86,7 +72,7 @@ namespace PlayerIOClient
 					found.Add(stored);
 				}
 				// Stable sort: equal values keep the order the objects were created in.
-				found = Sorted(found, property, descending);
+				found = Sorted(found, index, descending);
 			}
 			catch (ArgumentException e)
 			{
@@ -129,27 +115,29 @@ namespace PlayerIOClient
 			}
 		}
 
-		/// <summary>Stores the objects as they are now (they must come from a load of this BigDB).</summary>
+		/// <summary>Stores the objects as they are now and writes the file.</summary>
 		public void SaveChanges(bool useOptimisticLock, bool fullOverwrite, DatabaseObject[] objects, Callback successCallback, Callback<PlayerIOError> errorCallback)
 		{
 			if (objects != null)
 			{
 				foreach (DatabaseObject changed in objects)
 				{
-					if (changed == null || changed.Table == null)
-					{
-						PlayerIO.Fail(errorCallback, "Only objects loaded from BigDB can be saved");
-						return;
-					}
-				}
-				foreach (DatabaseObject changed in objects)
-				{
 					Table(changed.Table)[changed.Key] = changed.Copy();
 				}
+				Write();
 			}
 			if (successCallback != null)
 			{
 				successCallback();
+			}
+		}
+
+		private static string FilePath
+		{
+			get
+			{
+				string setting = Environment.GetEnvironmentVariable("BIGDB_FILE");
+				return Path.GetFullPath(!string.IsNullOrEmpty(setting) ? setting : Path.Combine(Path.GetDirectoryName(Path.GetFullPath(UnityEngine.PlayerPrefs.FilePath)), "bigdb.txt"));
 			}
 		}
 
@@ -162,6 +150,53 @@ namespace PlayerIOClient
 				tables[table ?? ""] = rows;
 			}
 			return rows;
+		}
+
+		/// <summary>
+		/// One line an object: table, key, then name, type and value of each property, each field
+		/// escaped and the fields separated by tabs. A value is kept as the invariant text of its
+		/// type: the numbers, dates and strings the game stores.
+		/// </summary>
+		private static void Read(string path)
+		{
+			tables.Clear();
+			tablesPath = path;
+			if (!File.Exists(path))
+			{
+				return;
+			}
+			foreach (string line in File.ReadAllLines(path))
+			{
+				string[] f = Array.ConvertAll(line.Split('\t'), Uri.UnescapeDataString);
+				DatabaseObject stored = new DatabaseObject(f[0], f[1]);
+				for (int i = 2; i + 2 < f.Length; i += 3)
+				{
+					stored.Put(f[i], Convert.ChangeType(f[i + 2], Type.GetType(f[i + 1]), CultureInfo.InvariantCulture));
+				}
+				Table(f[0])[f[1]] = stored;
+			}
+		}
+
+		private static void Write()
+		{
+			StringBuilder text = new StringBuilder();
+			foreach (KeyValuePair<string, Dictionary<string, DatabaseObject>> table in tables)
+			{
+				foreach (DatabaseObject stored in table.Value.Values)
+				{
+					List<string> f = new List<string> { table.Key, stored.Key };
+					foreach (string property in stored.Properties)
+					{
+						object value = stored.GetValue(property);
+						f.Add(property);
+						f.Add(value.GetType().FullName);
+						f.Add(Convert.ToString(value, CultureInfo.InvariantCulture));
+					}
+					text.Append(string.Join("\t", f.ConvertAll(Uri.EscapeDataString))).Append('\n');
+				}
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(tablesPath));
+			File.WriteAllText(tablesPath, text.ToString());
 		}
 
 		private static List<DatabaseObject> Sorted(List<DatabaseObject> objects, string property, bool descending)

@@ -83,7 +83,7 @@ namespace PlayerIOClient
 
 		public DatabaseObject Set(string property, string value) { return Put(property, value); }
 
-		private DatabaseObject Put(string property, object value)
+		internal DatabaseObject Put(string property, object value)
 		{
 			if (string.IsNullOrEmpty(property))
 			{

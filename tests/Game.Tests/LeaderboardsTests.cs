@@ -48,7 +48,7 @@ namespace Game.Tests
 			GameManager.Instance.CurrentScoreLevel.UpdateProgress(score, false);
 		}
 
-		private static void WithSetting(string name, string value, Action run)
+		internal static void WithSetting(string name, string value, Action run)
 		{
 			string old = Environment.GetEnvironmentVariable(name);
 			Environment.SetEnvironmentVariable(name, value);

@@ -15,7 +15,6 @@ namespace Game.Tests
 	{
 		private static string Boot(string prefs = null)
 		{
-			FacebookSignIn.Reset();
 			prefs = prefs ?? TestWorld.NewPrefsFile();
 			Host.Boot(prefs);
 			return prefs;
@@ -269,11 +268,9 @@ namespace Game.Tests
 		public void FailedFacebookLoginClearsTheFlag()
 		{
 			Boot();
-			FacebookSignIn.LocalUser = null;
 			PlayerPrefs.SetInt("DidLoginToFacebook", 1);
 
-			Run("click FacebookConnectButton");
-			Run("wait 0.1");
+			LeaderboardsTests.WithSetting("FB_OFFLINE", "1", () => { Run("click FacebookConnectButton"); Run("wait 0.1"); });
 
 			Assert.False(PlayerPrefs.HasKey("DidLoginToFacebook"));
 		}

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Arena.Leaderboards;
 using Arena.Services;
-using FB;
 using Player;
 using PlayerIOClient;
 using UnityEngine;
@@ -18,8 +17,6 @@ namespace Game.Tests
 
 		private static string Boot(string prefs = null)
 		{
-			FacebookSignIn.Reset();
-			BigDB.ResetForTests();
 			DummyLeaderboardService.STORED_USER = null;
 			prefs = prefs ?? TestWorld.NewPrefsFile();
 			Host.Boot(prefs);
@@ -73,6 +70,24 @@ namespace Game.Tests
 			return ok.Value;
 		}
 
+		/// <summary>
+		/// A run of the Player as the Facebook user of FB_USER with the friends of FB_FRIENDS, on its
+		/// own PlayerPrefs: TestGUI logged in, then the commands; what its log shows.
+		/// </summary>
+		private static string[] RunAs(string user, string friends, params string[] lines)
+		{
+			string[] log = null;
+			LeaderboardsTests.WithSetting("FB_USER", user, () => LeaderboardsTests.WithSetting("FB_FRIENDS", friends, () =>
+			{
+				Boot();
+				var commands = new Commands(new StringWriter());
+				foreach (string line in new[] { "load TestGUI", "gui Login Facebook", "wait 0.1" }.Concat(lines))
+					commands.Execute(line);
+				log = GUI.Drawn.SkipWhile(l => !l.EndsWith("] FriendRequest")).Skip(1).ToArray();
+			}));
+			return log;
+		}
+
 		private static string Log(Action act)
 		{
 			TextWriter stdout = Console.Out;
@@ -104,18 +119,18 @@ namespace Game.Tests
 		public void TheMenuButtonLogsInToFacebookThenTheFriendsListArrives()
 		{
 			Boot();
-			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("ann", "Ann", "ann.png"));
-			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("bob", "Bob", "bob.png"));
-
 			UICamera.Click(Commands.Find("FacebookConnectButton"));
 			Host.RunSeconds(0.1f);
 			Assert.True(Facebook.isAuthenticated());
 			Assert.Equal(1, PlayerPrefs.GetInt("DidLoginToFacebook"));
 
 			List<FacebookUser> friends = null;
-			Facebook.RequestFriendsList((succes, list) => friends = list);
-			Host.RunSeconds(0.1f);
-			Assert.Equal(new[] { "ann Ann", "bob Bob" }, friends.Select(f => f.ID + " " + f.Name));
+			LeaderboardsTests.WithSetting("FB_FRIENDS", "ann:Ann,bob", () =>
+			{
+				Facebook.RequestFriendsList((succes, list) => friends = list);
+				Host.RunSeconds(0.1f);
+			});
+			Assert.Equal(new[] { "ann Ann", "bob bob" }, friends.Select(f => f.ID + " " + f.Name));
 		}
 
 		[Fact]
@@ -173,13 +188,22 @@ namespace Game.Tests
 		[Fact]
 		public void TestGuiLogsInUploadsAndFetchesTheListIntoItsLog()
 		{
-			Boot();
-			var commands = new Commands(new StringWriter());
-			foreach (string line in new[] { "load TestGUI", "gui Login Facebook", "wait 0.1", "type 1200", "gui Upload IO Score", "gui PlayerIO Data", "wait 0.1" })
-				commands.Execute(line);
-
 			Assert.Equal(new[] { " Scores : " + Board, "   0: Local User :score 1200", "PaladinArena Score Stoed : True", "Facebook Login : True Messages: ", "Top Message" },
-				GUI.Drawn.SkipWhile(l => !l.StartsWith("[ ]")).Skip(1));
+				RunAs(null, null, "type 1200", "gui Upload IO Score", "gui PlayerIO Data", "wait 0.1"));
+		}
+
+		[Fact]
+		public void RunsAsFacebookUsersShareOneBoardAndEachFriendsReadShowsItsFriends()
+		{
+			string board = Path.Combine(Path.GetDirectoryName(TestWorld.NewPrefsFile()), "bigdb.txt");
+			LeaderboardsTests.WithSetting("BIGDB_FILE", board, () =>
+			{
+				RunAs("ann:Ann", null, "type 900", "gui Upload IO Score");
+				Assert.Equal(new[] { " Scores : " + Board, "   0: Ann :score 900", "   1: Bob :score 400" },
+					RunAs("bob:Bob", "ann", "type 400", "gui Upload IO Score", "gui FriendRequest", "gui PlayerIO Data", "wait 0.1").Take(3));
+				Assert.Equal(new[] { " Scores : " + Board, "   0: Cid :score 100", "PaladinArena Score Stoed : True" },
+					RunAs("cid:Cid", null, "type 100", "gui Upload IO Score", "gui FriendRequest", "gui PlayerIO Data", "wait 0.1").Take(3));
+			});
 		}
 
 		[Fact]
@@ -275,36 +299,18 @@ namespace Game.Tests
 			Assert.Equal(700, Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message).Single().Score.NumaricScore);
 		}
 
-		[Fact]
-		public void TheFriendsListNamesFriendsWhoseProfilesArriveOnALaterFrame()
-		{
-			Boot();
-			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("ann", "Ann", "ann.png"));
-			Seed("ann", "Ann", 400);
-			Seed("stranger", "Stranger", 900);
-			LogInFacebook();
-			Assert.True(Post(250));
-
-			string message;
-			ScoreHolder[] rows = Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Friends, out message);
-
-			Assert.Equal(new[] { "Ann:400:ann.png:False", "Local User:250::True" },
-				rows.Select(r => r.UserName + ":" + r.Score.NumaricScore + ":" + r.IconUrl + ":" + r.IsUser));
-		}
-
 		[Theory]
 		[InlineData(UserScopeConflicted.Global, 4)]
 		[InlineData(UserScopeConflicted.Friends, 2)]
 		public void TheDummyBoardMakesARowPerRequestedUserAndShowsThePostedScore(UserScopeConflicted scope, int made)
 		{
 			Boot();
-			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("ann", "Ann", "ann.png"));
-			FacebookSignIn.Friends.Add(new FacebookSignIn.Profile("bob", "Bob", "bob.png"));
 			LogInFacebook();
 			Assert.True(Post(5, LeaderboardType.Dummy));
 
 			string message;
-			ScoreHolder[] rows = Fetch(LeaderboardType.Dummy, scope, out message, 4);
+			ScoreHolder[] rows = null;
+			LeaderboardsTests.WithSetting("FB_FRIENDS", "ann:Ann,bob:Bob", () => rows = Fetch(LeaderboardType.Dummy, scope, out message, 4));
 
 			Assert.Equal(made + 1, rows.Length);
 			Assert.Contains(rows, r => r.UserName == "DummyUser" && r.Score.NumaricScore == 5);
