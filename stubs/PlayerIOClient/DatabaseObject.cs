@@ -9,18 +9,13 @@ namespace PlayerIOClient
 	{
 		private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
-		/// <summary>An object not stored in any table, e.g. one to nest in another.</summary>
-		public DatabaseObject()
-		{
-		}
-
 		internal DatabaseObject(string table, string key)
 		{
 			Table = table;
 			Key = key;
 		}
 
-		/// <summary>The table this object was loaded from; null for a new nested object.</summary>
+		/// <summary>The table this object was loaded from.</summary>
 		internal string Table { get; private set; }
 
 		public string Key { get; private set; }

@@ -47,7 +47,7 @@ namespace PlayerIOClient
 			}
 			if (successCallback != null)
 			{
-				successCallback(new Client(userId));
+				successCallback(new Client());
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace PlayerIOClient
 		{
 		}
 
-		/// <summary>Gives a Client for the user the access token belongs to ("fb" + token here); fails without a token.</summary>
+		/// <summary>Gives a Client; fails without a token.</summary>
 		public void FacebookOAuthConnect(string gameId, string accessToken, string partnerId, Callback<Client> successCallback, Callback<PlayerIOError> errorCallback)
 		{
 			if (string.IsNullOrEmpty(gameId))
@@ -85,21 +85,17 @@ namespace PlayerIOClient
 			}
 			if (successCallback != null)
 			{
-				successCallback(new Client("fb" + accessToken));
+				successCallback(new Client());
 			}
 		}
 	}
 
 	public class Client
 	{
-		internal Client(string connectUserId)
+		internal Client()
 		{
-			ConnectUserId = connectUserId;
 			BigDB = new BigDB();
 		}
-
-		/// <summary>The user this client was connected as.</summary>
-		public string ConnectUserId { get; private set; }
 
 		public BigDB BigDB { get; private set; }
 	}

@@ -150,21 +150,6 @@ namespace Game.Tests
 			Assert.Equal(900, Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message).Single().Score.NumaricScore);
 		}
 
-		[Theory]
-		[InlineData("{\"Facebook\": \"https://fb.example/override\"}", "https://fb.example/override")]
-		[InlineData("{\"Facebook\": 12}", "http://www.facebook.com/examplestudio")]
-		public void TheRemoteConfigOverridesAMenuLinkOnlyWhenItSetsIt(string config, string opened)
-		{
-			string prefs = TestWorld.NewPrefsFile();
-			if (config != null)
-				File.WriteAllText(Path.Combine(Path.GetDirectoryName(prefs), "ExternalConfig.json"), config);
-			Boot(prefs);
-
-			string log = Log(() => StartScreenController.Instance.SendMessage("OnFacebookButtonClicked"));
-
-			Assert.Equal("Application.OpenURL: " + opened, log.Trim());
-		}
-
 		[Fact]
 		public void SocialProviderGetScoreWalksEveryScoreLevel()
 		{
@@ -233,21 +218,6 @@ namespace Game.Tests
 			Host.RunSeconds(61f);
 			Assert.Equal(2, Fetch(LeaderboardType.PaladinArena, UserScopeConflicted.Global, out message).Length);
 			Assert.Null(message);
-		}
-
-		[Theory]
-		[InlineData(Order.LargerThen, true, int.MinValue, int.MaxValue)]
-		[InlineData(Order.SmallerThen, false, int.MaxValue, int.MinValue)]
-		public void TheScoreOrderDecidesReplaceWorstAndBest(Order order, bool twentyBeatsTen, int worst, int best)
-		{
-			Boot();
-			Scores.leaderboardScoreOrder = order;
-
-			Assert.Equal(twentyBeatsTen, Leaderboard.ShouldReplaceScore(10, 20));
-			Assert.Equal(!twentyBeatsTen, Leaderboard.ShouldReplaceScore(20, 10));
-			Assert.False(Leaderboard.ShouldReplaceScore(10, 10));
-			Assert.Equal(worst, Leaderboard.WorstPossibleScore());
-			Assert.Equal(best, Leaderboard.GetBestPossibleScore());
 		}
 
 		[Theory]

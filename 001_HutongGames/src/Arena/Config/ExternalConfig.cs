@@ -25,17 +25,14 @@ namespace Arena.Config
 		private bool loading;
 		private Dictionary<string, object> data = new Dictionary<string, object>();
 
-		/// <summary>
-		/// The host runs the loads; PaladinArena passes itself.
-		/// </summary>
 		public ExternalConfig(MonoBehaviour host)
 		{
 			this.host = host;
 		}
 
 		/// <summary>
-		/// The last config loaded: strings, numbers (long or double), bools, lists and nested
-		/// dictionaries by key. Empty before the first successful load.
+		/// The string values of the last config loaded, by key (the menu reads only strings). Empty
+		/// before the first successful load.
 		/// </summary>
 		public Dictionary<string, object> Data
 		{
@@ -58,9 +55,6 @@ namespace Arena.Config
 			}
 		}
 
-		/// <summary>
-		/// Forgets every caller still waiting for a load, so none of them is called back.
-		/// </summary>
 		public void ClearReferences()
 		{
 			callbacks.Clear();
@@ -97,7 +91,12 @@ namespace Arena.Config
 						message = "External config is not a JSON object";
 						return false;
 					}
-					data = (Dictionary<string, object>)ToValue(document.RootElement);
+					data = new Dictionary<string, object>();
+					foreach (JsonProperty property in document.RootElement.EnumerateObject())
+					{
+						if (property.Value.ValueKind == JsonValueKind.String)
+							data[property.Name] = property.Value.GetString();
+					}
 				}
 			}
 			catch (JsonException e)
@@ -108,36 +107,6 @@ namespace Arena.Config
 
 			message = null;
 			return true;
-		}
-
-		private static object ToValue(JsonElement element)
-		{
-			switch (element.ValueKind)
-			{
-				case JsonValueKind.Object:
-					Dictionary<string, object> dict = new Dictionary<string, object>();
-					foreach (JsonProperty property in element.EnumerateObject())
-						dict[property.Name] = ToValue(property.Value);
-					return dict;
-				case JsonValueKind.Array:
-					List<object> list = new List<object>();
-					foreach (JsonElement item in element.EnumerateArray())
-						list.Add(ToValue(item));
-					return list;
-				case JsonValueKind.String:
-					return element.GetString();
-				case JsonValueKind.Number:
-					long integer;
-					if (element.TryGetInt64(out integer))
-						return integer;
-					return element.GetDouble();
-				case JsonValueKind.True:
-					return true;
-				case JsonValueKind.False:
-					return false;
-				default:
-					return null;
-			}
 		}
 	}
 }
