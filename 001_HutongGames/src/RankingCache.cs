@@ -22,11 +22,6 @@ public class RankingCache
     private static Dictionary<string, Dictionary<WUNA_Ranking.RANKING_MODE, CachedRanking>> storedRankings;
 
     /// <summary>
-    /// The time now on the engine's clock: its unscaled seconds since start, from a fixed date.
-    /// </summary>
-    private static DateTime Now { get { return new DateTime(2000, 1, 1).AddSeconds(Time.realtimeSinceStartup); } }
-
-    /// <summary>
     /// Initializes the dictionary.
     /// </summary>
     private static void init()
@@ -50,7 +45,7 @@ public class RankingCache
         // A new entry replaces any earlier one for the same category and mode, and the timestamp
         // restarts.
         CachedRanking ranking = new CachedRanking();
-        ranking.lastUpdated = Now;
+        ranking.lastUpdated = DateTime.UtcNow;
         ranking.mode = mode;
         ranking.category = category;
         ranking.data = data;
@@ -101,7 +96,7 @@ public class RankingCache
         init();
         // One minute past the expiry, so a missing entry always counts as stale: with 5 minutes
         // this is 6 minutes ago.
-        DateTime past = Now.AddMinutes((-1 * (storedRankingTime + 1)));
+        DateTime past = DateTime.UtcNow.AddMinutes((-1 * (storedRankingTime + 1)));
         if (storedRankings.ContainsKey(category) && storedRankings[category].ContainsKey(mode))
         {
             return storedRankings[category][mode].lastUpdated;
@@ -122,6 +117,6 @@ public class RankingCache
         DateTime lastupdate = LastStoredRanking(category, mode);
         
         // Strictly greater: an entry exactly 5 minutes old is still served from the cache.
-        return Now.Subtract(lastupdate).TotalMinutes > storedRankingTime;
+        return DateTime.UtcNow.Subtract(lastupdate).TotalMinutes > storedRankingTime;
     }
 }

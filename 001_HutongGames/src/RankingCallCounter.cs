@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 
 /// <summary>
 /// Sliding window limiter: at most 15 server calls in any 5 minutes.
@@ -22,11 +21,6 @@ class RankingCallCounter
 	/// Contains a list of all the dates since a call was performed.
 	/// </summary>
 	private static List<DateTime> callDates;
-
-	/// <summary>
-	/// The time now on the engine's clock: its unscaled seconds since start, from a fixed date.
-	/// </summary>
-	private static DateTime Now { get { return new DateTime(2000, 1, 1).AddSeconds(Time.realtimeSinceStartup); } }
 	
 	/// <summary>
 	/// Initializes the list
@@ -42,7 +36,7 @@ class RankingCallCounter
 	/// </summary>
 	private static void update(){
 		init();
-		DateTime past = Now.AddMinutes(-maxCallStore);
+		DateTime past = DateTime.UtcNow.AddMinutes(-maxCallStore);
 		// Dates are appended in time order, so expired ones are always at the front.
 		while(callDates.Count>0 && callDates[0]<past){
 			callDates.RemoveAt(0);
@@ -64,6 +58,6 @@ class RankingCallCounter
 	public static void StoreCall(){
 		// Needs CanMakeCall first: that call creates the list, and this one does not count
 		// otherwise.
-		callDates.Add(Now);
+		callDates.Add(DateTime.UtcNow);
 	}
 }
