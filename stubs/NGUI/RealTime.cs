@@ -4,14 +4,6 @@ using UnityEngine;
 public static class RealTime
 {
 	/// <summary>
-	/// Seconds since start, not scaled.
-	/// </summary>
-	public static float time
-	{
-		get { return Time.realtimeSinceStartup; }
-	}
-
-	/// <summary>
 	/// This frame's unscaled length, so it still runs while the game is paused (timeScale 0).
 	/// </summary>
 	public static float deltaTime

@@ -12,7 +12,6 @@ public class UIAtlas : MonoBehaviour
 	{
 		public string name = "";
 		public Rect outer = new Rect(0f, 0f, 1f, 1f);
-		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 	}
 
 	public Material spriteMaterial;

@@ -104,19 +104,6 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A drag over go by delta pixels: OnPress(true), OnDrag(delta), OnPress(false).
-	/// False when go is missing or inactive.
-	/// </summary>
-	public static bool Drag(GameObject go, Vector2 delta)
-	{
-		if (!NGUITools.GetActive(go)) return false;
-		Notify(go, "OnPress", true);
-		Notify(go, "OnDrag", delta);
-		Notify(go, "OnPress", false);
-		return true;
-	}
-
-	/// <summary>
 	/// The pointer enters (on) or leaves go. Entering a new object first sends OnHover(false) to
 	/// the one it leaves.
 	/// </summary>

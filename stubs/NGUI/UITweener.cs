@@ -24,11 +24,6 @@ public abstract class UITweener : MonoBehaviour
 	[SerializeField] float mFactor = 0f;
 	[SerializeField] float mDirection = 1f;
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-	}
-
 	void Update()
 	{
 		float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
@@ -62,24 +57,6 @@ public abstract class UITweener : MonoBehaviour
 
 		OnUpdate(mFactor, finished);
 		if (finished) enabled = false;
-	}
-
-	/// <summary>
-	/// Runs the tween forward (towards "to") or back (towards "from").
-	/// </summary>
-	public void Play(bool forward)
-	{
-		mDirection = forward ? 1f : -1f;
-		enabled = true;
-	}
-
-	/// <summary>
-	/// Goes back to the start of the current direction and applies it.
-	/// </summary>
-	public void Reset()
-	{
-		mFactor = mDirection < 0f ? 1f : 0f;
-		OnUpdate(mFactor, false);
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);

@@ -13,28 +13,15 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
-		public ActionCategoryAttribute(string category)
-		{
-			Category = category;
-		}
+		public ActionCategoryAttribute(string category) { }
 
-		public ActionCategoryAttribute(ActionCategory category)
-		{
-			Category = category.ToString();
-		}
-
-		public string Category { get; private set; }
+		public ActionCategoryAttribute(ActionCategory category) { }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
 	public sealed class TooltipAttribute : Attribute
 	{
-		public TooltipAttribute(string text)
-		{
-			Text = text;
-		}
-
-		public string Text { get; private set; }
+		public TooltipAttribute(string text) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -51,53 +38,24 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class UIHintAttribute : Attribute
 	{
-		public UIHintAttribute(UIHint hint)
-		{
-			Hint = hint;
-		}
-
-		public UIHint Hint { get; private set; }
+		public UIHintAttribute(UIHint hint) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HasFloatSliderAttribute : Attribute
 	{
-		public HasFloatSliderAttribute(float minValue, float maxValue)
-		{
-			MinValue = minValue;
-			MaxValue = maxValue;
-		}
-
-		public float MinValue { get; private set; }
-
-		public float MaxValue { get; private set; }
+		public HasFloatSliderAttribute(float minValue, float maxValue) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class CompoundArrayAttribute : Attribute
 	{
-		public CompoundArrayAttribute(string name, string firstArrayName, string secondArrayName)
-		{
-			Name = name;
-			FirstArrayName = firstArrayName;
-			SecondArrayName = secondArrayName;
-		}
-
-		public string Name { get; private set; }
-
-		public string FirstArrayName { get; private set; }
-
-		public string SecondArrayName { get; private set; }
+		public CompoundArrayAttribute(string name, string firstArrayName, string secondArrayName) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class CheckForComponentAttribute : Attribute
 	{
-		public CheckForComponentAttribute(Type type)
-		{
-			Type = type;
-		}
-
-		public Type Type { get; private set; }
+		public CheckForComponentAttribute(Type type) { }
 	}
 }

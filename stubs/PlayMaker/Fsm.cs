@@ -67,7 +67,7 @@ namespace HutongGames.PlayMaker
 			{
 				throw new ArgumentException("Fsm already has a state named " + name);
 			}
-			FsmState state = new FsmState(this, name, actions ?? new FsmStateAction[0]);
+			FsmState state = new FsmState(name, actions ?? new FsmStateAction[0]);
 			states.Add(state);
 			if (StartState == null)
 			{

@@ -8,14 +8,11 @@ namespace HutongGames.PlayMaker
 	{
 		private FsmTransition[] transitions = new FsmTransition[0];
 
-		internal FsmState(Fsm fsm, string name, FsmStateAction[] actions)
+		internal FsmState(string name, FsmStateAction[] actions)
 		{
-			Fsm = fsm;
 			Name = name;
 			Actions = actions;
 		}
-
-		public Fsm Fsm { get; private set; }
 
 		public string Name { get; private set; }
 

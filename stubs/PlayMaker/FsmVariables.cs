@@ -1,5 +1,5 @@
 // Stand-in for PlayMaker's variable types in HutongGames.PlayMaker (see README): FsmFloat,
-// FsmString, FsmBool (a named value with an implicit conversion from the plain value), FsmEvent
+// FsmString, FsmBool (a value with an implicit conversion from the plain value), FsmEvent
 // and FsmOwnerDefault.
 using UnityEngine;
 
@@ -7,8 +7,6 @@ namespace HutongGames.PlayMaker
 {
 	public class FsmFloat
 	{
-		public string Name { get; set; }
-
 		public float Value { get; set; }
 
 		public static implicit operator FsmFloat(float value)
@@ -24,8 +22,6 @@ namespace HutongGames.PlayMaker
 
 	public class FsmString
 	{
-		public string Name { get; set; }
-
 		public string Value { get; set; }
 
 		public FsmString()
@@ -46,8 +42,6 @@ namespace HutongGames.PlayMaker
 
 	public class FsmBool
 	{
-		public string Name { get; set; }
-
 		public bool Value { get; set; }
 
 		public static implicit operator FsmBool(bool value)

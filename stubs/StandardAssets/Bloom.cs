@@ -4,30 +4,10 @@ using UnityEngine;
 
 public class Bloom : MonoBehaviour
 {
-	public enum BloomQuality
-	{
-		Cheap,
-		High
-	}
-
-	public enum TweakMode
-	{
-		Basic,
-		Complex
-	}
-
-	public enum BloomScreenBlendMode
-	{
-		Screen,
-		Add
-	}
-
-	public enum HDRBloomMode
-	{
-		Auto,
-		On,
-		Off
-	}
+	public enum BloomQuality { }
+	public enum TweakMode { }
+	public enum BloomScreenBlendMode { }
+	public enum HDRBloomMode { }
 
 	public Shader screenBlendShader;
 	public Shader blurAndFlaresShader;

@@ -22,11 +22,6 @@ namespace Steamworks
 			return true;
 		}
 
-		public static bool Init()
-		{
-			return true;
-		}
-
 		/// <summary>
 		/// Hands each finished call to the CallResult waiting for it. Calls a handler starts are
 		/// handed over on the next RunCallbacks, as with a real client.
@@ -51,13 +46,6 @@ namespace Steamworks
 				results.Remove(call);
 				pending.Dispatch(result);
 			}
-		}
-
-		/// <summary>Drops every call not yet handed over.</summary>
-		public static void Shutdown()
-		{
-			results.Clear();
-			waiting.Clear();
 		}
 
 		/// <summary>Starts a call whose result is already known; it is delivered on RunCallbacks.</summary>

@@ -15,14 +15,5 @@ namespace Steamworks
 			}
 			return "[unknown]";
 		}
-
-		/// <summary>Test hook: makes <paramref name="steamID"/> a friend of the local user, named <paramref name="personaName"/>.</summary>
-		public static void AddFriend(CSteamID steamID, string personaName)
-		{
-			SteamStore store = SteamStore.Load();
-			store.Names[steamID.m_SteamID] = personaName;
-			store.AddFriend(steamID.m_SteamID);
-			store.Save();
-		}
 	}
 }

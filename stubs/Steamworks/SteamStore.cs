@@ -36,9 +36,8 @@ namespace Steamworks
 		/// <summary>From STEAM_USER, set on every Load.</summary>
 		public ulong LocalUser = DefaultUser;
 		public readonly Dictionary<ulong, string> Names = new Dictionary<ulong, string>();
-		/// <summary>STEAM_FRIENDS and the friends added by the test hook (those are not kept in the file).</summary>
+		/// <summary>From STEAM_FRIENDS (not kept in the file).</summary>
 		public readonly HashSet<ulong> Friends = new HashSet<ulong>();
-		private readonly HashSet<ulong> addedFriends = new HashSet<ulong>();
 		private readonly Dictionary<ulong, Dictionary<string, int>> stats = new Dictionary<ulong, Dictionary<string, int>>();
 		private readonly Dictionary<ulong, HashSet<string>> achievements = new Dictionary<ulong, HashSet<string>>();
 		/// <summary>Leaderboard names; a board's handle is its index + 1.</summary>
@@ -111,10 +110,6 @@ namespace Steamworks
 			if (current == null || current.path != path || current.stamp != written)
 			{
 				SteamStore read = new SteamStore(path);
-				if (current != null && current.path == path)
-				{
-					read.addedFriends.UnionWith(current.addedFriends);
-				}
 				current = read;
 				if (File.Exists(path))
 				{
@@ -124,13 +119,6 @@ namespace Steamworks
 			}
 			current.ApplySettings();
 			return current;
-		}
-
-		/// <summary>Test hook of SteamFriends.AddFriend: a friend for as long as the file stays where it is.</summary>
-		public void AddFriend(ulong user)
-		{
-			addedFriends.Add(user);
-			Friends.Add(user);
 		}
 
 		/// <summary>The local user and their friends from STEAM_USER and STEAM_FRIENDS.</summary>
@@ -163,7 +151,6 @@ namespace Steamworks
 			}
 
 			Friends.Clear();
-			Friends.UnionWith(addedFriends);
 			string friends = Environment.GetEnvironmentVariable("STEAM_FRIENDS");
 			if (!string.IsNullOrEmpty(friends))
 			{

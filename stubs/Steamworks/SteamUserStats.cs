@@ -164,19 +164,6 @@ namespace Steamworks
 			return true;
 		}
 
-		/// <summary>
-		/// Test hook: gives <paramref name="user"/>, named <paramref name="personaName"/>, the score
-		/// <paramref name="score"/> on the leaderboard <paramref name="leaderboardName"/> (created if absent).
-		/// </summary>
-		public static void AddEntryForTests(string leaderboardName, CSteamID user, string personaName, int score)
-		{
-			SteamStore store = SteamStore.Load();
-			store.FindOrCreateBoard(leaderboardName);
-			store.Names[user.m_SteamID] = personaName;
-			store.SetScore(leaderboardName, user.m_SteamID, score, false);
-			store.Save();
-		}
-
 		private static LeaderboardEntry_t MakeEntry(SteamStore.Entry entry, int rank)
 		{
 			LeaderboardEntry_t result = new LeaderboardEntry_t();

@@ -26,12 +26,9 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float time;
 		public float speed = 1f;
-		public float weight = 1f;
 		public int layer;
 		public bool enabled;
 		public WrapMode wrapMode;
-
-		public AnimationState() { }
 
 		public AnimationState(AnimationClip clip, string name)
 		{

@@ -9,55 +9,24 @@ namespace UnityEngine
 	{
 		public static bool isEditor { get { return false; } }
 
-		public static bool isPlaying { get { return true; } }
-
 		public static string loadedLevelName { get { return EngineLoop.s_LoadedLevelName; } }
-
-		public static int loadedLevel { get { return EngineLoop.s_LoadedLevel; } }
-
-		public static int levelCount { get { return EngineLoop.SceneCount; } }
 
 		/// <summary>True from a LoadLevel* call until that load has happened.</summary>
 		public static bool isLoadingLevel { get { return EngineLoop.IsLoadingLevel; } }
 
 		public static void LoadLevel(string name)
 		{
-			EngineLoop.RequestLoad(name, -1, false);
-		}
-
-		public static void LoadLevel(int index)
-		{
-			EngineLoop.RequestLoad(null, index, false);
+			EngineLoop.RequestLoad(name, false);
 		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
-			return EngineLoop.RequestLoad(levelName, -1, false);
-		}
-
-		public static AsyncOperation LoadLevelAsync(int index)
-		{
-			return EngineLoop.RequestLoad(null, index, false);
-		}
-
-		public static void LoadLevelAdditive(string name)
-		{
-			EngineLoop.RequestLoad(name, -1, true);
-		}
-
-		public static void LoadLevelAdditive(int index)
-		{
-			EngineLoop.RequestLoad(null, index, true);
+			return EngineLoop.RequestLoad(levelName, false);
 		}
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
 		{
-			return EngineLoop.RequestLoad(levelName, -1, true);
-		}
-
-		public static AsyncOperation LoadLevelAdditiveAsync(int index)
-		{
-			return EngineLoop.RequestLoad(null, index, true);
+			return EngineLoop.RequestLoad(levelName, true);
 		}
 
 		/// <summary>Asks the host to stop (EngineLoop.QuitRequested).</summary>
@@ -79,7 +48,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 }

@@ -9,15 +9,8 @@ namespace UnityEngine
 		internal AsyncOperation(bool done)
 		{
 			m_Done = done;
-			allowSceneActivation = true;
 		}
 
 		public bool isDone { get { return m_Done; } }
-
-		public float progress { get { return m_Done ? 1f : 0f; } }
-
-		public int priority { get; set; }
-
-		public bool allowSceneActivation { get; set; }
 	}
 }

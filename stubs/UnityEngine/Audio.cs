@@ -3,9 +3,7 @@ namespace UnityEngine
 {
 	public enum AudioRolloffMode
 	{
-		Logarithmic,
-		Linear,
-		Custom
+		Logarithmic
 	}
 
 	/// <summary>Placeholder clip: a name, a length in seconds and a sample rate; it holds no sound.</summary>

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		Skybox = 1,
 		SolidColor = 2,
-		Depth = 3,
 		Nothing = 4
 	}
 
@@ -23,21 +22,7 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 
-		[SerializeField] bool m_CustomWorldToCamera;
-		[SerializeField] Matrix4x4 m_WorldToCamera;
-
-		/// <summary>The view matrix: from the transform (looking down -z) unless set.</summary>
-		public Matrix4x4 worldToCameraMatrix
-		{
-			get
-			{
-				if (m_CustomWorldToCamera) return m_WorldToCamera;
-				return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-			}
-			set { m_WorldToCamera = value; m_CustomWorldToCamera = true; }
-		}
-
-		public void ResetWorldToCameraMatrix() { m_CustomWorldToCamera = false; }
+		public Matrix4x4 worldToCameraMatrix { get; set; }
 
 		/// <summary>The first enabled camera tagged "MainCamera", else the first enabled camera.</summary>
 		public static Camera main

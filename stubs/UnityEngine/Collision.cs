@@ -19,8 +19,6 @@ namespace UnityEngine
 		public Vector3 relativeVelocity { get; set; }
 		public ContactPoint[] contacts { get; set; }
 
-		public Collision() { contacts = new ContactPoint[0]; }
-
 		public Collision(Collider collider, Vector3 relativeVelocity, params ContactPoint[] contacts)
 		{
 			this.collider = collider;

@@ -11,7 +11,6 @@ namespace UnityEngine
 
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Routine;
-		internal readonly string m_MethodName;
 		internal bool m_Done;
 		internal Wait m_Wait;
 		internal double m_ResumeAt;
@@ -20,11 +19,10 @@ namespace UnityEngine
 		internal int m_Tick;
 		internal List<Coroutine> m_Waiters;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_Owner = owner;
 			m_Routine = routine;
-			m_MethodName = methodName;
 		}
 	}
 }

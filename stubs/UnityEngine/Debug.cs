@@ -24,22 +24,11 @@ namespace UnityEngine
 			Write("Warning: ", message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			Write("Warning: ", message);
-		}
-
 		public static void LogError(object message)
 		{
 			Write("Error: ", message);
 		}
 
-		public static void LogError(object message, Object context)
-		{
-			Write("Error: ", message);
-		}
-
-		/// <summary>Logs an exception and keeps it in EngineLoop.Exceptions.</summary>
 		public static void LogException(Exception exception)
 		{
 			LogException(exception, null);
@@ -47,7 +36,6 @@ namespace UnityEngine
 
 		public static void LogException(Exception exception, Object context)
 		{
-			EngineLoop.RecordException(exception);
 			Console.Out.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message);
 			if (exception.StackTrace != null)
 				Console.Out.WriteLine(exception.StackTrace);

@@ -1,29 +1,18 @@
-// Part of the UnityEngine stand-in (see README): coroutines and Invoke for the engine loop.
+// Part of the UnityEngine stand-in (see README): coroutines for the engine loop.
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
 	public static partial class EngineLoop
 	{
-		private sealed class InvokeRequest
-		{
-			internal MonoBehaviour Owner;
-			internal string MethodName;
-			internal double At;
-			internal float Rate;
-			internal bool Cancelled;
-		}
-
 		private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		private static readonly List<InvokeRequest> s_Invokes = new List<InvokeRequest>();
 		private static int s_Tick;
 
 		// ---- coroutines ----
 
 		/// <summary>Runs routine to its first yield; null (with an error) on an inactive object.</summary>
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				return null;
@@ -32,47 +21,19 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine(owner, routine, methodName);
+			var co = new Coroutine(owner, routine);
 			s_Coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, string methodName, object value, bool hasValue)
-		{
-			MethodInfo method = ScriptMessages.FindReceiver(owner.GetType(), methodName, value, hasValue);
-			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			IEnumerator routine;
-			try
-			{
-				routine = (IEnumerator)method.Invoke(owner, method.GetParameters().Length == 0 ? null : new object[] { value });
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException ?? e, owner);
-				return null;
-			}
-			return StartCoroutine(owner, routine, methodName);
-		}
-
-		/// <summary>Stops owner's coroutines: all, or those of a method name, routine or Coroutine.</summary>
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine, Coroutine coroutine)
+		/// <summary>Stops all of owner's coroutines.</summary>
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_Coroutines)
 			{
-				if (co.m_Done || (object)co.m_Owner != (object)owner)
-					continue;
-				if (methodName != null && co.m_MethodName != methodName)
-					continue;
-				if (routine != null && co.m_Routine != routine)
-					continue;
-				if (coroutine != null && co != coroutine)
-					continue;
-				co.m_Done = true;
+				if ((object)co.m_Owner == (object)owner)
+					co.m_Done = true;
 			}
 		}
 
@@ -127,7 +88,7 @@ namespace UnityEngine
 					Coroutine child = current as Coroutine;
 					if (child == null)
 					{
-						child = new Coroutine(co.m_Owner, (IEnumerator)current, null);
+						child = new Coroutine(co.m_Owner, (IEnumerator)current);
 						s_Coroutines.Add(child);
 						Advance(child);
 					}
@@ -180,57 +141,6 @@ namespace UnityEngine
 				if (resume)
 					Advance(co);
 			}
-		}
-
-		// ---- Invoke ----
-
-		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
-		{
-			s_Invokes.Add(new InvokeRequest { Owner = owner, MethodName = methodName, At = Time.s_Time + time, Rate = repeatRate });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeRequest r in s_Invokes)
-			{
-				if ((object)r.Owner == (object)owner && (methodName == null || r.MethodName == methodName))
-					r.Cancelled = true;
-			}
-			s_Invokes.RemoveAll(r => r.Cancelled);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeRequest r in s_Invokes)
-			{
-				if (!r.Cancelled && (object)r.Owner == (object)owner && (methodName == null || r.MethodName == methodName))
-					return true;
-			}
-			return false;
-		}
-
-		private static void RunInvokes()
-		{
-			foreach (InvokeRequest r in s_Invokes.ToArray())
-			{
-				if (r.Cancelled || r.Owner.m_Destroyed)
-				{
-					r.Cancelled = true;
-					continue;
-				}
-				if (Time.s_Time < r.At - 1e-5)
-					continue;
-				if (r.Rate >= 0f)
-					r.At = r.Rate > 0f ? r.At + r.Rate : Time.s_Time + 1e-4;
-				else
-					r.Cancelled = true;
-				MethodInfo method = ScriptMessages.Find(r.Owner.GetType(), r.MethodName, 0);
-				if (method == null)
-					Debug.LogError("Trying to Invoke method: " + r.Owner.GetType().Name + "." + r.MethodName + " couldn't be called.");
-				else
-					ScriptMessages.Call(r.Owner, method);
-			}
-			s_Invokes.RemoveAll(r => r.Cancelled);
 		}
 	}
 }

@@ -6,18 +6,12 @@ namespace UnityEngine
 {
 	public static partial class EngineLoop
 	{
-		private sealed class DestroyRequest
-		{
-			internal Object Target;
-			internal double At;
-		}
-
 		internal static readonly List<GameObject> s_Live = new List<GameObject>();
 		internal static int s_AssetDepth;
 		internal static int s_DeferDepth;
 		internal static GameObject s_Constructing;
 		private static readonly List<Component> s_Pending = new List<Component>();
-		private static readonly List<DestroyRequest> s_DestroyQueue = new List<DestroyRequest>();
+		private static readonly List<Object> s_DestroyQueue = new List<Object>();
 
 		internal static void OnGameObjectCreated(GameObject go)
 		{
@@ -172,7 +166,7 @@ namespace UnityEngine
 						Disable(c);
 						MonoBehaviour mb = c as MonoBehaviour;
 						if ((object)mb != null)
-							StopCoroutines(mb, null, null, null);
+							StopCoroutines(mb);
 					}
 				}
 			}
@@ -196,7 +190,7 @@ namespace UnityEngine
 
 		// ---- destruction ----
 
-		internal static void ScheduleDestroy(Object obj, float delay)
+		internal static void ScheduleDestroy(Object obj)
 		{
 			if ((object)obj == null || obj.m_Destroyed)
 				return;
@@ -205,34 +199,18 @@ namespace UnityEngine
 				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
 				return;
 			}
-			s_DestroyQueue.Add(new DestroyRequest { Target = obj, At = Time.s_Time + Math.Max(0f, delay) });
+			s_DestroyQueue.Add(obj);
 		}
 
-		internal static void DestroyImmediate(Object obj)
-		{
-			if ((object)obj == null)
-				return;
-			DestroyNow(obj);
-			s_Live.RemoveAll(go => go.m_Destroyed);
-		}
-
-		/// <summary>Carries out the destroys that are due (also those asked for meanwhile).</summary>
+		/// <summary>Carries out the destroys asked for (also those asked for meanwhile).</summary>
 		private static void ProcessDestroys()
 		{
-			while (true)
+			while (s_DestroyQueue.Count > 0)
 			{
-				var due = new List<DestroyRequest>();
-				foreach (DestroyRequest r in s_DestroyQueue)
-				{
-					if (r.At <= Time.s_Time + 1e-6)
-						due.Add(r);
-				}
-				if (due.Count == 0)
-					break;
-				foreach (DestroyRequest r in due)
-					s_DestroyQueue.Remove(r);
-				foreach (DestroyRequest r in due)
-					DestroyNow(r.Target);
+				Object[] due = s_DestroyQueue.ToArray();
+				s_DestroyQueue.Clear();
+				foreach (Object o in due)
+					DestroyNow(o);
 			}
 			s_Live.RemoveAll(go => go.m_Destroyed);
 		}
@@ -280,7 +258,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>OnDestroy (if it woke), then the component is gone with its coroutines and invokes.</summary>
+		/// <summary>OnDestroy (if it woke), then the component is gone with its coroutines.</summary>
 		private static void Finish(Component c)
 		{
 			if (c.m_Destroyed)
@@ -290,31 +268,17 @@ namespace UnityEngine
 				ScriptMessages.Call(mb, mb.Messages.OnDestroy);
 			c.m_Destroyed = true;
 			if ((object)mb != null)
-			{
-				StopCoroutines(mb, null, null, null);
-				CancelInvoke(mb, null);
-			}
+				StopCoroutines(mb);
 		}
 
 		// ---- messages ----
 
-		/// <summary>SendMessage (direction 0), BroadcastMessage (1) or SendMessageUpwards (-1).</summary>
-		internal static void SendMessage(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options, int direction)
+		internal static void SendMessage(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
 		{
-			var targets = new List<GameObject>();
-			if (direction > 0)
-				CollectAll(go, targets);
-			else
-			{
-				for (Transform t = go.m_Transform; (object)t != null; t = direction < 0 ? t.m_Parent : null)
-					targets.Add(t.m_GameObject);
-			}
 			bool received = false;
-			foreach (GameObject g in targets)
+			if (!go.m_Destroyed && !go.m_IsAsset && go.activeInHierarchy)
 			{
-				if (g.m_Destroyed || g.m_IsAsset || !g.activeInHierarchy)
-					continue;
-				foreach (Component c in g.m_Components.ToArray())
+				foreach (Component c in go.m_Components.ToArray())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
 					if ((object)mb == null || mb.m_Destroyed)
@@ -328,11 +292,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		internal static void RecordException(Exception e)
-		{
-			s_Exceptions.Add(e);
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// The player loop on a simulated clock, for the Player and the tests: scenes are builders
 	/// registered by name, prefabs are objects built with BuildAsset, and each Step is one frame of
 	/// 0.02 s. Frame order: Start; per fixed step FixedUpdate, EngineFixedUpdate, WaitForFixedUpdate
-	/// coroutines; Update; coroutines; Invoke; EngineUpdate; LateUpdate; OnGUI; WaitForEndOfFrame
+	/// coroutines; Update; coroutines; EngineUpdate; LateUpdate; OnGUI; WaitForEndOfFrame
 	/// coroutines; deferred destroys; scene loads.
 	/// </summary>
 	public static partial class EngineLoop
@@ -27,24 +27,17 @@ namespace UnityEngine
 
 		private static readonly List<KeyValuePair<string, Action>> s_Scenes = new List<KeyValuePair<string, Action>>();
 		private static readonly List<PendingLoad> s_PendingLoads = new List<PendingLoad>();
-		private static readonly List<Exception> s_Exceptions = new List<Exception>();
-		private static string s_ResourcesFolder;
 		private static bool s_QuitHandled;
 
 		internal static string s_LoadedLevelName = string.Empty;
-		internal static int s_LoadedLevel = -1;
 
 		/// <summary>Set by Application.Quit; the host stops running frames.</summary>
 		public static bool QuitRequested { get; set; }
 
-		/// <summary>What scripts threw (logged, as Unity does, and kept here) since Reset.</summary>
-		public static IList<Exception> Exceptions { get { return s_Exceptions; } }
-
-		/// <summary>Where Resources.Load finds text files (default: the program's Resources folder).</summary>
+		/// <summary>Where Resources.Load finds text files: the program's Resources folder.</summary>
 		public static string ResourcesFolder
 		{
-			get { return s_ResourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-			set { s_ResourcesFolder = value; Resources.ClearCache(); }
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
 		/// <summary>
@@ -63,11 +56,9 @@ namespace UnityEngine
 			}
 			s_Live.Clear();
 			s_Coroutines.Clear();
-			s_Invokes.Clear();
 			s_DestroyQueue.Clear();
 			s_PendingLoads.Clear();
 			s_Scenes.Clear();
-			s_Exceptions.Clear();
 			Resources.Clear();
 			Time.Reset();
 			Input.Reset();
@@ -78,7 +69,6 @@ namespace UnityEngine
 			QuitRequested = false;
 			s_QuitHandled = false;
 			s_LoadedLevelName = string.Empty;
-			s_LoadedLevel = -1;
 		}
 
 		/// <summary>
@@ -152,17 +142,6 @@ namespace UnityEngine
 			ProcessDestroys();
 		}
 
-		public static void RunFrames(int frames)
-		{
-			for (int i = 0; i < frames; i++)
-				Step();
-		}
-
-		public static void RunSeconds(float seconds)
-		{
-			RunFrames((int)Math.Ceiling(seconds / FrameTime - 1e-4));
-		}
-
 		/// <summary>One frame.</summary>
 		public static void Step()
 		{
@@ -195,7 +174,6 @@ namespace UnityEngine
 					ScriptMessages.Call(mb, mb.Messages.Update);
 			}
 			RunCoroutines(Coroutine.Wait.Frame);
-			RunInvokes();
 			foreach (Component c in all)
 			{
 				if (c.m_EnabledState && !c.m_Destroyed)
@@ -283,8 +261,6 @@ namespace UnityEngine
 
 		// ---- scenes ----
 
-		internal static int SceneCount { get { return s_Scenes.Count; } }
-
 		internal static int SceneIndex(string name)
 		{
 			for (int i = 0; i < s_Scenes.Count; i++)
@@ -296,16 +272,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>Queues a scene load for the end of the frame.</summary>
-		internal static AsyncOperation RequestLoad(string name, int index, bool additive)
+		internal static AsyncOperation RequestLoad(string name, bool additive)
 		{
-			if (name != null)
-				index = SceneIndex(name);
-			if (index < 0 || index >= s_Scenes.Count)
+			int index = SceneIndex(name);
+			if (index < 0)
 			{
-				Debug.LogError("Level '" + (name ?? index.ToString()) + "' (" + index + ") couldn't be loaded because it has not been added to the build settings.");
+				Debug.LogError("Level '" + name + "' (" + index + ") couldn't be loaded because it has not been added to the build settings.");
 				return new AsyncOperation(true);
 			}
-			var load = new PendingLoad { Name = s_Scenes[index].Key, Index = index, Additive = additive, Operation = new AsyncOperation(false) };
+			var load = new PendingLoad { Name = name, Index = index, Additive = additive, Operation = new AsyncOperation(false) };
 			s_PendingLoads.Add(load);
 			return load.Operation;
 		}
@@ -335,7 +310,6 @@ namespace UnityEngine
 				s_Live.RemoveAll(go => go.m_Destroyed);
 			}
 			s_LoadedLevelName = load.Name;
-			s_LoadedLevel = load.Index;
 			BeginDefer();
 			try
 			{

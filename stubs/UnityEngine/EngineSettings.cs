@@ -8,8 +8,6 @@ namespace UnityEngine
 		{
 			Random.seed = 0;
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
-			Physics.RaycastHook = null;
-			Physics.CheckSphereHook = null;
 			Shader.ClearGlobals();
 			QualitySettings.SetQualityLevel(0);
 			LightmapSettings.lightProbes = null;

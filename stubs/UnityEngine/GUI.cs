@@ -84,10 +84,8 @@ namespace UnityEngine
 
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void BeginHorizontal(string style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void BeginVertical(string style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
@@ -104,7 +102,6 @@ namespace UnityEngine
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
 	}
 }

@@ -30,12 +30,6 @@ namespace UnityEngine
 			EngineLoop.OnComponentAdded(m_Transform);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
 		public GameObject gameObject { get { return this; } }
 
 		public Transform transform { get { return m_Transform; } }
@@ -50,11 +44,6 @@ namespace UnityEngine
 		{
 			get { return m_Tag; }
 			set { m_Tag = value ?? "Untagged"; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return m_Tag == tag;
 		}
 
 		// ---- active state ----
@@ -135,33 +124,6 @@ namespace UnityEngine
 			return (T)(object)GetComponent(typeof(T));
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-			{
-				if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-					return c;
-			}
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			var list = new List<Component>();
-			Collect(this, type, list, false);
-			return list.ToArray();
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return ToArray<T>(GetComponents(typeof(T)));
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
-		}
-
 		/// <summary>Depth first, this object first; inactive objects only when asked.</summary>
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
@@ -184,16 +146,6 @@ namespace UnityEngine
 			return (T)(object)GetComponentInChildren(typeof(T), false);
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
-		}
-
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			var list = new List<Component>();
@@ -211,58 +163,15 @@ namespace UnityEngine
 			return ToArray<T>(GetComponentsInChildren(typeof(T), includeInactive));
 		}
 
-		public Component GetComponentInParent(Type type)
+		private static void CollectInChildren(GameObject go, Type type, List<Component> list, bool includeInactive)
 		{
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				if (!t.m_GameObject.activeInHierarchy)
-					continue;
-				Component c = t.m_GameObject.GetComponent(type);
-				if (c != null)
-					return c;
-			}
-			return null;
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			return (T)(object)GetComponentInParent(typeof(T));
-		}
-
-		public Component[] GetComponentsInParent(Type type, bool includeInactive)
-		{
-			var list = new List<Component>();
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-				Collect(t.m_GameObject, type, list, !includeInactive);
-			return list.ToArray();
-		}
-
-		public T[] GetComponentsInParent<T>()
-		{
-			return ToArray<T>(GetComponentsInParent(typeof(T), false));
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			return ToArray<T>(GetComponentsInParent(typeof(T), includeInactive));
-		}
-
-		private static void Collect(GameObject go, Type type, List<Component> list, bool requireActive)
-		{
-			if (requireActive && !go.activeInHierarchy)
+			if (!includeInactive && !go.activeInHierarchy)
 				return;
 			foreach (Component c in go.m_Components)
 			{
 				if (!c.m_Destroyed && type.IsInstanceOfType(c))
 					list.Add(c);
 			}
-		}
-
-		private static void CollectInChildren(GameObject go, Type type, List<Component> list, bool includeInactive)
-		{
-			if (!includeInactive && !go.activeInHierarchy)
-				return;
-			Collect(go, type, list, false);
 			foreach (Transform child in go.m_Transform.m_Children.ToArray())
 				CollectInChildren(child.m_GameObject, type, list, includeInactive);
 		}
@@ -283,68 +192,27 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ConstantForce constantForce { get { return GetComponent<ConstantForce>(); } }
 
 		// ---- messages ----
 
 		public void SendMessage(string methodName)
 		{
-			EngineLoop.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver, 0);
+			EngineLoop.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, object value)
 		{
-			EngineLoop.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver, 0);
+			EngineLoop.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			EngineLoop.SendMessage(this, methodName, value, true, options, 0);
+			EngineLoop.SendMessage(this, methodName, value, true, options);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
-			EngineLoop.SendMessage(this, methodName, null, false, options, 0);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			EngineLoop.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver, 1);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			EngineLoop.SendMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver, 1);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			EngineLoop.SendMessage(this, methodName, parameter, true, options, 1);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			EngineLoop.SendMessage(this, methodName, null, false, options, 1);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			EngineLoop.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver, -1);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			EngineLoop.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver, -1);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			EngineLoop.SendMessage(this, methodName, value, true, options, -1);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			EngineLoop.SendMessage(this, methodName, null, false, options, -1);
+			EngineLoop.SendMessage(this, methodName, null, false, options);
 		}
 
 		// ---- finding ----
@@ -375,11 +243,6 @@ namespace UnityEngine
 					return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)

@@ -4,15 +4,10 @@ namespace UnityEngine
 	public struct JointMotor
 	{
 		public float targetVelocity;
-		public float force;
-		public bool freeSpin;
 	}
 
 	public struct JointSpring
 	{
-		public float spring;
-		public float damper;
-		public float targetPosition;
 	}
 
 	public struct JointLimits
@@ -26,7 +21,6 @@ namespace UnityEngine
 	{
 		public bool useMotor;
 		public bool useSpring;
-		public bool useLimits;
 		public JointMotor motor;
 		public JointSpring spring;
 		public JointLimits limits;

@@ -117,23 +117,9 @@ namespace UnityEngine
 		/// <summary>Destroys the object at the end of the frame.</summary>
 		public static void Destroy(Object obj)
 		{
-			EngineLoop.ScheduleDestroy(obj, 0f);
+			EngineLoop.ScheduleDestroy(obj);
 		}
 
-		public static void Destroy(Object obj, float t)
-		{
-			EngineLoop.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			EngineLoop.DestroyImmediate(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			EngineLoop.DestroyImmediate(obj);
-		}
 
 		/// <summary>Keeps the object's whole hierarchy through non-additive scene loads.</summary>
 		public static void DontDestroyOnLoad(Object target)

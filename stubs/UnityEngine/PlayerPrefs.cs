@@ -59,11 +59,6 @@ namespace UnityEngine
 			Values[key] = value;
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			object value;
@@ -73,11 +68,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value)
 		{
 			Values[key] = value;
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, string.Empty);
 		}
 
 		public static string GetString(string key, string defaultValue)

@@ -4,13 +4,11 @@ namespace UnityEngine
 	/// <summary>Deterministic: the same seed gives the same numbers, so runs repeat.</summary>
 	public static class Random
 	{
-		static int s_Seed;
 		static System.Random s_Random = new System.Random(0);
 
 		public static int seed
 		{
-			get { return s_Seed; }
-			set { s_Seed = value; s_Random = new System.Random(value); }
+			set { s_Random = new System.Random(value); }
 		}
 
 		/// <summary>0..1, both inclusive.</summary>

@@ -1,27 +1,18 @@
 // Stand-in for UnityEngine.Ray and UnityEngine.RaycastHit (see README).
 namespace UnityEngine
 {
+	/// <summary>A ray; nothing is there to hit, so it keeps nothing.</summary>
 	public struct Ray
 	{
-		Vector3 m_Origin;
-		Vector3 m_Direction;
-
-		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
+		public Ray(Vector3 origin, Vector3 direction) { }
 	}
 
-	/// <summary>What a ray hit. Settable so that a test's Physics.RaycastHook can fill it.</summary>
+	/// <summary>What a ray hit; rays hit nothing here (Physics.Raycast).</summary>
 	public struct RaycastHit
 	{
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
-		public Collider collider { get; set; }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Vector3 point { get; }
+		public Vector3 normal { get; }
+		public float distance { get; }
+		public Collider collider { get; }
 	}
 }

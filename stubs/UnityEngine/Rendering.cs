@@ -14,22 +14,13 @@ namespace UnityEngine
 	public class Texture : Object { }
 
 	/// <summary>Placeholder texture: no pixels.</summary>
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-	}
+	public class Texture2D : Texture { }
 
 	public class Shader : Object
 	{
 		static readonly Dictionary<string, int> s_GlobalInts = new Dictionary<string, int>();
 
 		public static void SetGlobalInt(string propertyName, int value) { s_GlobalInts[propertyName] = value; }
-
-		public static int GetGlobalInt(string propertyName)
-		{
-			int value;
-			return s_GlobalInts.TryGetValue(propertyName, out value) ? value : 0;
-		}
 
 		internal static void ClearGlobals() { s_GlobalInts.Clear(); }
 	}
@@ -44,7 +35,6 @@ namespace UnityEngine
 		[SerializeField] Color[] m_ColorValues = new Color[0];
 
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
 
 		public Material(Material source)
 		{
@@ -170,7 +160,6 @@ namespace UnityEngine
 	{
 		static int s_Level;
 
-		public static int GetQualityLevel() { return s_Level; }
 		public static void SetQualityLevel(int index) { s_Level = index; }
 	}
 

@@ -23,11 +23,6 @@ namespace UnityEngine
 			return Load(path, typeof(Object));
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type type = systemTypeInstance ?? typeof(Object);
@@ -137,11 +132,6 @@ namespace UnityEngine
 					return entry;
 			}
 			return null;
-		}
-
-		internal static void ClearCache()
-		{
-			s_Cache.Clear();
 		}
 
 		internal static void Clear()

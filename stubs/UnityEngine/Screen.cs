@@ -5,7 +5,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		private static int s_Width, s_Height;
-		private static bool s_FullScreen;
 
 		static Screen()
 		{
@@ -15,12 +14,6 @@ namespace UnityEngine
 		public static int width { get { return s_Width; } }
 
 		public static int height { get { return s_Height; } }
-
-		public static bool fullScreen
-		{
-			get { return s_FullScreen; }
-			set { s_FullScreen = value; }
-		}
 
 		public static ScreenOrientation orientation { get; set; }
 
@@ -32,7 +25,6 @@ namespace UnityEngine
 		{
 			s_Width = width;
 			s_Height = height;
-			s_FullScreen = fullscreen;
 		}
 
 		internal static void Reset()

@@ -48,7 +48,7 @@ namespace UnityEngine
 		}
 
 		internal MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy;
-		internal MethodInfo OnLevelWasLoaded, OnApplicationQuit, OnApplicationPause, OnGUI;
+		internal MethodInfo OnLevelWasLoaded, OnApplicationQuit, OnGUI;
 
 		internal static ScriptMessages Of(Type type)
 		{
@@ -66,7 +66,6 @@ namespace UnityEngine
 				m.OnDestroy = Find(type, "OnDestroy", 0);
 				m.OnLevelWasLoaded = Find(type, "OnLevelWasLoaded", 1);
 				m.OnApplicationQuit = Find(type, "OnApplicationQuit", 0);
-				m.OnApplicationPause = Find(type, "OnApplicationPause", 1);
 				m.OnGUI = Find(type, "OnGUI", 0);
 				s_ByType[type] = m;
 			}
@@ -159,7 +158,7 @@ namespace UnityEngine
 			}
 			IEnumerator routine = result as IEnumerator;
 			if (routine != null)
-				return EngineLoop.StartCoroutine(target, routine, method.Name);
+				return EngineLoop.StartCoroutine(target, routine);
 			return result;
 		}
 	}

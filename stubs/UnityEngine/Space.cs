@@ -4,7 +4,6 @@ namespace UnityEngine
 	/// <summary>The frame a Transform operation works in.</summary>
 	public enum Space
 	{
-		World = 0,
 		Self = 1
 	}
 }

@@ -9,17 +9,11 @@ namespace UnityEngine
 	{
 		private byte[] m_Bytes = new byte[0];
 
-		public TextAsset()
-		{
-		}
-
 		internal TextAsset(string name, byte[] bytes)
 		{
 			m_Name = name;
 			m_Bytes = bytes;
 		}
-
-		public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
 
 		/// <summary>The bytes decoded as UTF-8, or as the byte order mark says.</summary>
 		public string text

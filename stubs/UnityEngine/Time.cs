@@ -28,10 +28,6 @@ namespace UnityEngine
 
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
 
-		public static float unscaledTime { get { return (float)s_Realtime; } }
-
-		public static float fixedTime { get { return (float)s_FixedTime; } }
-
 		public static float fixedDeltaTime
 		{
 			get { return s_FixedDeltaTime; }

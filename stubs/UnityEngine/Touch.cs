@@ -1,20 +1,9 @@
-// Stand-in for UnityEngine.Touch and TouchPhase (see README).
+// Stand-in for UnityEngine.Touch (see README).
 namespace UnityEngine
 {
-	public enum TouchPhase
-	{
-		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
-	}
-
-	/// <summary>One finger on the screen; the Player fills it for Input.SetTouches.</summary>
+	/// <summary>One finger on the screen; there are none here (Input.touchCount is 0).</summary>
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public TouchPhase phase { get; set; }
+		public Vector2 position { get; }
 	}
 }

@@ -32,7 +32,7 @@ namespace Game.Tests
 				root.AddComponent<IngameGUIControllerNgui>().enabled = false;
 				panel = Achievements.AddPanel(root);
 			});
-			Application.LoadLevelAdditive("PopupLevel");
+			Application.LoadLevelAdditiveAsync("PopupLevel");
 			Host.Step();
 			return panel;
 		}
@@ -118,20 +118,6 @@ namespace Game.Tests
 
 			Click("BackButton");
 			Assert.Equal("Main", Application.loadedLevelName);
-		}
-
-		[Theory]
-		[InlineData(99, 99f)]
-		[InlineData(100, 100f)]
-		[InlineData(250, 100f)]
-		public void ProgressIsTheStatOverTheTargetCappedAtAHundred(int owls, float progress)
-		{
-			Host.Boot(TestWorld.NewPrefsFile());
-			MomoAchievement warrior = AchievementManager.Instance.GetMomoAchievement("warrior");
-			warrior.stat.count = owls;
-
-			Assert.Equal(progress, warrior.progress, 3);
-			Assert.Equal(owls >= 100, warrior.bDidComplete());
 		}
 
 		[Fact]

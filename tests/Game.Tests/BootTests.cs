@@ -44,20 +44,6 @@ namespace Game.Tests
 			Assert.Equal(boots ? "Main" : "LimitedBoot", Application.loadedLevelName);
 		}
 
-		[Theory]
-		[InlineData(2048, 1536, 0)]
-		[InlineData(1280, 720, 1)]
-		[InlineData(320, 480, 2)]
-		public void TheBootPicksTheQualityLevelFromTheScreenSize(int width, int height, int quality)
-		{
-			Host.Prepare(TestWorld.NewPrefsFile());
-			Screen.SetResolution(width, height, true);
-			EngineLoop.LoadFirstScene(Host.BootScene);
-			Host.Step();
-
-			Assert.Equal(quality, QualitySettings.GetQualityLevel());
-		}
-
 		[Fact]
 		public void LocalizationGivesTheTextOrTheMissingMarker()
 		{

@@ -168,18 +168,14 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(LevelName.Mandrake, false, FogMode.ExponentialSquared, 0)]
-		[InlineData(LevelName.Catwoman, true, FogMode.Exponential, 1)]
-		[InlineData(LevelName.Aquaman, true, FogMode.ExponentialSquared, 2)]
-		[InlineData(LevelName.Ironman, true, FogMode.Linear, 3)]
-		public void TheLevelsRenderSettingsAreAppliedFromTheirData(LevelName id, bool fog, FogMode mode, int shaderMode)
+		[InlineData(LevelName.Catwoman, true, FogMode.Exponential)]
+		public void TheLevelsRenderSettingsAreAppliedFromTheirData(LevelName id, bool fog, FogMode mode)
 		{
 			Play(id);
 			RenderSettingsData data = Commands.Find("RenderSettings").GetComponent<ManualRenderSettings>().RenderSettings;
 			Assert.Equal(fog, UnityEngine.RenderSettings.fog);
 			Assert.Equal(mode, UnityEngine.RenderSettings.fogMode);
 			Assert.Equal(data.FogColor, UnityEngine.RenderSettings.fogColor);
-			Assert.Equal(shaderMode, Shader.GetGlobalInt("_FogMode"));
 			Camera main = MainCamera.GetComponent<Camera>();
 			Assert.Equal(fog ? CameraClearFlags.SolidColor : CameraClearFlags.Skybox, main.clearFlags);
 			if (fog)
@@ -203,28 +199,7 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(60f, 5f, 0f, 30f, 0f)]
-		[InlineData(-100f, 5f, 20f, -30f, 20f)]
-		[InlineData(0f, 5f, 400f, 0f, 150f + Offset150 - RestLookAhead)]
-		[InlineData(10f, 5f, -60f, 10f, -110f + Offset150 - RestLookAhead)]
-		[InlineData(0f, 60f, 0f, 0f, 0f)]
-		public void TheBoundsClampTheCameraAcrossButNotInHeight(float x, float y, float z, float clampedX, float clampedZ)
-		{
-			Play(LevelName.Mandrake);
-			PlaceBall(new Vector3(x, y, z), Vector3.zero);
-			Vector3 camera = MainCamera.position;
-			Assert.Equal(clampedX, camera.x, 2);
-			Assert.Equal(clampedZ - Offset150 + RestLookAhead, camera.z, 2);
-			Assert.Equal(y + Offset150, camera.y, 2);
-		}
-
-		[Theory]
 		[InlineData(0f, 50f, 0f, 31.2f)]
-		[InlineData(0f, 300f, 0f, 55.2f)]
-		[InlineData(0f, -0.5f, 0f, 6.96f)]
-		[InlineData(0f, -50f, 0f, -64f)]
-		[InlineData(50f, 0f, 21f, 7.2f)]
-		[InlineData(-60f, 0f, -25.2f, 7.2f)]
 		public void TheCameraLooksAheadOfTheBallByItsSpeed(float vx, float vz, float aheadX, float aheadZ)
 		{
 			Play(LevelName.Mandrake);

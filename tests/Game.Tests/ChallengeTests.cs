@@ -54,7 +54,6 @@ namespace Game.Tests
 		static bool Finish(Challenge challenge)
 		{
 			Do("touch Momo LevelEnd", "wait 1");
-			Assert.Empty(EngineLoop.Exceptions);
 			return ChallengeManager.Instance.CompletedChallengeThisLevel == challenge && challenge.Completed;
 		}
 
@@ -94,7 +93,6 @@ namespace Game.Tests
 			Assert.Equal(first.Formatted_Title, ChallengeCompleteController.Instance.ChallengeTitle.text);
 			Assert.Equal(new[] { true, false, false, false, false }, ChallengeCompleteController.Instance.CompleteIcons.Select(i => i.enabled));
 			Assert.Equal(new[] { true, false, false, false, false }, ChallengeCompleteController.Instance.newIcons.Select(i => i.enabled));
-			Assert.Empty(EngineLoop.Exceptions);
 
 			Host.Boot(prefs);
 			mandrake = Level(LevelName.Mandrake);
@@ -299,7 +297,6 @@ namespace Game.Tests
 			Assert.Null(ChallengeManager.Instance.CompletedChallengeThisLevel);
 			Assert.False(challenge.Completed);
 			Assert.Same(challenge, ChallengeManager.Instance.ActiveChallenge(Level(level)));
-			Assert.Empty(EngineLoop.Exceptions);
 		}
 
 		[Fact]

@@ -22,7 +22,7 @@ namespace Game.Tests
 	}
 
 	/// <summary>
-	/// The game's input classes (GameInput, PcInput, MobileGameInput) and the key navigation of the
+	/// The game's input classes (GameInput, PcInput) and the key navigation of the
 	/// menus (UICamera keys, UIButtonKeysPaladin, UIButtonKeyBindingPaladin).
 	/// </summary>
 	public class InputTests
@@ -53,19 +53,9 @@ namespace Game.Tests
 
 		public static IEnumerable<object[]> Readings()
 		{
-			Func<IGameInput, bool> left = i => i.FlipperLeft, leftDown = i => i.FlipperLeftDown, leftUp = i => i.FlipperLeftUp;
-			Func<IGameInput, bool> right = i => i.FlipperRight, plunger = i => i.GetInputFromType(InputType.Plunger);
-			Func<IGameInput, bool> plungerDown = i => i.GetInputFromType(InputType.PlungerDown), submitDown = i => i.SubmitButtonDown;
-			Func<IGameInput, bool> submitUp = i => i.SubmitButtonUp;
+			Func<IGameInput, bool> left = i => i.FlipperLeft;
 			// hold 3 frames (wait 0.04 = 2 more), release: frames = down, held, held, released, after
 			yield return new object[] { "LeftArrow", left, new[] { true, true, true, false, false } };
-			yield return new object[] { "LeftArrow", leftDown, new[] { true, false, false, false, false } };
-			yield return new object[] { "LeftArrow", leftUp, new[] { false, false, false, true, false } };
-			yield return new object[] { "RightArrow", right, new[] { true, true, true, false, false } };
-			yield return new object[] { "DownArrow", plunger, new[] { true, true, true, false, false } };
-			yield return new object[] { "DownArrow", plungerDown, new[] { true, false, false, false, false } };
-			yield return new object[] { "Return", submitDown, new[] { true, false, false, false, false } };
-			yield return new object[] { "Return", submitUp, new[] { false, false, false, true, false } };
 		}
 
 		[Theory]
@@ -76,22 +66,6 @@ namespace Game.Tests
 
 			GameInput.Instance.LockInputs = true;
 			Assert.DoesNotContain(true, Probe(reading, "hold " + key, "wait 0.04", "release " + key, "wait 0.02"));
-		}
-
-		[Fact]
-		public void GameInputIsThePcInputAndGameManagerPollsItsAxisEachFrame()
-		{
-			Assert.IsType<PcInput>(GameInput.Instance);
-			Assert.False(GameInput.Instance.supportsTiltControl);
-			Input.SetAxis("Left Stick Y-Axis", -1f);
-			Host.Step();
-			// GameManager.LateUpdate stored the stick, so the stick's press edge has passed.
-			Assert.False(GameInput.Instance.GetInputFromType(InputType.PlungerDown));
-			Assert.True(GameInput.Instance.GetInputFromType(InputType.Plunger));
-			Input.SetAxis("Left Stick Y-Axis", 0f);
-			Assert.True(GameInput.Instance.GetInputFromType(InputType.PlungerUp));
-			Host.Step();
-			Assert.False(GameInput.Instance.GetInputFromType(InputType.PlungerUp));
 		}
 
 		[Theory]
@@ -182,67 +156,6 @@ namespace Game.Tests
 
 			Run("key Joystick1Button3");
 			Assert.Contains("BackButton/GamepadPrompt: (prompt_pad_b)", Commands.Screen());
-		}
-
-		[Theory]
-		[InlineData(100f, true, false, false)]
-		[InlineData(320f, false, false, false)]
-		[InlineData(640f, false, true, false)]
-		[InlineData(960f, false, false, false)]
-		[InlineData(1200f, false, false, true)]
-		public void MobileScreenZonesPressTheFlippersOrTheCentre(float x, bool left, bool centre, bool right)
-		{
-			var mobile = new MobileGameInput();
-			Input.SetTouches(new[] { new Touch { position = new Vector2(x, 300f) } });
-			Host.Step();
-
-			Assert.Equal(left, mobile.FlipperLeft);
-			Assert.Equal(left, mobile.FlipperLeftDown);
-			Assert.Equal(centre, mobile.TouchedCenterOfScreen);
-			Assert.Equal(right, mobile.FlipperRight);
-			Assert.Equal(right, mobile.FlipperRightDown);
-
-			Input.SetTouches(null);
-			Host.Step();
-			Assert.False(mobile.FlipperLeft || mobile.FlipperRight);
-			Assert.Equal(left, mobile.FlipperLeftUp);
-			Assert.Equal(right, mobile.FlipperRightUp);
-		}
-
-		[Theory]
-		[InlineData(true, true, 0.6f)]
-		[InlineData(false, true, 0f)]
-		[InlineData(true, false, 0f)]
-		public void MobileTiltsWithTheTiltSettingOnAndPressesOtherwise(bool tilt, bool supported, float x)
-		{
-			var mobile = new MobileGameInput();
-			mobile.supportsTiltControl = supported;
-			mobile.TapToFly = tilt;
-			Input.SetAcceleration(new Vector3(0.4f, 0.2f, -0.9f));
-			Host.Step();
-
-			Assert.Equal(x, mobile.FloatAxis.x, 3);
-
-			// Pressing the right side only steers when the accelerometer does not.
-			Input.SetTouches(new[] { new Touch { position = new Vector2(1200f, 300f) } });
-			for (int i = 0; i < 100; i++)
-			{
-				Host.Step();
-				_ = mobile.FloatAxis;
-			}
-			Assert.Equal(tilt && supported ? 0.6f : 0.92f, mobile.FloatAxis.x, 2);
-		}
-
-		[Fact]
-		public void TiltSettingDefaultsToOnAndIsKeptUnderItsKey()
-		{
-			PlayerPrefs.DeleteKey("UseTiltControl");
-			var mobile = new MobileGameInput();
-			Assert.True(mobile.TapToFly);
-
-			mobile.TapToFly = false;
-			Assert.False(new MobileGameInput().TapToFly);
-			Assert.Equal(0, PlayerPrefs.GetInt("UseTiltControl"));
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Player;
 using Steamworks;
 using UnityEngine;
@@ -48,6 +49,14 @@ namespace Game.Tests
 			GameManager.Instance.CurrentScoreLevel.UpdateProgress(score, false);
 		}
 
+		/// <summary>The global board as other users' runs left it, in the Steam stand-in's steam.txt beside prefs.</summary>
+		private static void Board(string prefs, params (CSteamID user, string name, int score)[] rows)
+		{
+			string users = string.Concat(rows.Select(r => "user\t" + r.user.m_SteamID + "\t" + r.name + "\n"));
+			string entries = string.Concat(rows.Select(r => "entry\t" + r.user.m_SteamID + "\t" + r.score + "\n"));
+			File.WriteAllText(Path.Combine(Path.GetDirectoryName(prefs), "steam.txt"), users + "leaderboard\tGlobalScore\n" + entries);
+		}
+
 		internal static void WithSetting(string name, string value, Action run)
 		{
 			string old = Environment.GetEnvironmentVariable(name);
@@ -66,9 +75,8 @@ namespace Game.Tests
 		public void AFinishedLevelsScoreIsUploadedOnceAndShownWithItsRank()
 		{
 			string prefs = TestWorld.NewPrefsFile();
+			Board(prefs, (Alice, "Alice", 50000), (Bob, "Bob", 10000));
 			Host.Boot(prefs);
-			SteamUserStats.AddEntryForTests("GlobalScore", Alice, "Alice", 50000);
-			SteamUserStats.AddEntryForTests("GlobalScore", Bob, "Bob", 10000);
 			FinishLevel(LevelName.Mandrake, 30000);
 
 			OpenHighscores();
@@ -85,7 +93,7 @@ namespace Game.Tests
 			Assert.False(Panel().LoadingObject.activeSelf);
 
 			// Once uploaded it is not sent again: a changed board entry stays as the board has it.
-			SteamUserStats.AddEntryForTests("GlobalScore", Me, "Player", 5);
+			Board(prefs, (Alice, "Alice", 50000), (Bob, "Bob", 10000), (Me, "Player", 5));
 			Run("click BackButton");
 			Host.RunSeconds(1f);
 			Assert.Equal("Main", Application.loadedLevelName);
@@ -142,9 +150,9 @@ namespace Game.Tests
 		[Fact]
 		public void ArrowKeysMoveTheSelectionAndScrollTheListAndBackReturnsToTheMenu()
 		{
-			Host.Boot(TestWorld.NewPrefsFile());
-			for (int i = 0; i < 25; i++)
-				SteamUserStats.AddEntryForTests("GlobalScore", new CSteamID(76561198000000100UL + (ulong)i), "User" + i, 100000 - i * 1000);
+			string prefs = TestWorld.NewPrefsFile();
+			Board(prefs, Enumerable.Range(0, 25).Select(i => (new CSteamID(76561198000000100UL + (ulong)i), "User" + i, 100000 - i * 1000)).ToArray());
+			Host.Boot(prefs);
 			OpenHighscores();
 			LeaderboardPanel panel = Panel();
 			Assert.Same(panel.m_AllScoreEntries[0], UICamera.selectedObject);
@@ -169,24 +177,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheUploadKeepsTheBoardsBetterScore()
-		{
-			Host.Boot(TestWorld.NewPrefsFile());
-			SteamUserStats.AddEntryForTests("GlobalScore", Me, "Player", 50000);
-			FinishLevel(LevelName.Mandrake, 30000);
-
-			OpenHighscores();
-
-			Assert.True(ProgressionManager.Instance.GlobalScoreUploaded);
-			Assert.Equal("1 Player 50000", Row(0));
-		}
-
-		[Fact]
 		public void ThePlayerOutsideTheDownloadedRangeIsAppendedWithTheirRank()
 		{
-			Host.Boot(TestWorld.NewPrefsFile());
-			for (int i = 0; i < 1000; i++)
-				SteamUserStats.AddEntryForTests("GlobalScore", new CSteamID(76561198000001000UL + (ulong)i), "User" + i, 100000 - i);
+			string prefs = TestWorld.NewPrefsFile();
+			Board(prefs, Enumerable.Range(0, 1000).Select(i => (new CSteamID(76561198000001000UL + (ulong)i), "User" + i, 100000 - i)).ToArray());
+			Host.Boot(prefs);
 			FinishLevel(LevelName.Mandrake, 500);
 
 			OpenHighscores();

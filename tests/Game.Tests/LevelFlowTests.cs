@@ -185,14 +185,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheCarouselSnapsAfterADragFollowsTheArrowKeysAndRemembersTheLevel()
+		public void TheCarouselFollowsAClickedLevelAndTheArrowKeysAndRemembersTheLevel()
 		{
 			OpenLevelSelect();
 			var carousel = (UICarousel)Object.FindObjectOfType(typeof(UICarousel));
 			Assert.Equal(0, carousel.SelectedIndex);
 
-			// A fast fling to the left snaps on to the next whole level beyond the dragged distance.
-			UICamera.Drag(Commands.Find("Mandrake"), new Vector2(-600f, 0f));
+			// A locked level's button is selected, not started.
+			Click("Silversurfer");
 			Host.RunSeconds(1f);
 			Assert.Equal(2, carousel.SelectedIndex);
 			Assert.Equal(2, PlayerPrefs.GetInt("selectedlevel"));
