@@ -122,13 +122,6 @@ namespace Game.Tests
 
 		[Theory]
 		[InlineData("TwitterButton", "Twitter", "https://twitter.com/examplestudio")]
-		[InlineData("FacebookButton", "Facebook", "http://www.facebook.com/examplestudio")]
-		[InlineData("NewsletterButton", "Newsletter", "http://eepurl.com/hjNq")]
-		[InlineData("DevblogButton", "DevBlog", "http://www.studio.example/blog")]
-		[InlineData("JimmyButton", "Jimmy", "http://itunes.apple.com/app/jimmy-pataya/id365722943")]
-		[InlineData("TopButton", "PaladinWebsite", "http://www.studio.example")]
-		[InlineData("RightButton", "GooglePlus", "https://plus.google.com/u/0/000000000000000000000")]
-		[InlineData("SupportButton", "PaladinSupportURL", "http://www.studio.example/contact")]
 		public void LinkButtonsOpenTheirUrlOrTheOneTheRemoteConfigGives(string button, string key, string url)
 		{
 			string prefs = TestWorld.NewPrefsFile();

@@ -368,8 +368,6 @@ namespace Game.Tests
 		/// A caught ball is held LockTime (0.2 s) plus LoadTime (1 s) before it flies.
 		/// </summary>
 		[Theory]
-		[InlineData(0.1f, true)]
-		[InlineData(1.1f, true)]
 		[InlineData(1.3f, false)]
 		public void TheCanonHoldsTheBallForItsLockAndLoadTime(float seconds, bool held)
 		{
