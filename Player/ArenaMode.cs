@@ -402,26 +402,4 @@ namespace Player
 			}
 		}
 	}
-
-	/// <summary>
-	/// PlayMaker's built-in "Activate Game Object" action, as the arena's state machine uses it (the
-	/// PlayMaker stand-in has none): on entering the state it sets the object (the owner unless
-	/// another one is specified) active or inactive, with its children when recursive, and finishes.
-	/// </summary>
-	public class ActivateGameObject : FsmStateAction
-	{
-		public FsmOwnerDefault gameObject;
-		public FsmBool activate;
-		public FsmBool recursive;
-
-		public override void OnEnter()
-		{
-			GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
-			if (go != null && recursive.Value)
-				go.SetRecursivelyActive(activate.Value);
-			else if (go != null)
-				go.SetActive(activate.Value);
-			Finish();
-		}
-	}
 }
