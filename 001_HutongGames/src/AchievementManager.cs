@@ -21,9 +21,6 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
 		platform = new SteamAchievements();
 	}
 
-	/// <summary>
-	/// Links each achievement to its stat and reads the unlocked flags from the platform.
-	/// </summary>
 	void Start()
 	{
 		foreach (MomoAchievement achievement in achievements)
@@ -38,9 +35,6 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
 			platform.Sync(achievements);
 	}
 
-	/// <summary>
-	/// OnUpdate unlocks an achievement whose stat has reached its target.
-	/// </summary>
 	void Update()
 	{
 		foreach (MomoAchievement achievement in achievements)
@@ -57,9 +51,6 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
 		}
 	}
 
-	/// <summary>
-	/// Null when no achievement has this id.
-	/// </summary>
 	public MomoAchievement GetMomoAchievement(string id)
 	{
 		foreach (MomoAchievement achievement in achievements)
@@ -110,9 +101,6 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
 		}
 	}
 
-	/// <summary>
-	/// Pausing reports the progress of the achievements still locked.
-	/// </summary>
 	public void OnPauseGame()
 	{
 		if (!platform.bIsActive())

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A table target with a hit animation (for instance one that folds down and back up). A hit
-/// plays the animation of the Animation component on this object or its children, fires
-/// Triggered, gives Points and plays HitSound; hits while the animation runs do not count.
-/// </summary>
 public class AnimatedTarget : GameTrigger
 {
 	public int Points = 0;

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shared easing curves, kept on a prefab that InitManagers creates once at boot. The defaults
-/// run from 0 to 1 over 0..1: EaseIn starts slow and ends fast, EaseOut starts fast and ends slow.
+/// Shared easing curves, kept on a prefab that InitManagers creates once at boot.
 /// </summary>
 public class AnimationCurves : SingletonMonoBehaviour<AnimationCurves>
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Coroutines that play an animation clip and end with it, and pause/resume of a single clip.
-/// </summary>
 public static class AnimationExtensions
 {
 	/// <summary>
@@ -51,10 +48,6 @@ public static class AnimationExtensions
 			onComplete();
 	}
 
-	/// <summary>
-	/// Plays the clip on this Animation, adding it first if the Animation does not hold it, and
-	/// ends when the clip has finished. It runs in real time, like Play with useTimeScale false.
-	/// </summary>
 	public static IEnumerator PlayRoutine(this Animation animation, AnimationClip clip)
 	{
 		if (animation.GetClip(clip.name) == null)
@@ -64,9 +57,6 @@ public static class AnimationExtensions
 		return Play(animation, clip.name, false, null);
 	}
 
-	/// <summary>
-	/// Freezes the clip where it is; Resume lets it run on.
-	/// </summary>
 	public static void Pause(this Animation animation, AnimationClip clip)
 	{
 		animation[clip.name].speed = 0f;

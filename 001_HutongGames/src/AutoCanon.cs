@@ -1,37 +1,16 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// A cannon that catches the ball. When an enabled, active cannon is hit by a body on its layers,
-/// it locks the body in its mouth (held still, kinematic), waits LoadTime and fires it with Force,
-/// turned into the cannon's axes at the moment of the catch. It holds one body at a time.
-/// Subclasses change the lock, the firing or the whole routine.
-/// </summary>
 public class AutoCanon : MonoBehaviour
 {
-	/// <summary>
-	/// Seconds between the lock and the shot.
-	/// </summary>
 	public float LoadTime = 1f;
 
-	/// <summary>
-	/// The shot's impulse, in the cannon's local axes.
-	/// </summary>
 	public Vector3 Force = new Vector3(0, 0, 100);
 
-	/// <summary>
-	/// Where the body is held; the cannon itself if left empty.
-	/// </summary>
 	public Transform LockPoint;
 
-	/// <summary>
-	/// Seconds the body takes to slide into LockPoint.
-	/// </summary>
 	public float LockTime = 0.2f;
 
-	/// <summary>
-	/// Only an active cannon catches; MakeActive and MakeInActive set this.
-	/// </summary>
 	public bool IsActive = true;
 
 	/// <summary>
@@ -42,9 +21,6 @@ public class AutoCanon : MonoBehaviour
 	public AudioClip LoadSound;
 	public AudioClip FireSound;
 
-	/// <summary>
-	/// The body caught and not yet fired.
-	/// </summary>
 	private Rigidbody loadedBody;
 
 	protected virtual void Start()
@@ -53,9 +29,6 @@ public class AutoCanon : MonoBehaviour
 			LockPoint = transform;
 	}
 
-	/// <summary>
-	/// Switches a disabled cannon on.
-	/// </summary>
 	public void Enable()
 	{
 		enabled = true;
@@ -71,9 +44,6 @@ public class AutoCanon : MonoBehaviour
 		IsActive = false;
 	}
 
-	/// <summary>
-	/// Stops a routine under way and lets go of the body it held.
-	/// </summary>
 	public void StopCoroutines()
 	{
 		StopAllCoroutines();
@@ -108,9 +78,6 @@ public class AutoCanon : MonoBehaviour
 		Fire(rbToShoot, force);
 	}
 
-	/// <summary>
-	/// Stops the body and slides it into LockPoint, where it stays until fired.
-	/// </summary>
 	protected virtual IEnumerator Lock(Rigidbody rbToShoot)
 	{
 		SingletonMonoBehaviour<AudioManager>.Instance.Play(LoadSound);
@@ -127,9 +94,6 @@ public class AutoCanon : MonoBehaviour
 		rbToShoot.position = LockPoint.position;
 	}
 
-	/// <summary>
-	/// Lets go of the body with the impulse force.
-	/// </summary>
 	protected virtual void Fire(Rigidbody rbToShoot, Vector3 force)
 	{
 		loadedBody = null;

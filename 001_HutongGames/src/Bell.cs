@@ -19,9 +19,6 @@ public class Bell : GameTrigger
 	/// </summary>
 	public LayerMask LayerMask = 256;
 
-	/// <summary>
-	/// True when every guard in Enemies is defeated. A destroyed guard counts as defeated.
-	/// </summary>
 	public bool AllEnemiesKilled
 	{
 		get

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A bomb on the arena floor. When the ball touches it, it explodes: the ball is hit and loses a
-/// life, and the bomb is gone. DisableBomb defuses and hides it, as when its wave is cleared.
-/// </summary>
 public class Bomb : MonoBehaviour
 {
 	public AudioClip ExplosionSound;
@@ -15,9 +11,6 @@ public class Bomb : MonoBehaviour
 
 	private bool disabled;
 
-	/// <summary>
-	/// A bomb is armed whenever it is shown.
-	/// </summary>
 	void OnEnable()
 	{
 		disabled = false;
@@ -37,9 +30,6 @@ public class Bomb : MonoBehaviour
 		DisableBomb();
 	}
 
-	/// <summary>
-	/// Makes the bomb harmless and hides it.
-	/// </summary>
 	public void DisableBomb()
 	{
 		disabled = true;

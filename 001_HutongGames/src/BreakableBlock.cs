@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A block that breaks after HitsTillBreak hits by the ball: it plays BreakSound, gives Points,
-/// fires Triggered and disappears. Shown again (see StalactiteGroup), it is whole again.
-/// </summary>
 public class BreakableBlock : GameTrigger
 {
 	public int HitsTillBreak = 1;

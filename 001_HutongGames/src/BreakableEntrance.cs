@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A breakable door in front of a secret (on objects tagged "Secret Door"). The ball breaks it
-/// after HitsTillBreak hits: it fires once and the door is removed, opening the way.
-/// </summary>
 public class BreakableEntrance : GameTriggerOnce
 {
 	public int HitsTillBreak = 1;

@@ -10,9 +10,6 @@ public static class CameraAdjusterNGUI
 	private const float designHeight = 768f;
 	private const float designAspect = 4f / 3f;
 
-	/// <summary>
-	/// The width of the virtual screen at the current aspect; 4:3 while the screen has no size.
-	/// </summary>
 	public static float GameWidth
 	{
 		get
@@ -23,9 +20,6 @@ public static class CameraAdjusterNGUI
 		}
 	}
 
-	/// <summary>
-	/// The fixed height of the virtual screen.
-	/// </summary>
 	public static float GameHeight
 	{
 		get { return designHeight; }

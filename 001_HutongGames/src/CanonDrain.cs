@@ -11,9 +11,6 @@ using UnityEngine;
 /// </summary>
 public class CanonDrain : MonoBehaviour
 {
-	/// <summary>
-	/// Seconds a ball has to stay in the drain before it is swallowed.
-	/// </summary>
 	public float Delay = 0.5f;
 
 	/// <summary>
@@ -21,9 +18,6 @@ public class CanonDrain : MonoBehaviour
 	/// </summary>
 	public float HoldTime = 2f;
 
-	/// <summary>
-	/// Where the ball is fired from; the drain itself when empty.
-	/// </summary>
 	public Transform ShootPoint;
 
 	/// <summary>
@@ -31,9 +25,6 @@ public class CanonDrain : MonoBehaviour
 	/// </summary>
 	public float ShootSpeed = 100f;
 
-	/// <summary>
-	/// When Momo is fired, every guard still standing is confused for its ConfusedTime.
-	/// </summary>
 	public bool ConfuseGuards = true;
 
 	/// <summary>

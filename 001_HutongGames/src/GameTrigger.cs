@@ -9,9 +9,6 @@ public class GameTrigger : MonoBehaviour
 {
 	public event TriggerEvent Triggered;
 
-	/// <summary>
-	/// True once the trigger has fired.
-	/// </summary>
 	public bool IsTriggered { get; private set; }
 
 	protected virtual void trigger()

@@ -1,11 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// A gate on the table that opens and closes with an animation and a sound. Its collider blocks
-/// the ball while it is closed: it goes off once the gate is open and back on as it starts to
-/// close.
-/// </summary>
 public class Gate : MonoBehaviour
 {
 	public AnimationClip OpenAnimation;
@@ -17,10 +12,6 @@ public class Gate : MonoBehaviour
 	private Animation anim;
 	private Collider coll;
 
-	/// <summary>
-	/// Prefers an Animation and Collider on this object and falls back to the first one in the
-	/// children.
-	/// </summary>
 	void Awake()
 	{
 		anim = animation != null ? animation : GetComponentInChildren<Animation>();

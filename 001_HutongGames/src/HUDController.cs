@@ -9,21 +9,12 @@ using UnityEngine;
 /// </summary>
 public class HUDController : UIPanelController<HUDController>
 {
-	/// <summary>
-	/// Parent of the life icons.
-	/// </summary>
 	public GameObject Lives;
 
-	/// <summary>
-	/// One icon per life; icon i is shown while more than i lives are left.
-	/// </summary>
 	public UISprite[] LifeIcons;
 
 	public UILabel ChallengeLabel;
 
-	/// <summary>
-	/// Parent of the boss bar; BossBarSlider shows the boss's lives left.
-	/// </summary>
 	public GameObject BossBar;
 	public UISlider BossBarSlider;
 
@@ -136,10 +127,6 @@ public class HUDController : UIPanelController<HUDController>
 		applyParts();
 	}
 
-	/// <summary>
-	/// Sets each optional part on or off from the remembered choices; while the HUD is hidden
-	/// everything stays off.
-	/// </summary>
 	private void applyParts()
 	{
 		setPartActive(Lives, !livesHidden);

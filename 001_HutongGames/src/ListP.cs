@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// List helpers.
-/// </summary>
 public static class ListP
 {
 	/// <summary>

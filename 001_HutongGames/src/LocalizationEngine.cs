@@ -11,16 +11,10 @@ public static class LocalizationEngine
 	private const string TablesFolder = "Localization/";
 	private const string Language = "en";
 
-	/// <summary>
-	/// The tables the code names; Load reads them all at boot.
-	/// </summary>
 	private static readonly string[] TableNames = { "Momonga", "Challenges", "Dialogue" };
 
 	private static Dictionary<string, TMXFile> tables;
 
-	/// <summary>
-	/// Reads the string tables once; later calls do nothing.
-	/// </summary>
 	public static void Load()
 	{
 		if (tables != null)
@@ -33,10 +27,6 @@ public static class LocalizationEngine
 		}
 	}
 
-	/// <summary>
-	/// The text of id in the table file. A table the boot did not read is read on first use; an
-	/// unknown table or id gives TMXFile's "not found" marker.
-	/// </summary>
 	public static string GetString(string file, string id)
 	{
 		if (tables == null)

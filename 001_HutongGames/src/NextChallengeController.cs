@@ -49,9 +49,6 @@ public class NextChallengeController : UIPanelController<NextChallengeController
 		}
 	}
 
-	/// <summary>
-	/// The start button's click: the panel goes away and WaitForLevelStart lets the level begin.
-	/// </summary>
 	public void OnStartButtonPressed()
 	{
 		if (!startButtonShown)
@@ -62,10 +59,6 @@ public class NextChallengeController : UIPanelController<NextChallengeController
 		GameManager.Instance.SetLevelReadyToStart();
 	}
 
-	/// <summary>
-	/// Shows the level's active challenge; with none left (or a level without challenges) the
-	/// level name and "all challenges completed" are shown, as on the victory panel.
-	/// </summary>
 	private void fillOut()
 	{
 		Level level = GameManager.Instance.CurrentLevel;

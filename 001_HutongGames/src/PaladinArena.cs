@@ -60,9 +60,6 @@ public class PaladinArena : SingletonMonoBehaviour<PaladinArena>
 		}
 	}
 
-	/// <summary>
-	/// True while the device can reach the internet.
-	/// </summary>
 	public static bool HasNetworkConnection()
 	{
 		return Application.internetReachability != NetworkReachability.NotReachable;
@@ -75,9 +72,6 @@ public class PaladinArena : SingletonMonoBehaviour<PaladinArena>
 		BuildServices();
 	}
 
-	/// <summary>
-	/// Builds everything once, in Awake or on the first use before it.
-	/// </summary>
 	private void BuildServices()
 	{
 		if (services != null)

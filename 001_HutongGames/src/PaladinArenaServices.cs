@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Arena.Services;
 
-/// <summary>
-/// The registry of the online services that PaladinArena built, looked up by Service.
-/// </summary>
 public class PaladinArenaServices
 {
 	private List<IService> services = new List<IService>();
@@ -17,9 +14,6 @@ public class PaladinArenaServices
 		}
 	}
 
-	/// <summary>
-	/// The first registered service that handles the given one, or null when none does.
-	/// </summary>
 	public IService GetService(Service service)
 	{
 		foreach (IService candidate in services)

@@ -19,9 +19,6 @@ public class Panda : SingletonMonoBehaviour<Panda>
 
 	private int lifeCount;
 
-	/// <summary>
-	/// True while the panda holds the stick on its left.
-	/// </summary>
 	public bool StickLeft { get; set; }
 
 	public int LivesLeft
@@ -36,9 +33,6 @@ public class Panda : SingletonMonoBehaviour<Panda>
 		hideMarkers();
 	}
 
-	/// <summary>
-	/// The ball hit the stick: one life less, and a star unless that was the last life.
-	/// </summary>
 	public void StickHit()
 	{
 		if (lifeCount <= 0)
@@ -48,10 +42,6 @@ public class Panda : SingletonMonoBehaviour<Panda>
 			PandaStick.Instance.DropStar();
 	}
 
-	/// <summary>
-	/// Flashes the marker of pole poleIndex: on and off every interval seconds for duration
-	/// seconds, then off. A new blink or StopBlink ends the one before.
-	/// </summary>
 	public void Blink(float interval, float duration, int poleIndex)
 	{
 		StopBlink();

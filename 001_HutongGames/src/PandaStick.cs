@@ -12,17 +12,11 @@ public class PandaStick : SingletonMonoBehaviour<PandaStick>
 	public float StarGravity = 9.81f;
 	public float ExplosionForce = 10;
 
-	/// <summary>
-	/// World height at which the stars land.
-	/// </summary>
 	public float StarHeight;
 
 	public event LootStarCollectedEvent LootStarCollected;
 	public event TimeOutEventHandler LootStarTimeOut;
 
-	/// <summary>
-	/// Throws one star from the stick in a random direction around it.
-	/// </summary>
 	public void DropStar()
 	{
 		if (StarPrefab == null)

@@ -8,14 +8,8 @@ using UnityEngine;
 /// </summary>
 public class PlungerSlider : MonoBehaviour
 {
-	/// <summary>
-	/// Optional NGUI slider that shows the pull.
-	/// </summary>
 	public UISlider Slider;
 
-	/// <summary>
-	/// Pull gained per second while held without dragging; 1.5 reaches a full pull in 0.67 s.
-	/// </summary>
 	public float PullSpeed = 1.5f;
 
 	/// <summary>
@@ -24,18 +18,12 @@ public class PlungerSlider : MonoBehaviour
 	/// </summary>
 	public float ReturnSpeed = 8f;
 
-	/// <summary>
-	/// Screen pixels a downward drag needs for a full pull.
-	/// </summary>
 	public float DragLength = 200f;
 
 	private float outputValue;
 	private bool pressed;
 	private bool dragged;
 
-	/// <summary>
-	/// How far the slider is pulled, 0 (rest) to 1 (full).
-	/// </summary>
 	public float OutputValue
 	{
 		get { return outputValue; }
@@ -50,9 +38,6 @@ public class PlungerSlider : MonoBehaviour
 		dragged = false;
 	}
 
-	/// <summary>
-	/// NGUI drag on the slider: pulling down (negative y) pulls the plunger.
-	/// </summary>
 	private void OnDrag(Vector2 delta)
 	{
 		dragged = true;

@@ -8,14 +8,8 @@ using UnityEngine;
 /// </summary>
 public class PointsPling : MonoBehaviour
 {
-	/// <summary>
-	/// Units the text rises over its lifetime.
-	/// </summary>
 	public float RiseDistance = 10f;
 
-	/// <summary>
-	/// Seconds the text stays visible.
-	/// </summary>
 	public float Duration = 1f;
 
 	private TextMesh text;

@@ -1,21 +1,10 @@
 using UnityEngine;
 
-/// <summary>
-/// A mini target of a precision strike, shown by its PrecisionStrikeTrigger. It fires once, with
-/// PrecisionStrikeTargetEventArgs: when the ball hits it (hit is true) or, if TimeLimit is above 0,
-/// when that many seconds pass after it is shown without a hit (hit is false). Then it hides.
-/// </summary>
 public class PrecisionStrikeTarget : GameTrigger
 {
-	/// <summary>
-	/// True if the ball hit the target, false if its time ran out.
-	/// </summary>
 	[HideInInspector]
 	public bool hit;
 
-	/// <summary>
-	/// Seconds the target waits for the ball once shown; 0 waits for ever.
-	/// </summary>
 	public float TimeLimit = 0;
 
 	public int Points = 0;

@@ -94,9 +94,6 @@ public abstract class ScoreVictoryPanelController<T> : UIPanelController<T> wher
 		}
 	}
 
-	/// <summary>
-	/// A star lights once the shown score reaches its requirement, as the level awards it.
-	/// </summary>
 	private void setScore(int points)
 	{
 		ScoreLevel level = SingletonMonoBehaviour<GameManager>.Instance.CurrentScoreLevel;

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Base of the scene singletons: the component registers itself as Instance in Awake and clears it
-/// when destroyed. Before its Awake has run, Instance looks the component up in the scene.
-/// </summary>
 public class SingletonMonoBehaviour<T> : MonoBehaviour where T : Component
 {
 	private static T instance;

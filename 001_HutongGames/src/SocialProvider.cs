@@ -17,9 +17,6 @@ public static class SocialProvider
 			Debug.LogWarning("SocialProvider: Steam is not running; scores stay on this machine");
 	}
 
-	/// <summary>
-	/// Calls back at once with the saved best score of the table; 0 when there is none.
-	/// </summary>
 	public static void GetScore(LevelName level, PointsManager.ScoresCallbackDelegate callback)
 	{
 		int score = 0;

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A stalactite hanging from the ceiling. Its rigidbody is held (kinematic) until Drop lets it fall
-/// under gravity; the first thing it lands on stops it there.
-/// </summary>
 [RequireComponent(typeof(Rigidbody))]
 public class Stalactite : MonoBehaviour
 {
@@ -13,9 +9,6 @@ public class Stalactite : MonoBehaviour
 	private bool dropped;
 	private bool landed;
 
-	/// <summary>
-	/// True once Drop has been called.
-	/// </summary>
 	public bool Dropped
 	{
 		get { return dropped; }

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Holds the BreakableBlock stalactites of one part of the table as its children. They stay hidden
-/// until the group is activated; deactivating hides them again.
-/// </summary>
 public class StalactiteGroup : MonoBehaviour
 {
 	/// <summary>

@@ -38,9 +38,6 @@ public class StatsManager : SingletonMonoBehaviour<StatsManager>
 		sync();
 	}
 
-	/// <summary>
-	/// Null for an unknown id.
-	/// </summary>
 	public MomoStat GetStat(string id)
 	{
 		MomoStat stat;

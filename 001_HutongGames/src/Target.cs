@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A table target. Every hit by the ball fires Triggered, gives Points and plays HitSound.
-/// </summary>
 public class Target : GameTrigger
 {
 	public int Points = 0;

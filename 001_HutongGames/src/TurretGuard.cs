@@ -2,16 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// An owl that stands its ground and throws ninja stars at Momo, one every TimeBetweenNinjaStars
-/// seconds. A throw aims at where Momo was when it began; the star shows its preview and then
-/// flies (see NinjaStar.Throw).
-/// </summary>
 public class TurretGuard : Guard
 {
-	/// <summary>
-	/// Seconds between the start of one throw and the next.
-	/// </summary>
 	public float TimeBetweenNinjaStars = 3f;
 
 	public GameObject NinjaStarPrefab;
@@ -22,19 +14,10 @@ public class TurretGuard : Guard
 	/// </summary>
 	public float ThrowTime = 1.5f;
 
-	/// <summary>
-	/// True while a throw is under way.
-	/// </summary>
 	protected bool throwing = false;
 
-	/// <summary>
-	/// Time gathered towards the next throw.
-	/// </summary>
 	protected float knifeTimer = 0f;
 
-	/// <summary>
-	/// Stars made so far; an inactive one is reused before a new one is made.
-	/// </summary>
 	private List<NinjaStar> ninjaStars;
 
 	protected override void Awake()
@@ -61,9 +44,6 @@ public class TurretGuard : Guard
 		}
 	}
 
-	/// <summary>
-	/// Starts a throw, unless one is already under way.
-	/// </summary>
 	protected void throwKnife()
 	{
 		if (throwing || NinjaStarPrefab == null)
@@ -90,9 +70,6 @@ public class TurretGuard : Guard
 		knifeThrown();
 	}
 
-	/// <summary>
-	/// Called when a throw is over.
-	/// </summary>
 	protected virtual void knifeThrown()
 	{
 		anim.CrossFade(Idle, 0.2f);

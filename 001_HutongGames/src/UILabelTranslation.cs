@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Shows on the UILabel of this object the text that TextID names in TranslationFile, from Start
-/// on and again whenever TextID is set.
-/// </summary>
 public class UILabelTranslation : MonoBehaviour
 {
 	public string TranslationFile = "Momonga";

@@ -17,9 +17,6 @@ public class UILevelButtonNgui : MonoBehaviour {
 		FillOut();
 	}
 
-	/// <summary>
-	/// Writes the level's name and description and shows the lock while the level is locked.
-	/// </summary>
 	public virtual void FillOut ()
 	{
 		if(NameLabel != null)
@@ -30,9 +27,6 @@ public class UILevelButtonNgui : MonoBehaviour {
 			LockSprite.SetRecursivelyActive(Level.Locked);
 	}
 
-	/// <summary>
-	/// A locked level does not start.
-	/// </summary>
 	public void OnClickStartLevel()
 	{
 		if(Level.Locked)

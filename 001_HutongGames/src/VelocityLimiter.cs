@@ -8,9 +8,6 @@ using UnityEngine;
 [RequireComponent(typeof(Rigidbody))]
 public class VelocityLimiter : MonoBehaviour
 {
-	/// <summary>
-	/// Highest speed in units per second the ball may keep.
-	/// </summary>
 	public float MaxVelocity = 250f;
 
 	private Rigidbody _localRigidbody;

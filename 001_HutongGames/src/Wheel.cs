@@ -8,25 +8,13 @@ using UnityEngine;
 /// </summary>
 public class Wheel : MonoBehaviour
 {
-	/// <summary>
-	/// The part that turns; this object's transform if left empty.
-	/// </summary>
 	public Transform WheelTransform;
 
-	/// <summary>
-	/// The axle, in the local axes of WheelTransform.
-	/// </summary>
 	public Vector3 Axis = Vector3.up;
 
-	/// <summary>
-	/// Top spin in degrees per second, and the spin lost per second.
-	/// </summary>
 	public float MaxSpeed = 720f;
 	public float Friction = 240f;
 
-	/// <summary>
-	/// Share of the ball's push that turns into spin.
-	/// </summary>
 	public float Sensitivity = 1f;
 
 	/// <summary>
@@ -36,9 +24,6 @@ public class Wheel : MonoBehaviour
 
 	public bool IsActive = true;
 
-	/// <summary>
-	/// Degrees per second, signed.
-	/// </summary>
 	private float speed;
 
 	public float OutputValue

@@ -2,10 +2,6 @@ using System;
 
 namespace Arena.Leaderboards
 {
-	/// <summary>
-	/// What a leaderboard request asks for: which board of which service, whose scores, over which
-	/// time, how many rows, and whether to load the extra data of the first rows.
-	/// </summary>
 	[Serializable]
 	public class GetScoreParameters
 	{

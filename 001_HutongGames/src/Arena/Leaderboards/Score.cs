@@ -1,8 +1,5 @@
 namespace Arena.Leaderboards
 {
-	/// <summary>
-	/// A score on one leaderboard.
-	/// </summary>
 	public class Score
 	{
 		private string leaderboardId;

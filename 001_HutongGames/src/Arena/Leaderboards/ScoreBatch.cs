@@ -8,9 +8,6 @@ namespace Arena.Leaderboards
 	/// </summary>
 	public class ScoreBatch
 	{
-		/// <summary>
-		/// Seconds for which stored results answer the same request.
-		/// </summary>
 		private const float lifetime = 60f;
 
 		private string requestHash;
@@ -27,9 +24,6 @@ namespace Arena.Leaderboards
 			get { return requestHash; }
 		}
 
-		/// <summary>
-		/// The results; setting them starts the batch's lifetime.
-		/// </summary>
 		public ScoreHolder[] ScoreHolders
 		{
 			get { return scoreHolders; }
@@ -40,9 +34,6 @@ namespace Arena.Leaderboards
 			}
 		}
 
-		/// <summary>
-		/// True while the batch holds results younger than its lifetime.
-		/// </summary>
 		public bool ShouldUseBatch()
 		{
 			return scoreHolders != null && Time.realtimeSinceStartup - storedTime < lifetime;

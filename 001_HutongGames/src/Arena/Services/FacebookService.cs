@@ -105,17 +105,11 @@ namespace Arena.Services
 				});
 		}
 
-		/// <summary>
-		/// The logged-in player, or null.
-		/// </summary>
 		public FacebookUser CurrentUser
 		{
 			get { return currentUser; }
 		}
 
-		/// <summary>
-		/// The access token of the current login, or null.
-		/// </summary>
 		public string AuthToken
 		{
 			get { return authToken; }

@@ -1,8 +1,5 @@
 namespace Arena.Services
 {
-	/// <summary>
-	/// A Facebook account as the online layer shows it: the player or one of their friends.
-	/// </summary>
 	public class FacebookUser
 	{
 		private string id;
@@ -26,9 +23,6 @@ namespace Arena.Services
 			get { return name; }
 		}
 
-		/// <summary>
-		/// The address of the account's picture.
-		/// </summary>
 		public string IconUrl
 		{
 			get { return iconUrl; }
