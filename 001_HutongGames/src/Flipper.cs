@@ -70,7 +70,6 @@ public class Flipper : MonoBehaviour
 
 	private void Start()
 	{
-		// The first plunger in the scene.
 		plunger = (Plunger)FindObjectOfType(typeof(Plunger));
 		findMomo();
 	}

@@ -195,11 +195,6 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		public void SendMessage(string methodName)
-		{
-			EngineLoop.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			EngineLoop.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);

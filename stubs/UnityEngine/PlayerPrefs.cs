@@ -43,11 +43,6 @@ namespace UnityEngine
 			Values.Clear();
 		}
 
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			object value;

@@ -468,7 +468,7 @@ namespace Game.Tests
 					Assert.Equal(7, box.MaxStars);
 					go.SetActive(true);
 					origin = go.transform.position;
-					go.SendMessage("OnCollisionEnter");
+					go.SendMessage("OnCollisionEnter", SendMessageOptions.RequireReceiver);
 					stars = Dropped(origin);
 					break;
 				}

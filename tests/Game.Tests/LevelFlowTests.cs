@@ -195,13 +195,13 @@ namespace Game.Tests
 			Click("Silversurfer");
 			Host.RunSeconds(1f);
 			Assert.Equal(2, carousel.SelectedIndex);
-			Assert.Equal(2, PlayerPrefs.GetInt("selectedlevel"));
+			Assert.Equal(2, PlayerPrefs.GetInt("selectedlevel", 0));
 			Assert.Same(Commands.Find("Silversurfer"), UICamera.selectedObject);
 
 			UICamera.Key(KeyCode.RightArrow);
 			Host.RunSeconds(1f);
 			Assert.Equal(3, carousel.SelectedIndex);
-			Assert.Equal(3, PlayerPrefs.GetInt("selectedlevel"));
+			Assert.Equal(3, PlayerPrefs.GetInt("selectedlevel", 0));
 
 			GameManager.Instance.LoadLevelSelect();
 			Host.RunSeconds(1f);

@@ -146,7 +146,7 @@ namespace Game.Tests
 		{
 			Boot();
 
-			StartScreenController.Instance.SendMessage(handler);
+			StartScreenController.Instance.SendMessage(handler, SendMessageOptions.RequireReceiver);
 
 			Assert.True(Host.QuitRequested);
 		}
@@ -202,11 +202,11 @@ namespace Game.Tests
 
 			Run("click TiltToggle");
 			Assert.True(GameInput.Instance.TapToFly);
-			Assert.Equal(1, PlayerPrefs.GetInt("UseTiltControl"));
+			Assert.Equal(1, PlayerPrefs.GetInt("UseTiltControl", 0));
 
 			Run("click TiltToggle");
 			Assert.False(GameInput.Instance.TapToFly);
-			Assert.Equal(0, PlayerPrefs.GetInt("UseTiltControl"));
+			Assert.Equal(0, PlayerPrefs.GetInt("UseTiltControl", 0));
 		}
 
 		[Fact]
@@ -247,14 +247,14 @@ namespace Game.Tests
 			Run("click FacebookConnectButton");
 			Run("wait 0.1");
 			Assert.True(facebook.isAuthenticated());
-			Assert.Equal(1, PlayerPrefs.GetInt("DidLoginToFacebook"));
+			Assert.Equal(1, PlayerPrefs.GetInt("DidLoginToFacebook", 0));
 			Application.Quit();
 			Host.Step();
 
 			FacebookSignIn.LogOut();
 			Boot(prefs);
 			Assert.True(PaladinArena.Instance.Services.GetService(Service.Facebook).isAuthenticated());
-			Assert.Equal(1, PlayerPrefs.GetInt("DidLoginToFacebook"));
+			Assert.Equal(1, PlayerPrefs.GetInt("DidLoginToFacebook", 0));
 		}
 
 		[Fact]

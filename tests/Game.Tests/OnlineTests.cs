@@ -122,7 +122,7 @@ namespace Game.Tests
 			UICamera.Click(Commands.Find("FacebookConnectButton"));
 			Host.RunSeconds(0.1f);
 			Assert.True(Facebook.isAuthenticated());
-			Assert.Equal(1, PlayerPrefs.GetInt("DidLoginToFacebook"));
+			Assert.Equal(1, PlayerPrefs.GetInt("DidLoginToFacebook", 0));
 
 			List<FacebookUser> friends = null;
 			LeaderboardsTests.WithSetting("FB_FRIENDS", "ann:Ann,bob", () =>

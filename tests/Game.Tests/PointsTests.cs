@@ -147,7 +147,7 @@ namespace Game.Tests
 			Assert.Equal(total, mandrake.Highscore);
 			Assert.Equal(total, ProgressionManager.Instance.LoadScores()[(int)LevelName.Mandrake].Score);
 			Assert.False(GameManager.Instance.GetLevel(LevelName.Superman).Locked);
-			Assert.Equal(1, PlayerPrefs.GetInt("FirstGameSaved"));
+			Assert.Equal(1, PlayerPrefs.GetInt("FirstGameSaved", 0));
 
 			// Mandrake's first challenge (finish the level) is done: its screen comes first.
 			Assert.Contains("ChallengeContainer/ChallengeTitle: Finish Line", Commands.Screen());
