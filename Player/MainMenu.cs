@@ -238,7 +238,7 @@ namespace Player
 			return popUp;
 		}
 
-		public static UIButtonKeysPaladin Keys(GameObject button)
+		private static UIButtonKeysPaladin Keys(GameObject button)
 		{
 			var keys = button.GetComponent<UIButtonKeysPaladin>();
 			return keys != null ? keys : button.AddComponent<UIButtonKeysPaladin>();
