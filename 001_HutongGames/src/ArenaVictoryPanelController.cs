@@ -39,6 +39,8 @@ public class ArenaVictoryPanelController : UIPanelController<ArenaVictoryPanelCo
 		
 	private MonoBehaviour coroutineHelper;
 	
+	private class CoroutineHelper : MonoBehaviour {}
+	
 	private float previousPoints;
 	
 	public Animation MomoAnim;
@@ -56,7 +58,7 @@ public class ArenaVictoryPanelController : UIPanelController<ArenaVictoryPanelCo
 	{
 		// Count coroutines run on this helper object so StopAllCoroutines in scoreSequence stops
 		// only them and not victorySequence on this panel.
-		coroutineHelper = new GameObject("arenaCoroutineHelper").AddComponent<MonoBehaviour>();
+		coroutineHelper = new GameObject("arenaCoroutineHelper").AddComponent<CoroutineHelper>();
 		BtnRestart.SetActive(false);
 		BtnHiscore.SetActive(false);
 	}
