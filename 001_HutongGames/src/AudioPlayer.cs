@@ -72,6 +72,7 @@ public class AudioPlayer : MonoBehaviour
         // Pitch goes back to 1 on every play so a previous SetPitch does not carry over.
         _localPlayer.pitch = 1;
         _localPlayer.Play();
+        paused = false;
 
     }
     public bool IsPlaying()
