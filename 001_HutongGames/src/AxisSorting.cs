@@ -75,6 +75,20 @@ public class AxisSorting : MonoBehaviour
             helperCamera.worldToCameraMatrix = transform.worldToLocalMatrix;
     }
 
+    void OnDisable()
+    {
+        // Hands drawing back to the main camera; Update recreates the helper when enabled again.
+        if (helperGO != null)
+        {
+            if (camera.cullingMask == 0)
+                camera.cullingMask = helperCamera.cullingMask;
+            if (camera.clearFlags == CameraClearFlags.Nothing)
+                camera.clearFlags = helperCamera.clearFlags;
+            Destroy(helperGO);
+            helperGO = null;
+        }
+    }
+
     void Reset()
     {
         // Update reads SortAxis every frame, so an existing one is reused or a new one is created.
@@ -91,6 +105,7 @@ public class AxisSorting : MonoBehaviour
     {
         target.backgroundColor = original.backgroundColor;
         target.orthographic = original.orthographic;
+        target.orthographicSize = original.orthographicSize;
         target.fieldOfView = original.fieldOfView;
         target.nearClipPlane = original.nearClipPlane;
         target.farClipPlane = original.farClipPlane;

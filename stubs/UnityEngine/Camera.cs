@@ -18,6 +18,7 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public float depth;
 		public bool orthographic;
+		public float orthographicSize = 5f;
 		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
