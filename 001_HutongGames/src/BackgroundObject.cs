@@ -32,9 +32,9 @@ public class BackgroundObject : MonoBehaviour {
 	}
 
 	private void reposition() {
-		// Moves the tile 1.5 tile lengths back and gives it a random quarter turn, so repeats look
-		// less alike.
-		transform.localPosition =  1.5f * ObjectSize * -Vector3.forward;
+		// Moves the tile to 1.5 tile lengths back along the parent's z, keeping its x and y, and
+		// gives it a random quarter turn, so repeats look less alike.
+		transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -1.5f * ObjectSize);
 		transform.localEulerAngles = new Vector3(0, Random.Range(0,4) * 90,0);
 	}
 
