@@ -416,7 +416,7 @@ public class BallController : MonoBehaviour {
             // If that drain is within 100 units and less than 15 units off in x, the launch gets a
             // sideways push of 30 percent of the start speed away from it, e.g. 19.5 with the
             // default 65.
-            if (closestDrain != null && Vector3.Distance(closestDrain.transform.position, transform.position) < 100.0f)
+            if (closestDrain != null && Vector3.Distance(closestDrain.transform.position, _roller.transform.position) < 100.0f)
             {
                 float distanceFromBallXAxis = closestDrain.transform.position.x - _roller.transform.position.x;
                 
