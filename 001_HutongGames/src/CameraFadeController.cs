@@ -28,7 +28,7 @@ public class CameraFadeController : UIPanelController<CameraFadeController>
 		
 		float timer = 0f;
 		
-		// The loop ends before the curve reaches 1, so the final colour can stop short of to.
+		// The loop ends before the curve reaches 1, so the target colour is set after it.
 		while(timer < duration)
 		{
 			UIText.material.color = Color.Lerp(from, to, curve.Evaluate(timer/duration));
@@ -36,6 +36,8 @@ public class CameraFadeController : UIPanelController<CameraFadeController>
 			timer += Time.deltaTime;
 			yield return new WaitForEndOfFrame();
 		}
+		
+		UIText.material.color = to;
 		
 		if(!keepActiveAfterFade)
 			UIText.gameObject.SetRecursivelyActive(false);
