@@ -75,6 +75,7 @@ public class Character : MonoBehaviour {
 		}
 
 		isMumbling = false;
+		mumbleDuration = 0f;
 		// This stops every coroutine on characterMono, not only the mumble.
 		characterMono.StopAllCoroutines ();
 		if (currentMumble) {
@@ -106,7 +107,7 @@ public class Character : MonoBehaviour {
 		while(mumbleDuration > 0 ||  audioClipDuration > 0) {
 			if (audioClipDuration == 0) {
 				AudioClip audioClip = previousAudioClip;
-				if (mumble.MumbleClips.Length > 1) {
+				if (mumble.MumbleClips.Distinct().Count() > 1) {
 					// This loop only ends once GetRandom returns a different clip, so it needs at
 					// least two distinct clips.
 					while (previousAudioClip == audioClip) {
@@ -156,7 +157,10 @@ public class Character : MonoBehaviour {
 	void createCoroutineHelper() {
 		GameObject helper = new GameObject();
 		helper.name = Name + "CoroutineHelper";
-		characterMono = helper.AddComponent<MonoBehaviour>();
+		characterMono = helper.AddComponent<CoroutineHelper>();
+	}
+
+	private class CoroutineHelper : MonoBehaviour {
 	}
 
 	void OnDestroy() {
