@@ -24,6 +24,7 @@ public class DeathtrapDoor : MonoBehaviour {
     void OnCollisionEnter(Collision other) {
         GameObject collider = other.collider.gameObject;
         if (collider.layer == 12) {
+            StopAllCoroutines();
             StartCoroutine(MoveBackwards());
         } 
 
