@@ -39,6 +39,8 @@ public class Dialogue : FsmStateAction
     private int lineIndex;
     private string speach;
     private bool tapToContinue;
+    private Character configuredCharacter;
+    private Mumble configuredMumble;
 
     public override void Reset()
     {
@@ -58,6 +60,9 @@ public class Dialogue : FsmStateAction
     /// </summary>
     public override void OnEnter()
     {
+        configuredCharacter = Character;
+        configuredMumble = NewMumble;
+
         // Finish does not return, so setup below still runs when there are no durations.
         if (TextDuration.Length <= 0) Finish();
 
@@ -109,10 +114,10 @@ public class Dialogue : FsmStateAction
             }
         }
            
-        // Clearing these means Character is fixed up again on each entry; CharacterTalksNextState
+        // Restoring these means Character is fixed up again on each entry; CharacterTalksNextState
         // compares before this runs.
-        Character = null;
-        NewMumble = null;
+        Character = configuredCharacter;
+        NewMumble = configuredMumble;
     }
 
     public override void OnUpdate()
@@ -128,7 +133,7 @@ public class Dialogue : FsmStateAction
                 continueDialog();
             }
         }
-        else if (userTapped() || (currentTime >= timeForNextLine && !Character.isMumbling))
+        else if (userTapped() || (!tapToContinue && currentTime >= timeForNextLine && !Character.isMumbling))
         {
             continueDialog();
         }
@@ -192,8 +197,8 @@ public class Dialogue : FsmStateAction
             // Therefore, we pass -1 to ShowDialog as no dialog duration.
             if (tapToContinue)
             {
-                // With tap to continue the panel gets -1 for no duration, but timeForNextLine
-                // still advances, so lines also move on by time.
+                // With tap to continue the panel gets -1 for no duration, and later lines move
+                // on only on a tap.
                 DialogPanelController.Instance.ShowDialog(Character, nextText, -1, setPortraitToLeft);
             }
             else

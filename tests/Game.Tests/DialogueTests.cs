@@ -119,7 +119,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithTapATapBringsTheNextLineOfAStoryLevelBeforeItsTimeAndTheLastTapEndsTheIntro()
+		public void WithTapEachLineOfAStoryLevelWaitsForATapAndTheLastTapEndsTheIntro()
 		{
 			Boot();
 			Choose(GameManager.PlayDialogType.Tap);
@@ -130,7 +130,9 @@ namespace Game.Tests
 			Assert.Equal(LevelScene.SilversurferIntroState, fsm.ActiveState.Name);
 			Assert.Equal(Whole("Momo SILVERSURFER_INTRO_1"), Line());
 
-			// 2 s into the intro; by time the second line would come at 3.5 s.
+			// By time the second line would come at 3.5 s; without a tap the first one stays.
+			Host.RunSeconds(3f);
+			Assert.Equal(Whole("Momo SILVERSURFER_INTRO_1"), Line());
 			Do("key Return");
 			Assert.StartsWith("Momo: L", Line());
 			Assert.StartsWith(Line(), Whole("Momo SILVERSURFER_INTRO_2"));
