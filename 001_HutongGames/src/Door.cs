@@ -221,7 +221,7 @@ public class Door : SingletonMonoBehaviour<Door>
             }
 
             // play the animation with the correct speed
-            anim[animationClips[currentClip].name].speed = animationSpeedScalar;
+            anim[animationClips[currentClip].name].speed = 1 / animationSpeedScalar;
             anim.Play(animationClips[currentClip].name);
 
             // play the sound attached
@@ -264,7 +264,7 @@ public class Door : SingletonMonoBehaviour<Door>
     {
         // Always derived from the opening clips and OpeningTime, including when closing. Example:
         // OpeningTime 1 over 2 seconds of clips gives 0.5. Values are kept in 0.001 to 1, so clips
-        // are never sped up.
+        // are never slowed down.
         return Mathf.Clamp(OpeningTime / totalAnimationTime(OpeningAnimations), 0.001f, 1);
     }
     /// <summary>
