@@ -21,6 +21,7 @@ public class Elevator : GameTrigger
     private bool isPlayingElevateSound;
 
     private bool ElevatorActive;
+    private bool isCheckingTurning;
     private bool turn1Complete;
     private bool turn2Complete;
     private bool turn3Complete;
@@ -72,7 +73,7 @@ public class Elevator : GameTrigger
 
     private void Update()
     {
-        if (ElevatorActive && !isElevatingFreely)
+        if (ElevatorActive && !isElevatingFreely && !isCheckingTurning)
             StartCoroutine(CheckTurning());
         if (isElevatingFreely)
         {
@@ -83,6 +84,11 @@ public class Elevator : GameTrigger
     public void Activate(bool activate)
     {
         ElevatorActive = activate;
+    }
+
+    private void OnDisable()
+    {
+        isCheckingTurning = false;
     }
 
     public void Reset()
@@ -117,6 +123,7 @@ public class Elevator : GameTrigger
 
     private IEnumerator CheckTurning()
     {
+        isCheckingTurning = true;
         foreach (Wheel w in Wheels)
         {
 			// Progress is the summed wheel output scaled by ElevateSpeed, and wheels can lower it
@@ -154,6 +161,7 @@ public class Elevator : GameTrigger
 			yield return StartCoroutine (Elevate ());
 			progress = 0 ;
         }
+        isCheckingTurning = false;
     }
     
     private void ElevateFreely()

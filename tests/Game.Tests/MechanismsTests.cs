@@ -101,7 +101,10 @@ namespace Game.Tests
 			Assert.True(wheel.OutputValue > 0.5f);
 			Assert.True(elevator.Progress > 0.05f);
 			Assert.Contains("animation Elevator 1", Commands.Show("ElevatorPlatform"));
-			Do("wait 1.5");
+			// The next stage waits for the first one's climb.
+			Do("wait 0.5");
+			Assert.Contains("animation Elevator 1", Commands.Show("ElevatorPlatform"));
+			Do("wait 2.5");
 			Assert.Equal("ElevatorUp", StateOf("Elevator"));
 			Assert.False(wheel.IsActive);
 
