@@ -90,6 +90,11 @@ public class Guard : GameTriggerOnce
     protected bool turning = false;
 
     /// <summary>
+    /// True while a turn has paused walking that it will restore.
+    /// </summary>
+    private bool turnPausedWalking = false;
+
+    /// <summary>
     /// Animation component.
     /// </summary>
     public Animation anim = null;
@@ -642,6 +647,11 @@ public class Guard : GameTriggerOnce
     protected virtual void stopAttacksAndCoroutines()
     {
         StopAllCoroutines();
+        if (turnPausedWalking) {
+            walking = true;
+        }
+        turnPausedWalking = false;
+        turning = false;
     }
 
     public void GetHit()
@@ -762,6 +772,7 @@ public class Guard : GameTriggerOnce
         anim.CrossFade("idle");
         walkingBack = false;
         walking = false;
+        turnPausedWalking = wasWalking;
         if (wasWalking) {
             AudioManager.Instance.Stop(WalkSound, this);
         }
@@ -771,6 +782,7 @@ public class Guard : GameTriggerOnce
             anim.animation[Idle].time = prevAnimTime;
         }
         walking = wasWalking;
+        turnPausedWalking = false;
         turning = false;
     }
 
