@@ -355,6 +355,7 @@ public class GuardCleanedUp : GameTriggerOnce {
         
         //Save the rotation
         float toRot = oldRot.y;
+        heading = Mathf.Repeat(heading, 360f);
         
         // Unwraps the angle so the turn takes the short way: heading 350 and target 10 lerps
         // toward 370, not back through 180.
