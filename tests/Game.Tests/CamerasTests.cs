@@ -126,6 +126,10 @@ namespace Game.Tests
 			Assert.Equal(-30f, MainCamera.position.x, 1);
 			Assert.Equal(Momo.PinballRigidBody.position.z - Offset150 + RestLookAhead, MainCamera.position.z, 0);
 			Assert.False(rig.isPlaying);
+
+			// A second lookout takes its time again.
+			Do("touch Momo Plunger", "touch Momo LookoutSwitch", "wait 1.9");
+			Assert.Equal(LevelScene.CameraLookoutState, CameraState);
 		}
 
 		[Fact]

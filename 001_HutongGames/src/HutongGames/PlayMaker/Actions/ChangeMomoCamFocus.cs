@@ -22,6 +22,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             // The coroutine runs on the camera, so the focus change continues even if this state
             // is left early.
+            timer = 0f;
             MomoCam.Instance.StartCoroutine(MomoCam.Instance.ChangeFocus(Target, Duration.Value));
             base.OnEnter();
         }
@@ -44,8 +45,8 @@ namespace HutongGames.PlayMaker.Actions
 		{
             Target = null;
             Duration = 0f;
-            // Reset runs in the editor, not on each entry, so the timer is never zeroed on later
-            // entries and a revisited state finishes on its first update.
+            // Reset runs in the editor, not on each entry, so OnEnter zeroes the timer on every
+            // entry.
             timer = 0f;
 		}
 	}
