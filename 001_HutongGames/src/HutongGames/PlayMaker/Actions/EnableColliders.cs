@@ -19,14 +19,15 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            Enable(Owner);
+            var go = Fsm.GetOwnerDefaultTarget(gameObject);
+            Enable(go != null ? go : Owner);
             Finish();
         }
 
         void Enable(GameObject GameObject)
         {
-            // Enables every collider on the owner and its children, including ones disabled for
-            // other reasons; the gameObject field is ignored.
+            // Enables every collider on the target and its children, including ones disabled for
+            // other reasons; falls back to the owner if no target is set.
             foreach (var child in GameObject.GetComponentsInChildren<Collider>())
             {
                 child.enabled = true;
