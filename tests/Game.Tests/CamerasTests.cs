@@ -169,6 +169,12 @@ namespace Game.Tests
 			Assert.Equal(LevelScene.CameraFollowState, CameraState);
 			Assert.False(Commands.Find("FadeTexture").activeInHierarchy);
 			Assert.InRange(Fade.color.a, 0f, 0.01f);
+
+			// A second overview takes its time again, and so does its fade back.
+			Do("touch Momo Plunger", "touch Momo OverviewSwitch", "wait 1.9");
+			Assert.Equal(LevelScene.CameraOverviewState, CameraState);
+			Do("wait 0.3");
+			Assert.Equal(LevelScene.CameraOverviewEndState, CameraState);
 		}
 
 		[Theory]

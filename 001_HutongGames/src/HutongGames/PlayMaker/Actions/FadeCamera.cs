@@ -44,6 +44,8 @@ namespace HutongGames.PlayMaker.Actions
             // finishes after 3.
             timeToFadeOut = FadeInDuration.Value + TimeBetweenFades.Value;
             timeToFinish = timeToFadeOut + FadeOutDuration.Value;
+            timer = 0f;
+            fadedOut = false;
 
             CameraFadeController.Instance.FadeFromTo(FadeInFrom, FadeInTo, FadeInDuration.Value, KeepActiveAfterFade);
             
@@ -52,8 +54,8 @@ namespace HutongGames.PlayMaker.Actions
         
         public override void OnUpdate()
         {
-            // timer and fadedOut are never reset on entry, so re-entering the state finishes at
-            // once without fading.
+            // timer and fadedOut are reset on entry, so re-entering the state plays the full
+            // fade sequence again.
             timer += Time.deltaTime;
 
             // Finish does not stop this update, so the fade-out check below can still run on the
@@ -98,6 +100,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
+            timer = 0f;
             CameraFadeController.Instance.FadeFromTo(From, To, Duration.Value, KeepActiveAfterFade);
 
             base.OnEnter();
@@ -105,7 +108,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            // timer is not cleared on entry, so a second entry finishes on its first update.
+            // timer is cleared on entry, so each entry waits for the full duration.
             timer += Time.deltaTime;
 
             if (timer > Duration.Value)
