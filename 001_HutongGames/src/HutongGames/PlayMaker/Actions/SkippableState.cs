@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker.Actions
         
         public override void OnUpdate()
         {
-            if(CutscenePanelController.Instance.IsSkipped() == true)
+            if(CutscenePanelController.Instance && CutscenePanelController.Instance.IsSkipped() == true)
                 Fsm.Event("SKIPPED");
             
             if(stateFinished())
