@@ -53,7 +53,7 @@ public class KillingSpreeChallenge : Challenge {
 	public override void UpdateChallenge ()
 	{
 		// No timeout check runs while the timer is paused, and nothing changes once failed.
-		if(PointsManager.Instance && !PointsManager.Instance.IsTimerPaused && !this.challengeFailed){
+		if(PointsManager.Instance && !PointsManager.Instance.IsTimerPaused && !this.challengeFailed && !this.challengeCompleted){
 			// check the timeout
 			if((PointsManager.Instance.PlayTime - this.timeOfLastKill) > this.MaxTimeBetweenKills){
 				// the time is out!

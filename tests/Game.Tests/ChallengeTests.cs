@@ -197,7 +197,7 @@ namespace Game.Tests
 		/// owl's gem found, every dropped star picked up before it fades.
 		/// </summary>
 		[Theory]
-		[InlineData(LevelName.Batman, 1, AllOwls, true)]
+		[InlineData(LevelName.Batman, 1, AllOwls + "; wait 31", true)]
 		[InlineData(LevelName.Batman, 1, Drain + "; touch Momo Owl1; wait 31", false)]
 		[InlineData(LevelName.Batman, 2, AllOwls + TwelveStars, true)]
 		[InlineData(LevelName.Batman, 2, Drain + "; touch Momo Owl1; wait 33", false)]
