@@ -38,7 +38,7 @@ public class LootStar : Loot {
             // The multiplier picks a sound; it is clamped so values past the end reuse the last
             // clip.
             multiplier = Mathf.Clamp(multiplier, 0, Sound.Length - 1);
-            sound(Sound[multiplier]);
+            sound(Sound.Length > 0 ? Sound[multiplier] : null);
             _localGameObject.SetRecursivelyActive(false);
 
             // Exact type check so subclasses do not count toward star achievements and stats.
