@@ -21,8 +21,8 @@ public class Mumble : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the second-shortest length only when clips are in descending length order, and
-	/// float.MaxValue when there are fewer than two clips.
+	/// Returns the second-shortest clip length, and float.MaxValue when there are fewer than two
+	/// clips.
 	/// </summary>
 	public float GetSmallMumbleMaxDuration()
 	{
@@ -34,6 +34,8 @@ public class Mumble : MonoBehaviour
 				durations[1] = durations[0];
 				durations[0] = audioClip.length;
 			}
+			else if( durations[1] > audioClip.length )
+				durations[1] = audioClip.length;
 		}
 		return durations[1];
 	}
