@@ -14,8 +14,8 @@ public class MumbleManager : SingletonMonoBehaviour<MumbleManager> {
 	}
 
     public void PlayMumble(AudioClip[] clips) {
-        // Passing the same array again is ignored, so a running loop is not restarted.
-        if (clips != mumbleClips) {
+        // Passing the same array again while the loop runs is ignored, so it is not restarted.
+        if (clips != mumbleClips || !isPlaying) {
             if (isPlaying) StopMumble();
             mumbleClips = clips;
 			isPlaying = true;
@@ -53,7 +53,8 @@ public class MumbleManager : SingletonMonoBehaviour<MumbleManager> {
 			}
 		}
 
-		// With no other clip available the list is empty and indexing throws.
+		// With no other clip available the current clip is played again.
+		if (availableClips.Count == 0) return currentClip;
 		int num = Random.Range (0, availableClips.Count);
 		return availableClips [num];
     }
