@@ -39,8 +39,7 @@ public class NinjaStar : MonoBehaviour {
             direction = Vector3.Lerp(direction, newDirection,Time.deltaTime).normalized;
         }
         if (moving) {
-            // The homing Throw never sets moving, so it only moves if a straight throw already
-            // started it.
+            // Set by either Throw once the knife is in flight.
             transform.position += direction * force * Time.deltaTime;
             life -= Time.deltaTime;
             if(life <= 0) {
@@ -79,6 +78,7 @@ public class NinjaStar : MonoBehaviour {
         direction = calculateDirection(target.transform.position);
         transform.position += direction;
         homing = true;
+        moving = true;
     }
 
     Vector3 calculateDirection(Vector3 target) {
