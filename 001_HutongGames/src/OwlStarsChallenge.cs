@@ -40,6 +40,9 @@ public class OwlStarsChallenge : Challenge {
 	private void onLootStarCollected(LootStar star){
 		// Counted even after failure or completion.
 		this.starsPickedUp++;
+		if (this.challengeFailed) {
+			return;
+		}
 		if (this.starsPickedUp >= this.numberOfStars) {
 			this.challengeCompleted = true;
 			this.SetChallengeText(this.Formatted_Completed_Sentence);
