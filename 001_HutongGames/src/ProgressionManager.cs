@@ -40,16 +40,19 @@ public class ProgressionManager : SingletonMonoBehaviour<ProgressionManager> {
 		// LoadScores also reads the stored total and its upload flag, so this call comes before
 		// anything that compares against globalScore.
 		Highscore[] scores = LoadScores();
+		bool[] storedUploads = PlayerPrefsX.GetBoolArray(PlayerprefsScoreUploadKey, false, levelCount);
 		
 		foreach (Highscore score in scores) {
 			foreach (ScoreLevel l in GameManager.Instance.ScoreLevels) {
 				if (score.Level == (int)l.UniqueID) {
 					// Overwriting is forced here, so each load re-saves every score through
-					// SaveScore and clears its upload flag.
+					// SaveScore; the stored upload flags are written back afterwards.
 					l.UpdateProgress((int)score.Score, true);
+					l.NewHighscore = false;
 				}
 			}
 		}
+		PlayerPrefsX.SetBoolArray(PlayerprefsScoreUploadKey, storedUploads);
 		
 		// Lock state loads before UpdateUnlocks, which checks Locked to decide what still needs
 		// unlocking.
