@@ -50,9 +50,9 @@ public class SetCharacterPosAndRot : FsmStateAction
 				newPos.y = (Position.y == 0) ? rigidbody.position.y : Position.y;
 				newPos.z = (Position.z == 0) ? rigidbody.position.z : Position.z;
 				
-				newRot.x = (Rotation.x == 0) ? visual.transform.rotation.x : Rotation.x;
-				newRot.y = (Rotation.y == 0) ? visual.transform.rotation.y : Rotation.y;
-				newRot.z = (Rotation.z == 0) ? visual.transform.rotation.z : Rotation.z;
+				newRot.x = (Rotation.x == 0) ? visual.transform.eulerAngles.x : Rotation.x;
+				newRot.y = (Rotation.y == 0) ? visual.transform.eulerAngles.y : Rotation.y;
+				newRot.z = (Rotation.z == 0) ? visual.transform.eulerAngles.z : Rotation.z;
 			}
 
 			rigidbody.position = newPos;
@@ -76,9 +76,9 @@ public class SetCharacterPosAndRot : FsmStateAction
 				newPos.y = (Position.y == 0) ? Character.transform.position.y : Position.y;
 				newPos.z = (Position.z == 0) ? Character.transform.position.z : Position.z;
 				
-				newRot.x = (Rotation.x == 0) ? Character.transform.rotation.x : Rotation.x;
-				newRot.y = (Rotation.y == 0) ? Character.transform.rotation.y : Rotation.y;
-				newRot.z = (Rotation.z == 0) ? Character.transform.rotation.z : Rotation.z;
+				newRot.x = (Rotation.x == 0) ? Character.transform.eulerAngles.x : Rotation.x;
+				newRot.y = (Rotation.y == 0) ? Character.transform.eulerAngles.y : Rotation.y;
+				newRot.z = (Rotation.z == 0) ? Character.transform.eulerAngles.z : Rotation.z;
 			}
 			
 			
