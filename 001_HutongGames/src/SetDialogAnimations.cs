@@ -14,6 +14,8 @@ public class SetDialogAnimations : HutongGames.PlayMaker.FsmStateAction
 	public AnimationClip TalkAnim;
 	public AnimationClip IdleAnim;
 
+	private Character assignedCharacter;
+
 	public override void Reset()
 	{
 		Character = null;
@@ -23,6 +25,8 @@ public class SetDialogAnimations : HutongGames.PlayMaker.FsmStateAction
 	
 	public override void OnEnter() 
 	{
+		assignedCharacter = Character;
+
 		// Names containing "Momo" or "Cyvitra" are redirected to the scene objects with those
 		// animations. A missing Character falls back to Momo.
 		if (Character != null)
@@ -47,7 +51,7 @@ public class SetDialogAnimations : HutongGames.PlayMaker.FsmStateAction
 	
 	public override void OnExit() 
 	{		
-		// Clears the field, so the redirected character is not kept between runs.
-		Character = null;
+		// Restores the assigned character, so the redirected character is not kept between runs.
+		Character = assignedCharacter;
 	}
 }
