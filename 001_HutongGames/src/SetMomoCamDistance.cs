@@ -17,6 +17,7 @@ public class SetMomoCamDistance : FsmStateAction
 		// the change is permanent.
 		if (Duration.Value > 0)
 		{
+			timer = 0;
 			oldDistance = MomoCam.Instance.DistanceCameraMomo;
 			MomoCam.Instance.SetDistance(Distance.Value);
 		}
