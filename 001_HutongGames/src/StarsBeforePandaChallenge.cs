@@ -48,14 +48,20 @@ public class StarsBeforePandaChallenge : Challenge {
 			if(stage1Stars.Contains(star)){
 				// stage 1 star -> remove
 				stage1Stars.Remove(star);
+				if(stage1Stars.Count == 0 && stage2Stars.Count == 0){
+					// challenge completed
+					this.SetChallengeText(this.Formatted_Completed_Sentence);
+					this.challengeCompleted = true;
+				}else{
 				// Formatted_Update_Sentence is formatted a second time with the stage 1 count.
 				this.SetChallengeText(string.Format(this.Formatted_Update_Sentence,(stage1Stars.Count - this.starsPickedUp)));
+				}
 			}else if(stage2Stars.Contains(star)){
 				// stage 2 star -> remove
 				stage2Stars.Remove(star);
-				// Completion needs only the stage 2 stars cleared. The stage 1 order is enforced
-				// through the lives check in UpdateChallenge.
-				if(stage2Stars.Count == 0){
+				// Completion needs both the stage 1 and stage 2 stars cleared. The lives limits are
+				// enforced through the lives check in UpdateChallenge.
+				if(stage2Stars.Count == 0 && stage1Stars.Count == 0){
 					// challenge completed
 					this.SetChallengeText(this.Formatted_Completed_Sentence);
 					this.challengeCompleted = true;

@@ -259,6 +259,7 @@ namespace Game.Tests
 		[InlineData(3, true, 1, "wait 35", false)]
 		[InlineData(4, true, 0, "touch Momo Stage1Star1; touch Momo Stage1Star2; hit 4; touch Momo Stage2Star1; touch Momo Stage2Star2", true)]
 		[InlineData(4, true, 0, "touch Momo Stage1Star1; hit 4; touch Momo Stage1Star2; touch Momo Stage2Star1; touch Momo Stage2Star2", false)]
+		[InlineData(4, true, 0, "touch Momo Stage2Star1; touch Momo Stage2Star2", false)]
 		public void PandaKindsFollowTheStickAndItsStars(int rank, bool stickLeft, int hits, string script, bool met)
 		{
 			Challenge challenge = Play(LevelName.Aquaman, rank);
