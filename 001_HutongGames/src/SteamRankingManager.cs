@@ -182,9 +182,8 @@ public class SteamRankingManager : MonoBehaviour
             UploadScore();
             while ( !_uploadedScore )
                 yield return null;
-
-            _loading = false;
         }
+        _loading = false;
     }
 
     /// <summary>
@@ -443,7 +442,7 @@ public class SteamRankingManager : MonoBehaviour
                 }
             }
         }
-        else if(pFailure)
+        else
         {
             if(panel != null)
                 panel.ShowWaitMessage();
