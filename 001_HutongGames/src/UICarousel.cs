@@ -54,8 +54,7 @@ public class UICarousel : MonoBehaviour {
 			return selectedIndex;
 		}
 		set{
-			selectedIndex = value;
-			SetSelectedIndex(selectedIndex, false, false);
+			SetSelectedIndex(value, false, false);
 		}
 	}
 	public bool SelectionChanged
