@@ -91,6 +91,8 @@ public class VictoryPanelController : UIPanelController<VictoryPanelController>
 	/// </summary>
 	private MonoBehaviour coroutineHelper;
 
+	private class CoroutineHelper : MonoBehaviour {}
+
 	private enum ECurrentSequence {
 		eChallengeSequence,
 		eScoreSequence
@@ -100,7 +102,7 @@ public class VictoryPanelController : UIPanelController<VictoryPanelController>
 	// Use this for initialization
 	void Start () {
 		// The host object is created once per panel and reused for every Show.
-		coroutineHelper = new GameObject().AddComponent<MonoBehaviour>();
+		coroutineHelper = new GameObject().AddComponent<CoroutineHelper>();
 		BtnRestart.SetActive(false);
 		BtnHiscore.SetActive(false);
 		mCurrentSequence = ECurrentSequence.eChallengeSequence;
@@ -356,6 +358,7 @@ public class VictoryPanelController : UIPanelController<VictoryPanelController>
 	/// </summary>
 	IEnumerator startScoreCountdown() {
 		enableVictoryWidgets();
+		totalPoints = 0;
 		if(UICamera.selectedObject == null)
 			UICamera.selectedObject = BtnSkipOK;
 		
