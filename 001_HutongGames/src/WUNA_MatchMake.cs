@@ -2311,6 +2311,16 @@ public class WUNA_MatchMake : WUNC_Core
 									}
 								}
 							}
+							else
+							{
+								for (int i = m_SessionInfoList.Count - 1; i >= 0; i--)
+								{
+									if (m_SessionInfoList[i].asyncid == result.asyncId)
+									{
+										m_SessionInfoList.Remove(m_SessionInfoList[i]);
+									}
+								}
+							}
 							
 							if( m_JoinLobbyAsyncStructList[ asyncstructCnt ].callback != null )
 							{
