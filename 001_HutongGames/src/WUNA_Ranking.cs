@@ -2305,6 +2305,18 @@ public class WUNA_Ranking : WUNC_Core
 		if( m_GetResult == GETRNK_PROGRESS.NONE )
 		{
 			m_GetResult = GETRNK_PROGRESS.NOW;
+			RankingGetCB userCallback = getArg.callback;
+			getArg.callback = ( bool ret, WiiUNexPlugin.WUNP_RANKINGRESULT result, uint neterrcode, int returncode ) =>
+			{
+				if( !ret )
+				{
+					m_GetResult = GETRNK_PROGRESS.ERROR;
+				}
+				if( userCallback != null )
+				{
+					userCallback( ret, result, neterrcode, returncode );
+				}
+			};
 			GetRankAsync( getArg );
 		}
 		else if( m_GetResult == GETRNK_PROGRESS.NOW )
