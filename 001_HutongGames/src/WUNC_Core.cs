@@ -346,17 +346,21 @@ public class WUNC_Core : MonoBehaviour
 		s_DirectStream.count					   = 0;
 		s_DirectStream.max						   = 64;
 		size									   = Marshal.SizeOf(typeof(WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT));
-		s_DirectStream.pData					   = Marshal.AllocHGlobal(size * (int)s_DirectStream.max);
-		// Each of the 64 direct-stream slots receives its own 32768-byte buffer, 2 MiB in total.
-		// None of these native blocks are freed in this file.
-		int size_buf							   = 32768;
-		IntPtr pptr2							   = new IntPtr(s_DirectStream.pData.ToInt32());
-		WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT tmp2    = new WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT();
-		for (int i = 0; i < s_DirectStream.max; i++)
+		// Allocated by the first Awake only; later instances share the static buffers.
+		if (s_DirectStream.pData == IntPtr.Zero)
 		{
-			tmp2.pBuf							   = Marshal.AllocHGlobal(size_buf);
-			Marshal.StructureToPtr(tmp2, pptr2, false);
-			pptr2								   = new IntPtr(pptr2.ToInt32() + size);
+			s_DirectStream.pData					   = Marshal.AllocHGlobal(size * (int)s_DirectStream.max);
+			// Each of the 64 direct-stream slots receives its own 32768-byte buffer, 2 MiB in total.
+			// None of these native blocks are freed in this file.
+			int size_buf							   = 32768;
+			IntPtr pptr2							   = new IntPtr(s_DirectStream.pData.ToInt32());
+			WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT tmp2    = new WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT();
+			for (int i = 0; i < s_DirectStream.max; i++)
+			{
+				tmp2.pBuf							   = Marshal.AllocHGlobal(size_buf);
+				Marshal.StructureToPtr(tmp2, pptr2, false);
+				pptr2								   = new IntPtr(pptr2.ToInt32() + size);
+			}
 		}
 	}
 
