@@ -253,7 +253,7 @@ public class WUNC_DataStore_Upload : WUNC_Core {
                 ret = true;
                 // If no result buffer is returned, dataId stays 0 even on success.
                 if( System.IntPtr.Zero.ToInt64() != res.pParam1.ToInt64() ) {
-                  dataId = (uint)Marshal.ReadInt64(res.pParam1);
+                  dataId = (ulong)Marshal.ReadInt64(res.pParam1);
                 }
               }
               
@@ -294,7 +294,7 @@ public class WUNC_DataStore_Upload : WUNC_Core {
               {
                 ret = true;
                 if( System.IntPtr.Zero.ToInt64() != res.pParam1.ToInt64() ) {
-                  dataId = (uint)Marshal.ReadInt64(res.pParam1);
+                  dataId = (ulong)Marshal.ReadInt64(res.pParam1);
                 }
               }
               
