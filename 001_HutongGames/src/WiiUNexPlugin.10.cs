@@ -742,12 +742,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			length = (pName.Length);
 			if (length > 0)
 			{
-	      // No terminator is appended here, unlike NetZ_Initialize. The buffer holds exactly
-	      // length chars.
-	      structSize = Marshal.SizeOf(typeof(char)) * length;
+	      // A terminator is appended, as in NetZ_Initialize. The buffer holds length chars
+	      // plus the terminator.
+	      structSize = Marshal.SizeOf(typeof(char)) * (length + 1);
 	      pNameInt = Marshal.AllocHGlobal(structSize);
-	      char [] valArr = pName.ToCharArray();
-	      Marshal.Copy(valArr, 0, pNameInt, length);
+	      char [] valArr = (pName + '\0').ToCharArray();
+	      Marshal.Copy(valArr, 0, pNameInt, valArr.Length);
 	    }
       
       retVal = NetZ_CreateSessionInt(pNameInt,
