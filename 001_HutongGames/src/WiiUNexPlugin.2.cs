@@ -73,12 +73,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		// instead.
 		upParamInt.size = 0;
 		
-		// The terminator is appended before the cut, so the name holds at most 64 UTF-16 chars
-		// including the terminator. Example: "abc" becomes 4 chars, which is 8 bytes.
+		// The terminator is appended before the cut and kept after it, so the name holds at most
+		// 64 UTF-16 chars including the terminator. Example: "abc" becomes 4 chars, which is 8 bytes.
 		string nameStr = pUpParam.name + '\0';
 		if( nameStr.Length > 64 )
 		{
-			nameStr = nameStr.Remove( 64 );
+			nameStr = nameStr.Remove( 63 ) + '\0';
 		}
 		int nameSize = System.Text.Encoding.Unicode.GetByteCount(nameStr);
 		upParamInt.pName = Marshal.AllocHGlobal(nameSize);
