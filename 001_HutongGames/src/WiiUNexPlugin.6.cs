@@ -100,10 +100,9 @@ public partial class WiiUNexPlugin : MonoBehaviour
 				if( tVal != 0 ){
 					pDst.useAttribute[i] = true;
 				}
-				// The use-attribute pointer moves 1 byte per entry while each read takes 4 bytes,
-				// and the attribute pointer moves 4. With attributeCnt 3, reads start at offsets
-				// 0, 1, 2 in the use-attribute array and 0, 4, 8 in the attribute array.
-				pTemp = new System.IntPtr(pTemp.ToInt32() + 1);
+				// Both pointers move 4 bytes per entry, matching each 4-byte read. With
+				// attributeCnt 3, reads start at offsets 0, 4, 8 in both arrays.
+				pTemp = new System.IntPtr(pTemp.ToInt32() + 0x4);
 				pDst.attribute[i] = (UInt32)Marshal.PtrToStructure(pAttTemp, typeof(UInt32));
 				pAttTemp = new System.IntPtr(pAttTemp.ToInt32() + 0x4);
 			}
@@ -278,10 +277,10 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
-		// The message buffer holds 256 UTF-16 units including the terminator. Marshal.Copy writes
-		// the whole string with no limit, so a message longer than 255 characters overruns the
-		// allocation.
-		Marshal.Copy(tMsgBuf, 0, pTmpMsg, tMsgBuf.Length);
+		// The message buffer holds 256 UTF-16 units including the terminator. A longer message
+		// is cut to fit, and the last unit is always a terminator.
+		Marshal.Copy(tMsgBuf, 0, pTmpMsg, Math.Min(tMsgBuf.Length, 256));
+		Marshal.WriteInt16(pTmpMsg, tSize - 2, 0);
 
 		// 呼び出し
 		ret = Matchmake_AutoMatchmakeInt(pSrcAutoMathcmake, pTmpResultPtr, pTmpSessionKey, pTmpMsg, ref pNetErrCode, ref pReturnCode);
@@ -339,7 +338,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
-		Marshal.Copy(tMsgBuf, 0, pTmpMsg, tMsgBuf.Length);
+		Marshal.Copy(tMsgBuf, 0, pTmpMsg, Math.Min(tMsgBuf.Length, 256));
+		Marshal.WriteInt16(pTmpMsg, tSize - 2, 0);
 
 		// 呼び出し
 		asyncId = PublishAsyncId();
@@ -428,7 +428,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
-		Marshal.Copy(tMsgBuf, 0, pTmpMsg, tMsgBuf.Length);
+		Marshal.Copy(tMsgBuf, 0, pTmpMsg, Math.Min(tMsgBuf.Length, 256));
+		Marshal.WriteInt16(pTmpMsg, tSize - 2, 0);
 
 		// 呼び出し
 		ret = Matchmake_AutoSearchMatchmakeInt(pSearchAutoSearchMatchmake, pCreateAutoSearchMatchmake, pTmpResultPtr, 
@@ -498,7 +499,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
-		Marshal.Copy(tMsgBuf, 0, pTmpMsg, tMsgBuf.Length);
+		Marshal.Copy(tMsgBuf, 0, pTmpMsg, Math.Min(tMsgBuf.Length, 256));
+		Marshal.WriteInt16(pTmpMsg, tSize - 2, 0);
 
 		// 呼び出し
 		asyncId = PublishAsyncId();
@@ -558,7 +560,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
-		Marshal.Copy(tMsgBuf, 0, pTmpMsg, tMsgBuf.Length);
+		Marshal.Copy(tMsgBuf, 0, pTmpMsg, Math.Min(tMsgBuf.Length, 256));
+		Marshal.WriteInt16(pTmpMsg, tSize - 2, 0);
 
 		// 呼び出し
 		ret = Matchmake_CreateSessionInt(pCreateSess, ref pGatheringId, pTmpSessionKey, pTmpMsg, ref pNetErrCode, ref pReturnCode);
@@ -605,7 +608,8 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
-		Marshal.Copy(tMsgBuf, 0, pTmpMsg, tMsgBuf.Length);
+		Marshal.Copy(tMsgBuf, 0, pTmpMsg, Math.Min(tMsgBuf.Length, 256));
+		Marshal.WriteInt16(pTmpMsg, tSize - 2, 0);
 
 		// 呼び出し
 		asyncId = PublishAsyncId();
