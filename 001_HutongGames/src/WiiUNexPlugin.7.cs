@@ -177,7 +177,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		
 		// Set up the structure to store the result
 		int cn = Marshal.SizeOf( typeof( WUNP_MATCHMAKEGATHERING_INT ) );
-		int sn = Marshal.SizeOf( typeof ( char ) ) * 256;
+		int sn = sizeof( char ) * 256;
 		char[] lbNull = new char[256];
 		for ( int i = 0; i < 256; i ++)
 		{
@@ -332,7 +332,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		{
 			abNull[j] = 0;
 		}
-		int cn = Marshal.SizeOf( typeof ( char ) ) * 256;
+		int cn = sizeof( char ) * 256;
 		char[] cbNull = new char[256];
 		for ( int j = 0; j < 256; j ++)
 		{
@@ -672,7 +672,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		IntPtr lpSessionKey = Marshal.AllocHGlobal( n );
 		Marshal.Copy( pSessionKey, 0x00, lpSessionKey, 32 );
 
-		n = Marshal.SizeOf( typeof( char ) ) * 256;
+		n = sizeof( char ) * 256;
 		IntPtr lpMessage = Marshal.AllocHGlobal( n );
 		char[] lszNull = new char[256];
 		for ( int i = 0; i < 256; i ++)
