@@ -35,7 +35,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			if( pSrc.useAttribute[i] == false ) useValue = 0;
 			else useValue = 1;
 			Marshal.StructureToPtr( useValue, useframe, false );
-			useframe = new IntPtr( useframe.ToInt32() + 1 );
+			useframe = new IntPtr( useframe.ToInt32() + 4 );
 			Marshal.StructureToPtr( pSrc.attribute[i], atframe, false );
 			atframe = new IntPtr( atframe.ToInt32() + 4 );
 		}
