@@ -493,12 +493,12 @@ public class WiiURankingManager : MonoBehaviour
 		int insertIdx = 0;
 		
 		if(!_appendToData){
-			// Sized from rankDataCount, while the loop runs over rankData.Length.
-			data = new LeaderboardInfo[result.rankDataCount];
+			// Sized from rankData.Length, which the loop runs over.
+			data = new LeaderboardInfo[result.rankData.Length];
 			
 		}else{
 			//Create a new data array
-			LeaderboardInfo[] newData = new LeaderboardInfo[data.Length+1];
+			LeaderboardInfo[] newData = new LeaderboardInfo[data.Length+result.rankData.Length];
 			//Copy the elements of the old data array into it
 			data.CopyTo(newData, 0);
 			//The player score is appended after the existing elements
