@@ -19,12 +19,13 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            Disable(Owner);
+            var go = Fsm.GetOwnerDefaultTarget(gameObject);
+            Disable(go != null ? go : Owner);
             Finish();
         }
 
         /// <summary>
-        /// Acts on the owner and all its children; the gameObject field is not used.
+        /// Acts on the target and all its children; falls back to the owner if no target is set.
         /// </summary>
         void Disable(GameObject GameObject)
         {
