@@ -17,7 +17,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       // Every buffer is at least 256 chars (512 bytes), even for short text. Longer text gets its
       // own length plus the added terminator. For example, a 300-char message needs 301 chars,
       // which is 602 bytes.
-      int stringSize = Marshal.SizeOf(typeof(char)) * Math.Max(256, strTemp.Length);
+      int stringSize = sizeof(char) * Math.Max(256, strTemp.Length);
       IntPtr msgPointer = Marshal.AllocHGlobal(stringSize);
       char[] valArr = strTemp.ToCharArray();
       // Only the text and its terminator are copied. The rest of the 256-char minimum stays
@@ -25,7 +25,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       Marshal.Copy(valArr, 0, msgPointer, valArr.Length);
       
       strTemp = pStrPass + '\0';
-      stringSize = Marshal.SizeOf(typeof(char)) * Math.Max(256, strTemp.Length);
+      stringSize = sizeof(char) * Math.Max(256, strTemp.Length);
       IntPtr passPointer = Marshal.AllocHGlobal(stringSize);
       valArr = strTemp.ToCharArray();
       Marshal.Copy(valArr, 0, passPointer, valArr.Length);
@@ -51,7 +51,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       string strTemp = pStr + '\0';
       // Uses the same 256-char minimum as the join request. The native side reads the text only up
       // to its terminator.
-      int stringSize = Marshal.SizeOf(typeof(char)) * Math.Max(256, strTemp.Length);
+      int stringSize = sizeof(char) * Math.Max(256, strTemp.Length);
       IntPtr strPointer = Marshal.AllocHGlobal(stringSize);
       char[] valArr = strTemp.ToCharArray();
       Marshal.Copy(valArr, 0, strPointer, valArr.Length);
@@ -71,7 +71,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       
       // convert string to byte[] from null terminated string
       string strTemp = pStr + '\0';
-      int stringSize = Marshal.SizeOf(typeof(char)) * Math.Max(256, strTemp.Length);
+      int stringSize = sizeof(char) * Math.Max(256, strTemp.Length);
       IntPtr strPointer = Marshal.AllocHGlobal(stringSize);
       char[] valArr = strTemp.ToCharArray();
       Marshal.Copy(valArr, 0, strPointer, valArr.Length);
@@ -144,7 +144,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       int count = 50;
       
       // prepare the native data to send and receive
-      int stringSize = Marshal.SizeOf(typeof(char)) * 256;
+      int stringSize = sizeof(char) * 256;
       // This zero-filled template gives every slot's string buffer an empty, terminated start
       // before the native call writes into it.
       char[] cTemp = new char[256];
@@ -280,7 +280,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       nativeSendData.textBodyLen 	= pSendData.textBodyLen;
       // The buffer size comes from textBodyLen, not from the string. For example, textBodyLen 10
       // allocates 20 bytes. No terminator is added, so the receiver relies on the length field.
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.textBodyLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.textBodyLen;
       nativeSendData.pTextBody 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.textBody.ToCharArray();
       // Copying the smaller of the two lengths keeps the copy inside the buffer. When the string
@@ -293,7 +293,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       nativeSendData.pReception = Marshal.AllocHGlobal(valSize);
       
       nativeSendData.subjectLen 	= pSendData.subjectLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.subjectLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.subjectLen;
       nativeSendData.pSubject 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.subject.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pSubject, Math.Min(valArr.Length, (int)nativeSendData.subjectLen));
@@ -329,7 +329,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       
       // convert to WUNP_MESSAGETEXTMESSAGE_INT
       nativeSendData.textBodyLen 	= pSendData.textBodyLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.textBodyLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.textBodyLen;
       nativeSendData.pTextBody 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.textBody.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pTextBody, Math.Min(valArr.Length, (int)nativeSendData.textBodyLen));
@@ -338,7 +338,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       nativeSendData.pReception = Marshal.AllocHGlobal(valSize);
       
       nativeSendData.subjectLen 	= pSendData.subjectLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.subjectLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.subjectLen;
       nativeSendData.pSubject 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.subject.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pSubject, Math.Min(valArr.Length, (int)nativeSendData.subjectLen));
@@ -417,7 +417,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       
       // The subject is still sent as UTF-16 text with the same length clamp as the text messages.
       nativeSendData.subjectLen 	= pSendData.subjectLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.subjectLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.subjectLen;
       nativeSendData.pSubject 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.subject.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pSubject, Math.Min(valArr.Length, (int)nativeSendData.subjectLen));
@@ -457,7 +457,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       nativeSendData.pReception = Marshal.AllocHGlobal(valSize);
       
       nativeSendData.subjectLen 	= pSendData.subjectLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.subjectLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.subjectLen;
       nativeSendData.pSubject 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.subject.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pSubject, Math.Min(valArr.Length, (int)nativeSendData.subjectLen));
@@ -494,7 +494,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       
       // convert to WUNP_MESSAGETEXTMESSAGE_INT
       nativeSendData.textBodyLen 	= pSendData.textBodyLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.textBodyLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.textBodyLen;
       nativeSendData.pTextBody 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.textBody.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pTextBody, Math.Min(valArr.Length, (int)nativeSendData.textBodyLen));
@@ -503,7 +503,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       nativeSendData.pReception = Marshal.AllocHGlobal(valSize);
       
       nativeSendData.subjectLen 	= pSendData.subjectLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.subjectLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.subjectLen;
       nativeSendData.pSubject 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.subject.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pSubject, Math.Min(valArr.Length, (int)nativeSendData.subjectLen));
@@ -535,7 +535,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       
       // convert to WUNP_MESSAGETEXTMESSAGE_INT
       nativeSendData.textBodyLen 	= pSendData.textBodyLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.textBodyLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.textBodyLen;
       nativeSendData.pTextBody 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.textBody.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pTextBody, Math.Min(valArr.Length, (int)nativeSendData.textBodyLen));
@@ -544,7 +544,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       nativeSendData.pReception = Marshal.AllocHGlobal(valSize);
       
       nativeSendData.subjectLen 	= pSendData.subjectLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.subjectLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.subjectLen;
       nativeSendData.pSubject 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.subject.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pSubject, Math.Min(valArr.Length, (int)nativeSendData.subjectLen));
@@ -588,7 +588,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       nativeSendData.pReception = Marshal.AllocHGlobal(valSize);
       
       nativeSendData.subjectLen 	= pSendData.subjectLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.subjectLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.subjectLen;
       nativeSendData.pSubject 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.subject.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pSubject, Math.Min(valArr.Length, (int)nativeSendData.subjectLen));
@@ -628,7 +628,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       nativeSendData.pReception = Marshal.AllocHGlobal(valSize);
       
       nativeSendData.subjectLen 	= pSendData.subjectLen;
-      valSize 	= Marshal.SizeOf(typeof(char)) * (int)nativeSendData.subjectLen;
+      valSize 	= sizeof(char) * (int)nativeSendData.subjectLen;
       nativeSendData.pSubject 		= Marshal.AllocHGlobal(valSize);
       valArr = pSendData.subject.ToCharArray();
       Marshal.Copy(valArr, 0, nativeSendData.pSubject, Math.Min(valArr.Length, (int)nativeSendData.subjectLen));
@@ -683,7 +683,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
       }
       // The buffer holds exactly the possibly cut name, sized at 2 bytes per char with no extra
       // padding.
-      structSize = Marshal.SizeOf(typeof(char)) * tempName.Length;
+      structSize = sizeof(char) * tempName.Length;
       IntPtr pNameInt = Marshal.AllocHGlobal(structSize);
       char [] valArr = tempName.ToCharArray();
       Marshal.Copy(valArr, 0, pNameInt, valArr.Length);
@@ -744,7 +744,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			{
 	      // A terminator is appended, as in NetZ_Initialize. The buffer holds length chars
 	      // plus the terminator.
-	      structSize = Marshal.SizeOf(typeof(char)) * (length + 1);
+	      structSize = sizeof(char) * (length + 1);
 	      pNameInt = Marshal.AllocHGlobal(structSize);
 	      char [] valArr = (pName + '\0').ToCharArray();
 	      Marshal.Copy(valArr, 0, pNameInt, valArr.Length);

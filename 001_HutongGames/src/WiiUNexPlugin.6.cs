@@ -190,7 +190,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		pInstDst.useDescription = pSrc.useDescription;
 		// The description buffer is a fixed 256 UTF-16 units, 512 bytes. The text is cut to fit
 		// below.
-		tSize = Marshal.SizeOf(typeof(char)) * 256;
+		tSize = sizeof(char) * 256;
 		pInstDst.pDescription = Marshal.AllocHGlobal(tSize);
 		string tStrDescription = pSrc.description + '\0';
 		char[] tDescripAry = tStrDescription.ToCharArray();
@@ -241,7 +241,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		for(int i = 0; i < WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE; i++){
 			tAppBuf[i] = 0;
 		}
-		int tDescSize = Marshal.SizeOf(typeof(char)) * 256;
+		int tDescSize = sizeof(char) * 256;
 		char[] tDescription = new char[256];
 		for(int i = 0; i < 256; i++){
 			tDescription[i] = '\0';
@@ -273,7 +273,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		Marshal.Copy(pSessionKey, 0, pTmpSessionKey, 32);
 		
 		// メッセージバッファ確保
-		tSize = Marshal.SizeOf(typeof(char)) * 256;
+		tSize = sizeof(char) * 256;
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
@@ -334,7 +334,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 		// wrapで使うワーク
 		// メッセージバッファ確保
-		tSize = Marshal.SizeOf(typeof(char)) * 256;
+		tSize = sizeof(char) * 256;
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
@@ -395,7 +395,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		for(int i = 0; i < WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE; i++){
 			tAppBuf[i] = 0;
 		}
-		int tDescSize = Marshal.SizeOf(typeof(char)) * 256;
+		int tDescSize = sizeof(char) * 256;
 		char[] tDescription = new char[256];
 		for(int i = 0; i < 256; i++){
 			tDescription[i] = '\0';
@@ -424,7 +424,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		Marshal.Copy(pSessionKey, 0, pTmpSessionKey, 32);
 		
 		// メッセージバッファ確保
-		tSize = Marshal.SizeOf(typeof(char)) * 256;
+		tSize = sizeof(char) * 256;
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
@@ -495,7 +495,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 		// wrapで使うワーク
 		// メッセージバッファ確保
-		tSize = Marshal.SizeOf(typeof(char)) * 256;
+		tSize = sizeof(char) * 256;
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
@@ -556,7 +556,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		Marshal.Copy(pSessionKey, 0, pTmpSessionKey, 32);
 		
 		// メッセージバッファ確保
-		tSize = Marshal.SizeOf(typeof(char)) * 256;
+		tSize = sizeof(char) * 256;
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();
@@ -604,7 +604,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 		// wrapで使うワーク
 		// メッセージバッファ確保
-		tSize = Marshal.SizeOf(typeof(char)) * 256;
+		tSize = sizeof(char) * 256;
 		IntPtr pTmpMsg = Marshal.AllocHGlobal(tSize);
 		string tStrMsg = pStrMsg + '\0';
 		char[] tMsgBuf = tStrMsg.ToCharArray();

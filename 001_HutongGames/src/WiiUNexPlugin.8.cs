@@ -419,7 +419,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 
 		int			sizeOfInt = Marshal.SizeOf(typeof(Int32));
 		int			sizeOfByte = Marshal.SizeOf(typeof(byte));
-		int			sizeOfChar = Marshal.SizeOf(typeof(char));
+		int			sizeOfChar = sizeof(char);
 		
 		Int32 nAttributeSize = sizeOfInt * 6;
 		int[] nAttributeDummy = new int[6];

@@ -14,7 +14,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		if( pSrc.usePassword == false ) wup.usePassword = 0;
 		else							wup.usePassword = 1;
 
-		size = Marshal.SizeOf( typeof( char ) ) * 256;
+		size = sizeof( char ) * 256;
 		wup.pPassword = Marshal.AllocHGlobal( size );
 		string form_password				= pSrc.password + '\0';
 		char[]  pw_buffer					= form_password.ToCharArray();
@@ -82,7 +82,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		else
 		{
 			wup.useDescription = 1 ;
-			size = Marshal.SizeOf( typeof( char ) ) * 256;
+			size = sizeof( char ) * 256;
 			wup.pDescription		= Marshal.AllocHGlobal( size );
 			string form_desc		= pSrc.description + '\0';
 			char[]  desc_buffer		= form_desc.ToCharArray();
@@ -103,7 +103,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 	private static void		Matchmake_MakePersistent( ref IntPtr pDst )
 	{
-		int	size = Marshal.SizeOf( typeof( char ) ) * 256;
+		int	size = sizeof( char ) * 256;
 		char[]		wuch_256 = new char[256];
 		for( int i = 0 ; i < 256 ; i++ )
 			wuch_256[i] = '\0';
@@ -116,7 +116,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 		int dsize = Marshal.SizeOf( typeof( WUNP_DATETIME ) );
 
-		int hsize = Marshal.SizeOf( typeof( char ) ) * 256;
+		int hsize = sizeof( char ) * 256;
 		char[]		wuch_256_desc = new char[256];
 		for( int i = 0 ; i < 256 ; i++ )
 			wuch_256_desc[i] = '\0';
@@ -149,7 +149,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr		ptr_persistentParam = new IntPtr();
 		Matchmake_ExchangePersistentInt( ref ptr_persistentParam, ref pPersistentParam );
 
-		size = Marshal.SizeOf( typeof( char ) ) * 256;
+		size = sizeof( char ) * 256;
 		IntPtr		ptr_Msg = Marshal.AllocHGlobal( size );
 		string	form_pStrMsg = pStrMsg + '\0';
 		char[]	wuch = form_pStrMsg.ToCharArray();
@@ -191,7 +191,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		IntPtr		ptr_persistentParam = new IntPtr();
 		Matchmake_ExchangePersistentInt( ref ptr_persistentParam, ref pPersistentParam );
 
-		size = Marshal.SizeOf( typeof( char ) ) * 256;
+		size = sizeof( char ) * 256;
 		IntPtr		ptr_Msg = Marshal.AllocHGlobal( size );
 		string	form_pStrMsg = pStrMsg + '\0';
 		char[]	wuch = form_pStrMsg.ToCharArray();
@@ -509,13 +509,13 @@ public partial class WiiUNexPlugin : MonoBehaviour
 	{
 		bool	ret;
 
-		int		size = Marshal.SizeOf( typeof( char ) ) * 256;
+		int		size = sizeof( char ) * 256;
 		IntPtr	ptr_pStrMsg = Marshal.AllocHGlobal( size );
 		string	form_pStrMsg= pStrMsg + '\0';
 		char[]	wuch = form_pStrMsg.ToCharArray();
 		Marshal.Copy( wuch, 0, ptr_pStrMsg, wuch.Length );
 
-		size = Marshal.SizeOf( typeof( char ) ) * 256;
+		size = sizeof( char ) * 256;
 		IntPtr	ptr_pStrPass = Marshal.AllocHGlobal( size );
 		string	form_pStrPass= pStrPass + '\0';
 		wuch = form_pStrPass.ToCharArray();
