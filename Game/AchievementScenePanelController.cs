@@ -10,18 +10,17 @@ public class AchievementScenePanelController : UIPanelController<AchievementScen
 	{
 		// Counts only achievements that have an icon in this scene.
 		AchievementIcon[] allIcons = FindObjectsOfType<AchievementIcon>();
-		int all = allIcons.Length;
-		int uncompleted = 0;
+		int total = allIcons.Length;
+		int completed = 0;
 		for (int i=0; i<allIcons.Length; i++)
 		{
 			MomoAchievement momoAchievement = AchievementManager.Instance.GetMomoAchievement(allIcons[i].AchievementID);
-			// Despite its name, the counter holds completed achievements; it fills the first
-			// format slot and the total the second.
+			// The completed count fills the first format slot and the total the second.
 			if(momoAchievement != null && momoAchievement.bDidComplete() ){
-				uncompleted++;
+				completed++;
 			}
 		}
-		obtainedLabel.text = string.Format(LocalizationEngine.GetString(obtainedTranslationFile,obtainedTranslationID), uncompleted, all);
+		obtainedLabel.text = string.Format(LocalizationEngine.GetString(obtainedTranslationFile,obtainedTranslationID), completed, total);
 	}
 	
 	void Update()
