@@ -2,7 +2,7 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 
 [ActionCategory("_Paladin_Gameplay")]
-[HutongGames.PlayMaker.Tooltip("Make Auto Canon Active")]
+[HutongGames.PlayMaker.Tooltip("Fires the Auto Canon once it has locked on")]
 public class PlaymakerAutoCanonAction : FsmStateAction
 {
 	public PlaymakerAutoCanon AutoCannon;

@@ -5,7 +5,7 @@ using HutongGames.PlayMaker;
 namespace HutongGames.PlayMaker.Actions
 {
 	[ActionCategory(ActionCategory.Animation)]
-	[Tooltip("Play one of the two animations. It finishes when all other actions on the same state are finished, so USE A SECOND ACTION! :D")]
+	[Tooltip("Plays the animations in turn. It finishes when all other actions on the same state are finished, so USE A SECOND ACTION! :D")]
 	public class CycleAnimations : FsmStateAction
 	{
 		[RequiredField]

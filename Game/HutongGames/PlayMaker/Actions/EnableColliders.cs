@@ -5,7 +5,7 @@ namespace HutongGames.PlayMaker.Actions
 {
 
     [ActionCategory("_Paladin_Gameplay")]
-    [Tooltip("Disables collision on attached object, or if none are found uses the object this script is applied to.")]
+    [Tooltip("Enables collision on attached object, or if none are found uses the object this script is applied to.")]
     public class EnableColliders : FsmStateAction
     {
         public FsmOwnerDefault gameObject;
