@@ -27,16 +27,16 @@ namespace HutongGames.PlayMaker.Actions
         /// <summary>
         /// Acts on the target and all its children; falls back to the owner if no target is set.
         /// </summary>
-        void Disable(GameObject GameObject)
+        void Disable(GameObject target)
         {
 
-            foreach (var child in GameObject.GetComponentsInChildren<Collider>())
+            foreach (var child in target.GetComponentsInChildren<Collider>())
             {
                 child.enabled = false;
             }
 
             // MeshCollider derives from Collider, so the first loop already covers these.
-            foreach (var child in GameObject.GetComponentsInChildren<MeshCollider>())
+            foreach (var child in target.GetComponentsInChildren<MeshCollider>())
             {
                 child.enabled = false;
             }

@@ -24,11 +24,11 @@ namespace HutongGames.PlayMaker.Actions
             Finish();
         }
 
-        void Enable(GameObject GameObject)
+        void Enable(GameObject target)
         {
             // Enables every collider on the target and its children, including ones disabled for
             // other reasons; falls back to the owner if no target is set.
-            foreach (var child in GameObject.GetComponentsInChildren<Collider>())
+            foreach (var child in target.GetComponentsInChildren<Collider>())
             {
                 child.enabled = true;
             }
