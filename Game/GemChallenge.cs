@@ -12,10 +12,10 @@ public class GemChallenge : Challenge
         GameObject owlStart = GameObject.FindGameObjectWithTag("Gem Owl");
         owlStart.GetComponentInChildren<Guard>().Triggered += onGuardTriggered;
 
-        GameObject canonStart = GameObject.FindGameObjectWithTag("Gem Canon 1");
-        autoCanon1 = (AutoCanon)canonStart.GetComponentInChildren<AutoCanon>();
-        canonStart = GameObject.FindGameObjectWithTag("Gem Canon 2");
-        autoCanon2 = (AutoCanon)canonStart.GetComponentInChildren<AutoCanon>();
+        GameObject cannonObject = GameObject.FindGameObjectWithTag("Gem Canon 1");
+        autoCanon1 = (AutoCanon)cannonObject.GetComponentInChildren<AutoCanon>();
+        cannonObject = GameObject.FindGameObjectWithTag("Gem Canon 2");
+        autoCanon2 = (AutoCanon)cannonObject.GetComponentInChildren<AutoCanon>();
 
         gem = GameObject.FindGameObjectWithTag("Hidden Gem");
         gem.GetComponentInChildren<HiddenGem>().Triggered += OnGemPickedup;
