@@ -202,9 +202,9 @@ public class ArenaWaveGenerator : SingletonMonoBehaviour<ArenaWaveGenerator>
             drain.AbortCyvitraDrain();
         }
 
-        foreach (AutoCanon bade in UnityEngine.Object.FindObjectsOfType(typeof(AutoCanon)))
+        foreach (AutoCanon cannon in UnityEngine.Object.FindObjectsOfType(typeof(AutoCanon)))
         {
-            bade.StopCoroutines();
+            cannon.StopCoroutines();
         }
 
         foreach (TurretGuard turret in UnityEngine.Object.FindObjectsOfType(typeof(TurretGuard)))

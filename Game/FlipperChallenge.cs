@@ -20,9 +20,9 @@ public class FlipperChallenge : Challenge
     {
         timer = 0;
         flippers.Clear();
-        Object[] stubbers = FindObjectsOfType(typeof(Flipper));
+        Object[] flipperObjects = FindObjectsOfType(typeof(Flipper));
 
-        foreach (Object o in stubbers)
+        foreach (Object o in flipperObjects)
         {
             flippers.Add((Flipper)o);
         }

@@ -19,17 +19,17 @@ public class StarsBeforePandaChallenge : Challenge {
 	public override void StartChallenge ()
 	{
 		this.starsPickedUp = 0;
-		GameObject[] stag12 = GameObject.FindGameObjectsWithTag("Stage1 Star");
+		GameObject[] starObjects = GameObject.FindGameObjectsWithTag("Stage1 Star");
 		stage1Stars.Clear();
-		for (int i = 0; i < stag12.Length; i++) {
-			stage1Stars.Add(stag12[i].GetComponent<Star>());
+		for (int i = 0; i < starObjects.Length; i++) {
+			stage1Stars.Add(starObjects[i].GetComponent<Star>());
 			// Index i matches the list position because the list was cleared just before.
 			stage1Stars[i].Triggered += this.onStarCollected;
 		}
-		stag12 = GameObject.FindGameObjectsWithTag("Stage2 Star");
+		starObjects = GameObject.FindGameObjectsWithTag("Stage2 Star");
 		stage2Stars.Clear();
-		for (int i = 0; i < stag12.Length; i++) {
-			stage2Stars.Add(stag12[i].GetComponent<Star>());
+		for (int i = 0; i < starObjects.Length; i++) {
+			stage2Stars.Add(starObjects[i].GetComponent<Star>());
 			stage2Stars[i].Triggered += this.onStarCollected;
 		}
 		base.StartChallenge ();
