@@ -55,8 +55,8 @@ public class ChallengeManager : SingletonMonoBehaviour<ChallengeManager>
     {
         DontDestroyOnLoad(gameObject);
 
-        Challenge[] c = GetComponentsInChildren<Challenge>();
-        challenges = new List<Challenge>(c);
+        Challenge[] childChallenges = GetComponentsInChildren<Challenge>();
+        challenges = new List<Challenge>(childChallenges);
 
         int[] completed = SingletonMonoBehaviour<ProgressionManager>.Instance.GetCompletedChallenges();
         UpdateList(completed);
@@ -119,9 +119,9 @@ public class ChallengeManager : SingletonMonoBehaviour<ChallengeManager>
             // count.
             foreach (int id in completed)
             {
-                Challenge cthis = GetChallenge(id);
-                if (cthis != null)
-                    cthis.Completed = true;
+                Challenge challenge = GetChallenge(id);
+                if (challenge != null)
+                    challenge.Completed = true;
             }
         }
 
@@ -130,8 +130,8 @@ public class ChallengeManager : SingletonMonoBehaviour<ChallengeManager>
             // Ranks start at 1, so a level with nothing completed activates rank 1. If no
             // challenge has that rank, none is active.
             int lastFilled = 0;
-            List<Challenge> chlist = GetChallenges(l);
-            foreach (Challenge ch in chlist)
+            List<Challenge> levelChallenges = GetChallenges(l);
+            foreach (Challenge ch in levelChallenges)
             {
                 if (ch.Completed && ch.Rank > lastFilled)
                 {
@@ -263,13 +263,13 @@ public class ChallengeManager : SingletonMonoBehaviour<ChallengeManager>
     /// <summary>
     /// Returns null when nothing is active or the level has no challenge at the next rank.
     /// </summary>
-    public Challenge NextChallenge(ScoreLevel lev)
+    public Challenge NextChallenge(ScoreLevel level)
     {
-        Challenge current = ActiveChallenge(lev);
+        Challenge current = ActiveChallenge(level);
         Challenge next = null;
         if (current != null)
         {
-            foreach (Challenge c in GetChallenges(lev))
+            foreach (Challenge c in GetChallenges(level))
             {
                 if (current.Rank + 1 == c.Rank)
                 {
@@ -363,26 +363,26 @@ public class ChallengeManager : SingletonMonoBehaviour<ChallengeManager>
         // test for doubles
         foreach (Challenge c in challenges)
         {
-            foreach (Challenge c2 in challenges)
+            foreach (Challenge other in challenges)
             {
-                if (c != c2)
+                if (c != other)
                 {
-                    if (c.Rank == c2.Rank && c.LevelID == c2.LevelID)
+                    if (c.Rank == other.Rank && c.LevelID == other.LevelID)
                     {
                         Debug.Log("error in list: duplicate ranks in level: " + c.LevelID);
                         hasErrors = true;
                     }
-                    if (c.ID == c2.ID)
+                    if (c.ID == other.ID)
                     {
                         Debug.Log("error in list: duplicate ID's: ID" + c.ID);
                         hasErrors = true;
                     }
-                    if (c.TitleID == c2.TitleID)
+                    if (c.TitleID == other.TitleID)
                     {
                         Debug.Log("error in list: duplicate Title: Title" + c.TitleID);
                         hasErrors = true;
                     }
-                    if (c.DescriptionID == c2.DescriptionID)
+                    if (c.DescriptionID == other.DescriptionID)
                     {
                         Debug.Log("error in list: duplicate Description: Description" + c.DescriptionID);
                         hasErrors = true;
