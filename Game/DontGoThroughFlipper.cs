@@ -180,11 +180,11 @@ public class DontGoThroughFlipper : MonoBehaviour {
 
 
 								
-									float someLength = 21;
-									Vector2 ep1 = GetEndPosition(i, pd.fAngle, someLength);
-									Vector2 ep2 = GetEndPosition(index, pdOther.fAngle, someLength);
+									float tipLength = 21;
+									Vector2 tipPosition = GetEndPosition(i, pd.fAngle, tipLength);
+									Vector2 otherTipPosition = GetEndPosition(index, pdOther.fAngle, tipLength);
 									
-									Vector2 calcDir = ep1 - ep2;
+									Vector2 calcDir = tipPosition - otherTipPosition;
 
 									Vector2 perp;
 									if(calcDir.x >= 0){
@@ -220,13 +220,13 @@ public class DontGoThroughFlipper : MonoBehaviour {
 						float angularVelocity = flipper.rigidbody.angularVelocity.magnitude;
 						float flipperMagnitude = angularVelocity * distX;
 						
-						float a = TrueAngle(directionForce, flipperRotationVector);
+						float impactAngle = TrueAngle(directionForce, flipperRotationVector);
 						// Only the part of the ball's speed across the flipper's normal is kept,
 						// and it is sent along the tangent.
-						float b = Mathf.Sin(a) * rigidbody.velocity.magnitude;
+						float tangentSpeed = Mathf.Sin(impactAngle) * rigidbody.velocity.magnitude;
 						
 						dir = (flipperRotationVector * flipperMagnitude) 
-							+ (rotatedTangent*b);
+							+ (rotatedTangent*tangentSpeed);
 					}
 
 					// The ball is moved from the blended crossing point by twice one physics step
@@ -236,14 +236,14 @@ public class DontGoThroughFlipper : MonoBehaviour {
 
 					//Cast a ray in the direction of the new ball position to ensure that the ball doesn't go through an edge.
 					//Since its already past that edge we only check the opposite direction. i.e :::/| will not happend becase it only goes to >\
-					RaycastHit rch;
+					RaycastHit rayHit;
 					// The ray is cast towards the new position only as far as that move, so the
 					// ball is not pushed through other geometry.
-					if(!Physics.Raycast(rigidbody.position, Vector2To3(dir, rigidbody.position.y), out rch, (rigidbody.position - testNewPos).magnitude)){
+					if(!Physics.Raycast(rigidbody.position, Vector2To3(dir, rigidbody.position.y), out rayHit, (rigidbody.position - testNewPos).magnitude)){
 						rigidbody.position = new Vector3(newBPosition.x, rigidbody.position.y, newBPosition.y);
 					}else{
 						//Some slop from the raycast hit, so change our new ball position.
-						rigidbody.position = rch.point - Vector2To3(dir.normalized) * ballRadius;
+						rigidbody.position = rayHit.point - Vector2To3(dir.normalized) * ballRadius;
 					}
 
 					if(!rigidbody.isKinematic)
@@ -479,8 +479,8 @@ public class DontGoThroughFlipper : MonoBehaviour {
 	AnimationCurve bakeBallFlipperCollision(){
 
 		AnimationCurve flipperBallShape = new AnimationCurve();
-		MeshCollider MC = flippers[0].GetComponent<MeshCollider>();
-		Mesh flipperMesh = MC.sharedMesh;
+		MeshCollider flipperCollider = flippers[0].GetComponent<MeshCollider>();
+		Mesh flipperMesh = flipperCollider.sharedMesh;
 
 		GameObject checkMesh = new GameObject("bakeBallFlipperCollision");
 		// The test collider is placed far above the table so CheckSphere hits only it and no real
@@ -489,8 +489,8 @@ public class DontGoThroughFlipper : MonoBehaviour {
 		GameObject mainFlipper = new GameObject();
 		mainFlipper.transform.parent = checkMesh.transform;
 		mainFlipper.transform.localPosition = Vector3.zero;
-		MeshCollider CHMC = mainFlipper.AddComponent<MeshCollider>(); 
-		CHMC.sharedMesh = flipperMesh;
+		MeshCollider bakeCollider = mainFlipper.AddComponent<MeshCollider>(); 
+		bakeCollider.sharedMesh = flipperMesh;
 
 		float startPosition = 0;
 		float stepSize = 0.1f;

@@ -68,17 +68,17 @@ public class DontGoThroughThings : MonoBehaviour {
 		if(!prevFrameExecuted){
 
 			//then see if it collided
-			RaycastHit rch;
-			if(Physics.Raycast (startPosition, directionForce, out rch, length, layerMask.value)){
+			RaycastHit hit;
+			if(Physics.Raycast (startPosition, directionForce, out hit, length, layerMask.value)){
 						
-				Vector3 normalizedReflectFlipper = new Vector3(rch.normal.x, 0, rch.normal.z).normalized;
+				Vector3 normalizedReflectFlipper = new Vector3(hit.normal.x, 0, hit.normal.z).normalized;
 
 				// A normal with negative z is flipped; the result then has z >= 0 but keeps its y
 				// component.
-				if(rch.normal.z < 0)
-					normalizedReflectFlipper = -rch.normal;
+				if(hit.normal.z < 0)
+					normalizedReflectFlipper = -hit.normal;
 
-				myRigidbody.position = rch.point + normalizedReflectFlipper * radius;
+				myRigidbody.position = hit.point + normalizedReflectFlipper * radius;
 					
 				float velocity = myRigidbody.velocity.magnitude;
 				
@@ -86,7 +86,7 @@ public class DontGoThroughThings : MonoBehaviour {
 
 				float multiplier = 0.8f;
 				
-				float x = rch.collider.transform.InverseTransformPoint(rch.point).x;
+				float x = hit.collider.transform.InverseTransformPoint(hit.point).x;
 				// Local x of the hit is mapped from 5.5 to 18 onto 0 to 1; x = 11.75 gives 0.5,
 				// and the base push is 20 + 0.5 × 180 = 110.
 				x = (Mathf.Clamp(x, 5.5f, 18) - 5.5f)/(18 - 5.5f);
