@@ -272,10 +272,10 @@ public class Door : SingletonMonoBehaviour<Door>
     /// </summary>
     private float totalAnimationTime(AnimationClip[] animationClips)
     {
-        float temp = 0;
+        float totalLength = 0;
         foreach (AnimationClip value in animationClips)
-            temp += value.length;
-        return temp;
+            totalLength += value.length;
+        return totalLength;
     }
 
     /// <summary>
@@ -283,14 +283,14 @@ public class Door : SingletonMonoBehaviour<Door>
     /// </summary>
     private float timeBetweenAnimations(AnimationClip[] animationClips, float totalTime)
     {
-        float temp = 0;
+        float totalLength = 0;
         foreach (AnimationClip value in animationClips)
-            temp += value.length;
-        if (temp > totalTime)
+            totalLength += value.length;
+        if (totalLength > totalTime)
             return 0;
         // Spare time is spread evenly after each clip. Example: clips of 0.5 + 0.5 with totalTime
         // 2 give 0.5 after each. When the clips are longer than totalTime there is no gap.
-        return (totalTime - temp) / animationClips.Length;
+        return (totalTime - totalLength) / animationClips.Length;
     }
 
     /// <summary>

@@ -424,11 +424,11 @@ public class StartScreenController : UIPanelController<StartScreenController> {
 		playMarketWindowAnimation (true);
 
 				MarketWindowCollider.enabled = true;
-		Vector3 temp = MarketWindowCollider.transform.localPosition;
+		Vector3 colliderPosition = MarketWindowCollider.transform.localPosition;
 				// The collider is pulled forward to z -50 during the animation and settled at -20
 				// afterwards.
-				temp.z = -50.0f;
-				MarketWindowCollider.transform.localPosition = temp;
+				colliderPosition.z = -50.0f;
+				MarketWindowCollider.transform.localPosition = colliderPosition;
 
 				// Waits one frame so isPlaying reflects the clip just started.
 				yield return new WaitForEndOfFrame ();
@@ -437,8 +437,8 @@ public class StartScreenController : UIPanelController<StartScreenController> {
 						yield return new WaitForEndOfFrame ();
 				}
 
-				temp.z = -20.0f;
-				MarketWindowCollider.transform.localPosition = temp;
+				colliderPosition.z = -20.0f;
+				MarketWindowCollider.transform.localPosition = colliderPosition;
 	}
 	
 	System.Collections.IEnumerator paladinMarketplaceSlideOut()
@@ -446,9 +446,9 @@ public class StartScreenController : UIPanelController<StartScreenController> {
 		playMarketWindowAnimation (false);
 		MarketWindowCollider.enabled = true;
 
-		Vector3 temp = MarketWindowCollider.transform.localPosition;
-		temp.z = -50.0f;
-		MarketWindowCollider.transform.localPosition = temp;
+		Vector3 colliderPosition = MarketWindowCollider.transform.localPosition;
+		colliderPosition.z = -50.0f;
+		MarketWindowCollider.transform.localPosition = colliderPosition;
 
 		yield return new WaitForEndOfFrame ();
 
