@@ -74,13 +74,13 @@ public class IngameGUIControllerNgui : SingletonMonoBehaviour<IngameGUIControlle
 				break;
 		}
 		
-		Object vicPanelRes = Resources.Load(victoryPanelResPath);		
-		GameObject obj =  (GameObject)Instantiate(vicPanelRes);
-		vicPanelRes = null;
-		obj.transform.parent = GetComponentInChildren<Camera>().transform;
+		Object victoryPanelAsset = Resources.Load(victoryPanelResPath);		
+		GameObject victoryPanel =  (GameObject)Instantiate(victoryPanelAsset);
+		victoryPanelAsset = null;
+		victoryPanel.transform.parent = GetComponentInChildren<Camera>().transform;
 		// The panel is placed 1200 units in front of the UI camera along its local z axis.
-		obj.transform.localPosition = new Vector3(0, 0, 1200);
-		obj.transform.localScale = Vector3.one;
+		victoryPanel.transform.localPosition = new Vector3(0, 0, 1200);
+		victoryPanel.transform.localScale = Vector3.one;
 	}
 	
 	

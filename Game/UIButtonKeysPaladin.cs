@@ -25,20 +25,20 @@ public class UIButtonKeysPaladin : MonoBehaviour
     /// <summary>
     /// Returns the linked neighbour for a direction, or null when none is set.
     /// </summary>
-    public UIButtonKeysPaladin GetObject(MenuDirection d)
+    public UIButtonKeysPaladin GetObject(MenuDirection direction)
     {
-        UIButtonKeysPaladin n = null;
+        UIButtonKeysPaladin neighbour = null;
 
-        switch(d)
+        switch(direction)
         {
-            case MenuDirection.left: n = selectOnLeft; break;
-            case MenuDirection.right: n = selectOnRight; break;
-            case MenuDirection.up: n = selectOnUp; break;
-            case MenuDirection.down: n = selectOnDown; break;
-            case MenuDirection.click: n = selectOnClick; break;
+            case MenuDirection.left: neighbour = selectOnLeft; break;
+            case MenuDirection.right: neighbour = selectOnRight; break;
+            case MenuDirection.up: neighbour = selectOnUp; break;
+            case MenuDirection.down: neighbour = selectOnDown; break;
+            case MenuDirection.click: neighbour = selectOnClick; break;
         }
 
-        return n;
+        return neighbour;
     }
 
     void Start()
