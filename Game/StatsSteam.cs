@@ -34,9 +34,9 @@ public class StatsSteam : IStatsPlatform
 					Debug.LogWarning("Failed to store stats");
 				}
 			} else {
-				int val = 0;
-				if (SteamUserStats.GetStat(stat.ID, out val)) {
-					stat.count = val;
+				int count = 0;
+				if (SteamUserStats.GetStat(stat.ID, out count)) {
+					stat.count = count;
 				} else {
 					Debug.LogWarning("Failed to get stat '" + stat.ID + "'");
 				}

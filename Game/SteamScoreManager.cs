@@ -15,14 +15,14 @@ public class SteamScoreManager {
 	{
 		// Reloads all saved scores on every call. level is a level's LevelNumber (1 for the first),
 		// so its score is at index level - 1; a number outside the levels throws.
-		Highscore[] s = ProgressionManager.Instance.LoadScores();
-		return (uint)s[level - 1].Score;
+		Highscore[] scores = ProgressionManager.Instance.LoadScores();
+		return (uint)scores[level - 1].Score;
 	}
 
 	public static bool IsScoreUploaded(int level)
 	{
-		Highscore[] s = ProgressionManager.Instance.LoadScores();
-		return s[level - 1].Uploaded;
+		Highscore[] scores = ProgressionManager.Instance.LoadScores();
+		return scores[level - 1].Uploaded;
 	}
 
 }
