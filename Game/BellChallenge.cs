@@ -10,8 +10,8 @@ public class BellChallenge : Challenge
     {
         // Handlers are added on every start and the list is never cleared, so a second start
         // stacks handlers and keeps old bells.
-        UnityEngine.Object[] _bells = FindObjectsOfType(typeof(Bell));
-        foreach (UnityEngine.Object b in _bells)
+        UnityEngine.Object[] bells = FindObjectsOfType(typeof(Bell));
+        foreach (UnityEngine.Object b in bells)
         {
             allBells.Add((Bell)b);
             ((Bell)b).Triggered += onBellTriggered;

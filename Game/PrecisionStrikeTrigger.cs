@@ -16,12 +16,12 @@ public class PrecisionStrikeTrigger : MonoBehaviour {
     void Start() {
         localGameObject = gameObject;
         // Includes inactive targets, since they start hidden.
-        PrecisionStrikeTarget[] _targets = transform.GetComponentsInChildren<PrecisionStrikeTarget>(true);
-        totalTargets = _targets.Length;
+        PrecisionStrikeTarget[] targetComponents = transform.GetComponentsInChildren<PrecisionStrikeTarget>(true);
+        totalTargets = targetComponents.Length;
         targets = new GameObject[totalTargets];
         for (int i = 0; i < totalTargets; i++) {
-            targets[i] = (_targets[i]).gameObject;
-            _targets[i].Triggered += onHitTarget;
+            targets[i] = (targetComponents[i]).gameObject;
+            targetComponents[i].Triggered += onHitTarget;
         }
     }
 
