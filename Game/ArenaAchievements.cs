@@ -50,7 +50,7 @@ public class HitmanAchievement : MomoAchievement
 
     public override void OnTargetHit()
     {
-        float numToGain = (100f / (float)targetsToHit); //max is 100% progress, the user needs to hit a total of 'targetsToHit' targets
+        float numToGain = (100f / targetsToHit); //max is 100% progress, the user needs to hit a total of 'targetsToHit' targets
         AddProgress(numToGain);
     }
 }

@@ -13,7 +13,7 @@ public class DragBounds : MonoBehaviour {
 	/// difference is 0.444, and 0.444 × 1024 gives 455, so minX is about -227. On 4:3 minX is 0.
 	/// </summary>
 	void LateUpdate() {
-		var aspect = (float)Screen.width / (float)Screen.height;
+		var aspect = (float)Screen.width / Screen.height;
 		var defaultAspect4_3 = 1024.0f/768.0f;
 		var diff = aspect - defaultAspect4_3;
 		var gameSpaceDiff = diff * 1024;

@@ -13,9 +13,9 @@ public class GemChallenge : Challenge
         owlStart.GetComponentInChildren<Guard>().Triggered += onGuardTriggered;
 
         GameObject cannonObject = GameObject.FindGameObjectWithTag("Gem Canon 1");
-        autoCanon1 = (AutoCanon)cannonObject.GetComponentInChildren<AutoCanon>();
+        autoCanon1 = cannonObject.GetComponentInChildren<AutoCanon>();
         cannonObject = GameObject.FindGameObjectWithTag("Gem Canon 2");
-        autoCanon2 = (AutoCanon)cannonObject.GetComponentInChildren<AutoCanon>();
+        autoCanon2 = cannonObject.GetComponentInChildren<AutoCanon>();
 
         gem = GameObject.FindGameObjectWithTag("Hidden Gem");
         gem.GetComponentInChildren<HiddenGem>().Triggered += OnGemPickedup;

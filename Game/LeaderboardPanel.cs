@@ -71,10 +71,10 @@ public class LeaderboardPanel : MonoBehaviour
 				}else{
 					// The bar is the visible fraction: 10 rows over 40 entries gives 1 - 30/40 =
 					// 0.25.
-					m_ScrollBar.barSize = 1f - (float)(data.Length - m_AllScoreEntries.Length)/(float)data.Length;
+					m_ScrollBar.barSize = 1f - (float)(data.Length - m_AllScoreEntries.Length)/data.Length;
 					// Scroll position runs from 0 at the top to 1 when the last row is visible;
 					// the divisor is never zero because this branch needs more data than rows.
-					m_ScrollBar.scrollValue = (float)currentOffset/(float)(data.Length - m_AllScoreEntries.Length);
+					m_ScrollBar.scrollValue = (float)currentOffset/(data.Length - m_AllScoreEntries.Length);
 					for(int i=0; i < m_AllScoreEntries.Length; i++){
 						m_AllScoreEntries[i].SetActive(true);
 						LeaderboardEntryManager entry = m_AllScoreEntries[i].GetComponent<LeaderboardEntryManager>();
@@ -133,8 +133,8 @@ public class LeaderboardPanel : MonoBehaviour
 					m_AllScoreEntries[j].SetActive(false);
 				}
 			}else{
-				m_ScrollBar.barSize = 1f - (float)(data.Length - m_AllScoreEntries.Length)/(float)data.Length;
-				m_ScrollBar.scrollValue = (float)currentOffset/(float)(data.Length - m_AllScoreEntries.Length);
+				m_ScrollBar.barSize = 1f - (float)(data.Length - m_AllScoreEntries.Length)/data.Length;
+				m_ScrollBar.scrollValue = (float)currentOffset/(data.Length - m_AllScoreEntries.Length);
 				for(int i=0; i < m_AllScoreEntries.Length; i++){
 					m_AllScoreEntries[i].SetActive(true);
 					LeaderboardEntryManager entry = m_AllScoreEntries[i].GetComponent<LeaderboardEntryManager>();

@@ -54,7 +54,7 @@ public class MomoAchievement : MonoBehaviour
             if (target <= 0 || _stat == null)
                 return _progress;
 
-            float progress = ((float)_stat.count / (float)target) * 100f;
+            float progress = ((float)_stat.count / target) * 100f;
             if (progress > 100f)
                 progress = 100f;
             return progress;

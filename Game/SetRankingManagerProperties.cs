@@ -13,7 +13,7 @@ public class SetRankingManagerProperties : MonoBehaviour
     void Start()
     {
         // Searches a supporting SteamRankingManager component on the scene
-        manager = FindObjectOfType<SteamRankingManager>() as SteamRankingManager;
+        manager = FindObjectOfType<SteamRankingManager>();
         // Throws if no SteamRankingManager is in the scene; the fields must be set before Init,
         // which uses them.
         manager.panel = panel;
