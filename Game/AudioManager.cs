@@ -317,7 +317,6 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     {
         // The path is relative to a Resources folder; a missing asset yields null, and Play
         // ignores a null clip.
-        Object audiofile = Resources.Load("Audio/" + s);
-        return (AudioClip)audiofile;
+        return (AudioClip)Resources.Load("Audio/" + s);
     }
 }

@@ -150,8 +150,7 @@ public class Character : MonoBehaviour {
 			}
 		}
 
-		int num = Random.Range (0, availableClips.Count);
-		return availableClips [num];
+		return availableClips [Random.Range (0, availableClips.Count)];
 	}
 
 	void createCoroutineHelper() {

@@ -433,9 +433,7 @@ public class DontGoThroughFlipper : MonoBehaviour {
 		
 		// The hit counts only when the ball direction lies between the two lines, within
 		// maxAngleOfImpact of the flipper's normal.
-		bool hitOK = (v1.z > 0 && v2.z < 0);
-		                            
-		return hitOK;
+		return (v1.z > 0 && v2.z < 0);
 	}
 
 	Vector2 GetEndPosition(int flipperNumber, float angle, float length){
@@ -447,9 +445,7 @@ public class DontGoThroughFlipper : MonoBehaviour {
 			dir = -dir;
 		}
 
-		Vector2 endPosition = Vector3To2(flippers[flipperNumber].transform.position) + dir*length;
-		
-		return endPosition;
+		return Vector3To2(flippers[flipperNumber].transform.position) + dir*length;
 	}
 
 	float TrueAngle(Vector2 from, Vector2 to){

@@ -177,8 +177,7 @@ public class EnvironmentSpawner : MonoBehaviour {
 	}
 
 	protected GameObject getRandomObject(GameObject[] objectArray) {
-		int nr = Random.Range(0,objectArray.Length);
-		return objectArray[nr];
+		return objectArray[Random.Range(0,objectArray.Length)];
 	}
 
 	protected virtual Vector3 objectPosition (int blockNR)

@@ -70,9 +70,7 @@ public class Mumble : MonoBehaviour
 
 	public AudioClip GetRandom()
 	{
-		int value = Random.Range( 0, MumbleClips.Length );
-		
-		return MumbleClips[value];
+		return MumbleClips[Random.Range( 0, MumbleClips.Length )];
 	}
 
 	void OnDestroy() {

@@ -55,8 +55,7 @@ public class MumbleManager : SingletonMonoBehaviour<MumbleManager> {
 
 		// With no other clip available the current clip is played again.
 		if (availableClips.Count == 0) return currentClip;
-		int num = Random.Range (0, availableClips.Count);
-		return availableClips [num];
+		return availableClips [Random.Range (0, availableClips.Count)];
     }
 
    

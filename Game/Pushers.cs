@@ -60,8 +60,7 @@ public class Pushers : MonoBehaviour {
         // In and out steps overlap if the rest period is shorter than count times
         // TimeBetweenPushers.
         yield return new WaitForSeconds(RestPeriodIn);
-        PusherDirection dir2 = direction;
-        StartCoroutine(pushersOut(dir2));
+        StartCoroutine(pushersOut(direction));
         yield return new WaitForSeconds(RestPeriodOut);
         // Restarts itself rather than looping, so PushersActive stays true until a disabled cycle
         // ends.

@@ -333,8 +333,7 @@ public class UICarousel : MonoBehaviour {
 	private float ClampPosition(){
 		if(clampCurve != null)
 		{
-			float clampedPosition = clampCurve.Evaluate(currentPosition);
-			return clampedPosition;
+			return clampCurve.Evaluate(currentPosition);
 		}
 		return 0f;
 	}
