@@ -12,6 +12,7 @@ public class WUNA_MatchMake : WUNC_Core
 		private const uint DEBUGINFOGUI_HEIGHT			= 540;	// DebugLobbyInfoGUIの高さ
 		private const uint DEBUGGUI_TITLE_HEIGHT		= 24;	// DebugLobbyListGUIの起動ボタンの高さ
 		private const uint DEBUGGUI_POS_Y				= 32;	// DebugLobbyListGUIのY座標
+		private const int SESSION_KEY_SIZE				= 32;	// セッションキーのバイト数
 
 		private SEARCH_PROGRESS							m_SearchProgress			= SEARCH_PROGRESS.NONE;	// サーチ状態管理変数
 		private WiiUNexPlugin.WUNP_MATCHMAKEBROWSEEXRESULT	m_SearchResult			= new WiiUNexPlugin.WUNP_MATCHMAKEBROWSEEXRESULT();	// サーチ結果
@@ -65,7 +66,7 @@ public class WUNA_MatchMake : WUNC_Core
 			// Session key buffers are 32 bytes long. That matches the 32 bytes copied out of the
 			// plugin result in UpdateAsyncResult. Callers get this zero-filled buffer when a step
 			// fails.
-			byte[]		sessionKey			= new byte[DEBUGGUI_POS_Y];
+			byte[]		sessionKey			= new byte[SESSION_KEY_SIZE];
 			
 			if (!WiiUNexPlugin.IsInitializedNex())
 			{
@@ -134,7 +135,7 @@ public class WUNA_MatchMake : WUNC_Core
 			uint		neterrcode		= 0;
 			int			returncode		= 0;
 			WiiUNexPlugin.WUNP_MATCHMAKESESSION matchMakeSession	= new WiiUNexPlugin.WUNP_MATCHMAKESESSION();
-			byte[]		sessionKey		= new byte[DEBUGGUI_POS_Y];
+			byte[]		sessionKey		= new byte[SESSION_KEY_SIZE];
 			
 			if (!WiiUNexPlugin.IsInitializedNex())
 			{
@@ -202,7 +203,7 @@ public class WUNA_MatchMake : WUNC_Core
 			uint		neterrcode		= 0;
 			int			returncode		= 0;
 			uint		gatheringId		= 0;
-			byte[]		sessionKey		= new byte[DEBUGGUI_POS_Y];
+			byte[]		sessionKey		= new byte[SESSION_KEY_SIZE];
 			
 			if (!WiiUNexPlugin.IsInitializedNex())
 			{
@@ -267,7 +268,7 @@ public class WUNA_MatchMake : WUNC_Core
 			uint		neterrcode		= 0;
 			int			returncode		= 0;
 			uint		gatheringId		= 0;
-			byte[]		sessionKey		= new byte[DEBUGGUI_POS_Y];
+			byte[]		sessionKey		= new byte[SESSION_KEY_SIZE];
 			
 			if (!WiiUNexPlugin.IsInitializedNex())
 			{
@@ -558,7 +559,7 @@ public class WUNA_MatchMake : WUNC_Core
 			bool		ret					= false;
 			uint		neterrcode			= 0;
 			int			returncode			= 0;
-			byte[]		sessionKey			= new byte[DEBUGGUI_POS_Y];
+			byte[]		sessionKey			= new byte[SESSION_KEY_SIZE];
 			
 			if (!WiiUNexPlugin.IsInitializedNex())
 			{
@@ -623,7 +624,7 @@ public class WUNA_MatchMake : WUNC_Core
 			bool		ret					= false;
 			uint		neterrcode			= 0;
 			int			returncode			= 0;
-			byte[]		sessionKey			= new byte[DEBUGGUI_POS_Y];
+			byte[]		sessionKey			= new byte[SESSION_KEY_SIZE];
 			
 			if (!WiiUNexPlugin.IsInitializedNex())
 			{
@@ -1306,7 +1307,7 @@ public class WUNA_MatchMake : WUNC_Core
 			m_ReturnCode = returncode;
 			
 			uint											gatheringId		= 0;
-			byte[]											sessionKey		= new byte[DEBUGGUI_POS_Y];
+			byte[]											sessionKey		= new byte[SESSION_KEY_SIZE];
 			WiiUNexPlugin.WUNP_MATCHMAKESESSION					matchMakeSession= new WiiUNexPlugin.WUNP_MATCHMAKESESSION();
 			WiiUNexPlugin.WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT	details			= new WiiUNexPlugin.WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT();
 			WiiUNexPlugin.WUNP_MATCHMAKEBROWSEEXRESULT				searchResult	= new WiiUNexPlugin.WUNP_MATCHMAKEBROWSEEXRESULT();
@@ -1836,7 +1837,7 @@ public class WUNA_MatchMake : WUNC_Core
 		public byte[] GetSessionKey( int index )
 		{
 			// An index past the end returns a zero-filled 32-byte key instead of null.
-			byte[] key = new byte[DEBUGGUI_POS_Y];
+			byte[] key = new byte[SESSION_KEY_SIZE];
 			if( index < m_SessionInfoList.Count )
 			{
 				key		= m_SessionInfoList[index].sessionKey;
@@ -1852,7 +1853,7 @@ public class WUNA_MatchMake : WUNC_Core
 		{
 			// An unknown gathering id returns a zero-filled 32-byte key. If an id appears more
 			// than once, the first entry wins.
-			byte[] key = new byte[DEBUGGUI_POS_Y];
+			byte[] key = new byte[SESSION_KEY_SIZE];
 			for( int i = 0; i < m_SessionInfoList.Count; i++ )
 			{
 				if( m_SessionInfoList[i].gatheringId != gid )
@@ -2171,14 +2172,14 @@ public class WUNA_MatchMake : WUNC_Core
 							// A fresh key buffer and session are made for every match, so a failed
 							// result reports zeroed data and does not reuse buffers from earlier
 							// results.
-							sessionKey					= new byte[DEBUGGUI_POS_Y];
+							sessionKey					= new byte[SESSION_KEY_SIZE];
 							matchMakeSession			= new WiiUNexPlugin.WUNP_MATCHMAKESESSION();
 							if (m_NetErrCode == 0)
 							{
 								ret								= true;
 								WiiUNexPlugin.Matchmake_ExchangeSession(ref matchMakeSession, result.pParam1);
 								// Exactly 32 bytes are copied, the size of the session key buffer.
-								Marshal.Copy(result.pParam2, sessionKey, 0, 32);
+								Marshal.Copy(result.pParam2, sessionKey, 0, SESSION_KEY_SIZE);
 								
 								SESSION_STRUCT sessionInfo	= new SESSION_STRUCT();
 								sessionInfo.gatheringId		= matchMakeSession.gatheringId;
@@ -2202,7 +2203,7 @@ public class WUNA_MatchMake : WUNC_Core
 							{
 								continue;
 							}
-							sessionKey					= new byte[DEBUGGUI_POS_Y];
+							sessionKey					= new byte[SESSION_KEY_SIZE];
 							if (m_NetErrCode == 0)
 							{
 								ret							= true;
@@ -2212,7 +2213,7 @@ public class WUNA_MatchMake : WUNC_Core
 								{
 									gatheringId					= ( uint )Marshal.ReadInt32(result.pParam1);
 								}
-								Marshal.Copy(result.pParam2, sessionKey, 0, 32);
+								Marshal.Copy(result.pParam2, sessionKey, 0, SESSION_KEY_SIZE);
 								SESSION_STRUCT sessionInfo	= new SESSION_STRUCT();
 								sessionInfo.gatheringId		= gatheringId;
 								sessionInfo.sessionKey		= sessionKey;
@@ -2288,13 +2289,13 @@ public class WUNA_MatchMake : WUNC_Core
 							{
 								continue;
 							}
-							sessionKey					= new byte[DEBUGGUI_POS_Y];
+							sessionKey					= new byte[SESSION_KEY_SIZE];
 							if (m_NetErrCode == 0)
 							{
 								ret							= true;
 								if( result.pParam1.ToInt32() != 0 )
 								{
-									Marshal.Copy(result.pParam1, sessionKey, 0, 32);
+									Marshal.Copy(result.pParam1, sessionKey, 0, SESSION_KEY_SIZE);
 									// The placeholder entry from JoinLobbyAsync is swapped for a
 									// new struct that carries the session key. The gathering id is
 									// kept, and asyncid is left at zero in the new entry.
