@@ -1942,7 +1942,7 @@ public class WUNA_MatchMake : WUNC_Core
 			GUILayout.BeginArea(infoPos);
 			m_InfoScrollBarPosition = GUILayout.BeginScrollView(m_InfoScrollBarPosition,
 															GUILayout.Width(DEBUGINFOGUI_WIDTH),
-															GUILayout.Height(DEBUGINFOGUI_HEIGHT - 24));
+															GUILayout.Height(DEBUGINFOGUI_HEIGHT - DEBUGGUI_TITLE_HEIGHT));
 			GUILayout.BeginVertical("box");
 			{
 				GUILayout.BeginHorizontal("box");
@@ -2573,7 +2573,7 @@ public class WUNA_MatchMake : WUNC_Core
 
 			// 取得したロビー情報の一覧
 			GUILayout.BeginArea(titlePos);
-			GUILayout.Box("Lobby List", GUILayout.Width(DEBUGGUI_WIDTH) , GUILayout.Height(24));
+			GUILayout.Box("Lobby List", GUILayout.Width(DEBUGGUI_WIDTH) , GUILayout.Height(DEBUGGUI_TITLE_HEIGHT));
 			GUILayout.EndArea();
 
 			GUILayout.BeginArea(infoPos);
@@ -2581,7 +2581,7 @@ public class WUNA_MatchMake : WUNC_Core
 			// EndScrollView stay paired only inside this branch.
 			if (result.count > 0)
 			{
-				m_SearchScrollBarPosition = GUILayout.BeginScrollView(m_SearchScrollBarPosition, GUILayout.Width(DEBUGGUI_WIDTH), GUILayout.Height(DEBUGGUI_HEIGHT - 24));
+				m_SearchScrollBarPosition = GUILayout.BeginScrollView(m_SearchScrollBarPosition, GUILayout.Width(DEBUGGUI_WIDTH), GUILayout.Height(DEBUGGUI_HEIGHT - DEBUGGUI_TITLE_HEIGHT));
 				for (int i = 0; i < result.count; i++)
 				{
 					GUILayout.BeginVertical("box");
