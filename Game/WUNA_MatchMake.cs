@@ -1663,23 +1663,23 @@ public class WUNA_MatchMake : WUNC_Core
 			}
 			pParam.minParticipants					= ( ushort )m_MinParticipants;
 			pParam.maxParticipants					= ( ushort )m_MaxParticipants;
-			uint		work2	= 0;
+			uint		pluginFlags	= 0;
 			// This maps the editor's flag bits 1, 2 and 4 to the values the plugin uses, which are
 			// 16, 64 and 128. Example: MIGRATE_OWNER together with ALLOW_NO_PARTICIPATION gives 16
 			// | 128 = 144.
 			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.MIGRATE_OWNER ) > 0 )
 			{
-				work2									|= 16;
+				pluginFlags								|= 16;
 			}
 			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.NO_RERSISTENT_PARTICIPATION ) > 0 )
 			{
-				work2									|= 64;
+				pluginFlags								|= 64;
 			}
 			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.ALLOW_NO_PARTICIPATION ) > 0 )
 			{
-				work2									|= 128;
+				pluginFlags								|= 128;
 			}
-			pParam.flag								= work2;
+			pParam.flag								= pluginFlags;
 		}
 
 
