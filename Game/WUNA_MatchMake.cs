@@ -1669,15 +1669,15 @@ public class WUNA_MatchMake : WUNC_Core
 			// | 128 = 144.
 			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.MIGRATE_OWNER ) > 0 )
 			{
-				pluginFlags								|= 16;
+				pluginFlags								|= WiiUNexPlugin.MigrateOwner;
 			}
 			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.NO_RERSISTENT_PARTICIPATION ) > 0 )
 			{
-				pluginFlags								|= 64;
+				pluginFlags								|= WiiUNexPlugin.NoPersistentParticipation;
 			}
 			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.ALLOW_NO_PARTICIPATION ) > 0 )
 			{
-				pluginFlags								|= 128;
+				pluginFlags								|= WiiUNexPlugin.AllowNoParticipant;
 			}
 			pParam.flag								= pluginFlags;
 		}
