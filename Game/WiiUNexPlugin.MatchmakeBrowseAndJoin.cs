@@ -324,11 +324,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		{
 			sbNull[j] = 0;
 		}
-		// The application buffer holds one byte per
-		// WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE entry and starts zeroed.
-		int an = Marshal.SizeOf( typeof( byte ) ) * WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE;
-		byte[] abNull = new byte[WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE];
-		for ( int j = 0; j < WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE; j ++)
+		// The application buffer holds MATCHMAKE_BUFFER_MAX_LENGTH bytes and starts zeroed.
+		int an = Marshal.SizeOf( typeof( byte ) ) * (int)MATCHMAKE_BUFFER_MAX_LENGTH;
+		byte[] abNull = new byte[MATCHMAKE_BUFFER_MAX_LENGTH];
+		for ( int j = 0; j < MATCHMAKE_BUFFER_MAX_LENGTH; j ++)
 		{
 			abNull[j] = 0;
 		}
@@ -349,7 +348,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 			lstResultItemInt[i].pAttribute		= Marshal.AllocHGlobal( sn );
 			Marshal.Copy( sbNull , 0, lstResultItemInt[i].pAttribute, 6);
 			lstResultItemInt[i].pAppBuf		= Marshal.AllocHGlobal( an );
-			Marshal.Copy( abNull , 0, lstResultItemInt[i].pAppBuf, WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE);
+			Marshal.Copy( abNull , 0, lstResultItemInt[i].pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH);
 			lstResultItemInt[i].pDescription	= Marshal.AllocHGlobal( cn );
 			Marshal.Copy( cbNull , 0, lstResultItemInt[i].pDescription, 256);
 			Marshal.StructureToPtr( lstResultItemInt[i],

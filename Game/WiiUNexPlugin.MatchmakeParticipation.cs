@@ -426,9 +426,9 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		for (int i2 = 0; i2 < 6; i2++)
 		{nAttributeDummy[i2] = 0;}
 		
-		Int32 nAppBufSize = sizeOfByte * WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE;
-		Byte[] nAppBufDummy = new Byte[WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE];
-		for (int j2 = 0; j2 < WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE; j2++)
+		Int32 nAppBufSize = sizeOfByte * (int)MATCHMAKE_BUFFER_MAX_LENGTH;
+		Byte[] nAppBufDummy = new Byte[MATCHMAKE_BUFFER_MAX_LENGTH];
+		for (int j2 = 0; j2 < MATCHMAKE_BUFFER_MAX_LENGTH; j2++)
 		{nAppBufDummy[j2] = 0;}
 		
 		Int32 nDescSize = sizeOfChar * 256;
@@ -452,7 +452,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 			pSessionResult[i3].pAttribute = Marshal.AllocHGlobal(nAttributeSize);
 			Marshal.Copy(nAttributeDummy, 0, pSessionResult[i3].pAttribute, 6);
 			pSessionResult[i3].pAppBuf = Marshal.AllocHGlobal(nAppBufSize);
-			Marshal.Copy(nAppBufDummy, 0, pSessionResult[i3].pAppBuf, WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE);
+			Marshal.Copy(nAppBufDummy, 0, pSessionResult[i3].pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH);
 			pSessionResult[i3].pDescription = Marshal.AllocHGlobal(nDescSize);
 			Marshal.Copy(nDescDummy, 0, pSessionResult[i3].pDescription, 256);
 

@@ -236,9 +236,9 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		for(int i = 0; i < 6; i++){
 			tUseAttribute[i] = 0;
 		}
-		int tAppBufSize = Marshal.SizeOf(typeof(byte)) * (int)WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE;
-		byte[] tAppBuf = new byte[(int)WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE];
-		for(int i = 0; i < WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE; i++){
+		int tAppBufSize = Marshal.SizeOf(typeof(byte)) * (int)MATCHMAKE_BUFFER_MAX_LENGTH;
+		byte[] tAppBuf = new byte[(int)MATCHMAKE_BUFFER_MAX_LENGTH];
+		for(int i = 0; i < MATCHMAKE_BUFFER_MAX_LENGTH; i++){
 			tAppBuf[i] = 0;
 		}
 		int tDescSize = sizeof(char) * 256;
@@ -255,7 +255,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		pTmpResult.pAttribute = Marshal.AllocHGlobal(tAttrSize);
 		Marshal.Copy(tUseAttribute, 0, pTmpResult.pAttribute, 6);
 		pTmpResult.pAppBuf = Marshal.AllocHGlobal(tAppBufSize);
-		Marshal.Copy(tAppBuf, 0, pTmpResult.pAppBuf, (int)WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE);
+		Marshal.Copy(tAppBuf, 0, pTmpResult.pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH);
 		pTmpResult.pDescription = Marshal.AllocHGlobal(tDescSize);
 		Marshal.Copy(tDescription, 0, pTmpResult.pDescription, 256);
 		tSize = Marshal.SizeOf(typeof(WUNP_MATCHMAKESESSION_INT));
@@ -390,9 +390,9 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		for(int i = 0; i < 6; i++){
 			tUseAttribute[i] = 0;
 		}
-		int tAppBufSize = Marshal.SizeOf(typeof(byte)) * (int)WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE;
-		byte[] tAppBuf = new byte[WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE];
-		for(int i = 0; i < WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE; i++){
+		int tAppBufSize = Marshal.SizeOf(typeof(byte)) * (int)MATCHMAKE_BUFFER_MAX_LENGTH;
+		byte[] tAppBuf = new byte[MATCHMAKE_BUFFER_MAX_LENGTH];
+		for(int i = 0; i < MATCHMAKE_BUFFER_MAX_LENGTH; i++){
 			tAppBuf[i] = 0;
 		}
 		int tDescSize = sizeof(char) * 256;
@@ -408,7 +408,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		pTmpResult.pAttribute = Marshal.AllocHGlobal(tAttrSize);
 		Marshal.Copy(tUseAttribute, 0, pTmpResult.pAttribute, 6);
 		pTmpResult.pAppBuf = Marshal.AllocHGlobal(tAppBufSize);
-		Marshal.Copy(tAppBuf, 0, pTmpResult.pAppBuf, (int)WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE);
+		Marshal.Copy(tAppBuf, 0, pTmpResult.pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH);
 		pTmpResult.pDescription = Marshal.AllocHGlobal(tDescSize);
 		Marshal.Copy(tDescription, 0, pTmpResult.pDescription, 256);
 		tSize = Marshal.SizeOf(typeof(WUNP_MATCHMAKESESSION_INT));

@@ -109,9 +109,9 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			wuch_256[i] = '\0';
 
 		int		asize = 24;
-		int		bsize = Marshal.SizeOf( typeof( byte ) ) * WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE;
-		byte[]	wub_WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE = new byte[WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE];
-		for( int i = 0 ; i < WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE ; i++ )
+		int		bsize = Marshal.SizeOf( typeof( byte ) ) * (int)MATCHMAKE_BUFFER_MAX_LENGTH;
+		byte[]	wub_WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE = new byte[MATCHMAKE_BUFFER_MAX_LENGTH];
+		for( int i = 0 ; i < MATCHMAKE_BUFFER_MAX_LENGTH ; i++ )
 			wub_WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE[i] = 0;
 
 		int dsize = Marshal.SizeOf( typeof( WUNP_DATETIME ) );
@@ -126,7 +126,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		wup_PersistentSession.pPassword			= Marshal.AllocHGlobal( size );										Marshal.Copy( wuch_256, 0, wup_PersistentSession.pPassword, 256 );
 		wup_PersistentSession.pUseAttribute		= Marshal.AllocHGlobal( asize );
 		wup_PersistentSession.pAttribute		= Marshal.AllocHGlobal( asize );
-		wup_PersistentSession.pAppBuf			= Marshal.AllocHGlobal( bsize );									Marshal.Copy( wub_WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE, 0, wup_PersistentSession.pAppBuf, WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE );
+		wup_PersistentSession.pAppBuf			= Marshal.AllocHGlobal( bsize );									Marshal.Copy( wub_WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE, 0, wup_PersistentSession.pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH );
 		wup_PersistentSession.pStart			= Marshal.AllocHGlobal( dsize );
 		wup_PersistentSession.pEnd				= Marshal.AllocHGlobal( dsize );
 		wup_PersistentSession.pDescription		= Marshal.AllocHGlobal( hsize );									Marshal.Copy( wuch_256_desc, 0, wup_PersistentSession.pDescription, 256);
