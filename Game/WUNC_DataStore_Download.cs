@@ -627,7 +627,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		// failure with no network error is not counted.
 		if(!ret)
 		{
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.SEARCH_OBJECT);
 			}
@@ -709,7 +709,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			netErrCode = m_NetErrCode;
 			returnCode = m_ReturnCode;
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.SEARCH_OBJECT);
 			}
@@ -783,7 +783,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		ret = WiiUNexPlugin.DataStore_GetObject<byte>(ref arg.param, ref m_GetRealBuffer, bufferSize, ref m_GetRealBufferSize, ref netErrCode, ref returnCode);
 		if(!ret)
 		{
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.GET_OBJECT);
 			}
@@ -864,7 +864,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			netErrCode = m_NetErrCode;
 			returnCode = m_ReturnCode;
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.GET_OBJECT);
 			}
@@ -924,7 +924,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		ret = WiiUNexPlugin.DataStore_DeleteObject(ref arg.param, ref netErrCode, ref returnCode);
 		if(!ret)
 		{
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				// Deletes share the frequency counter used for downloads, keyed by DELETE_OBJECT.
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.DELETE_OBJECT);
@@ -995,7 +995,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			netErrCode = m_NetErrCode;
 			returnCode = m_ReturnCode;
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.DELETE_OBJECT);
 			}
@@ -1056,7 +1056,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		ret = WiiUNexPlugin.DataStore_GetMeta(ref arg.param, ref m_GetMetaResult, ref netErrCode, ref returnCode);
 		if(!ret)
 		{
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.GET_META);
 			}
@@ -1128,7 +1128,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			netErrCode = m_NetErrCode;
 			returnCode = m_ReturnCode;
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.GET_META);
 			}
@@ -1190,7 +1190,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		ret = WiiUNexPlugin.DataStore_GetPersistenceInfo(arg.principalId, arg.slotId, ref m_GetPersistenceResult, ref netErrCode, ref returnCode);
 		if(!ret)
 		{
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.GET_PERSISTENCE_INFO);
 			}
@@ -1261,7 +1261,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			netErrCode = m_NetErrCode;
 			returnCode = m_ReturnCode;
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.GET_PERSISTENCE_INFO);
 			}
@@ -1322,7 +1322,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		ret = WiiUNexPlugin.DataStore_GetRating(ref arg.param, ref m_RatingResult, ref netErrCode, ref returnCode, arg.accessPassword);
 		if(!ret)
 		{
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.GET_RATING);
 			}
@@ -1393,7 +1393,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			netErrCode = m_NetErrCode;
 			returnCode = m_ReturnCode;
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.GET_RATING);
 			}
@@ -1453,7 +1453,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		ret = WiiUNexPlugin.DataStore_ResetRating(ref arg.param, ref netErrCode, ref returnCode, arg.accessPassword);
 		if(!ret)
 		{
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.RESET_RATING);
 			}
@@ -1523,7 +1523,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			netErrCode = m_NetErrCode;
 			returnCode = m_ReturnCode;
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.RESET_RATING);
 			}
@@ -1584,7 +1584,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		ret = WiiUNexPlugin.DataStore_RateObject(ref arg.target, ref arg.param, ref m_RatingResult, ref netErrCode, ref returnCode);
 		if(!ret)
 		{
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.RATE_OBJECT);
 			}
@@ -1655,7 +1655,7 @@ public class WUNC_DataStore_Download : WUNC_Core
 		{
 			netErrCode = m_NetErrCode;
 			returnCode = m_ReturnCode;
-			if(netErrCode != 0)	// via WIIUNEX-567, via WIIUNEX-590
+			if(netErrCode != 0)
 			{
 				GuidelineSafeDataStoreDownload((int)WiiUNexPlugin.WUNP_DATASTORE_GUIDELINE_TYPE.RATE_OBJECT);
 			}
