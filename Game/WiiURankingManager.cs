@@ -310,23 +310,23 @@ public class WiiURankingManager : MonoBehaviour
 	/// </summary>
 	void UploadCommonData()
 	{
-		WUNA_Ranking.UPLOADCOMMON_ARG uparg = new WUNA_Ranking.UPLOADCOMMON_ARG();
-		uparg.param = new WiiUNexPlugin.WUNP_RANKINGCOMMON();
+		WUNA_Ranking.UPLOADCOMMON_ARG uploadCommonArg = new WUNA_Ranking.UPLOADCOMMON_ARG();
+		uploadCommonArg.param = new WiiUNexPlugin.WUNP_RANKINGCOMMON();
 		
 		// アップロード用共通データパラメータを取得
-		rnk.GetCommonParam( ref uparg.param );
+		rnk.GetCommonParam( ref uploadCommonArg.param );
 		
 		// アップロード時共通データの種類を指定します。
-		uparg.uniqueIdUseCurrentLogin = false;
-		uparg.uniqueId                = 0;
+		uploadCommonArg.uniqueIdUseCurrentLogin = false;
+		uploadCommonArg.uniqueId                = 0;
 
-		uparg.callback = MyUpCommonCallBack;
+		uploadCommonArg.callback = MyUpCommonCallBack;
 		
 		// Every server call first checks the shared limiter; if refused, the wait message shows
 		// and the sequence ends through _errorLaunched.
 		if(RankingCallCounter.CanMakeCall()){
 			RankingCallCounter.StoreCall();
-			rnk.SendMessage("UploadCommon", uparg);
+			rnk.SendMessage("UploadCommon", uploadCommonArg);
 		}else{
 			if(panel!=null){
 				panel.ShowWaitMessage();
@@ -342,16 +342,16 @@ public class WiiURankingManager : MonoBehaviour
 	/// </summary>
 	void GetCommonData()
 	{
-		WUNA_Ranking.GETCOMMON_ARG ucarg = new WUNA_Ranking.GETCOMMON_ARG();
+		WUNA_Ranking.GETCOMMON_ARG getCommonArg = new WUNA_Ranking.GETCOMMON_ARG();
 		
-		ucarg.uniqueIdUseCurrentLogin = false;
-		ucarg.uniqueId = 0;
+		getCommonArg.uniqueIdUseCurrentLogin = false;
+		getCommonArg.uniqueId = 0;
 		
-		ucarg.callback = MyGetCommonCallBack;
+		getCommonArg.callback = MyGetCommonCallBack;
 		
 		if(RankingCallCounter.CanMakeCall()){
 			RankingCallCounter.StoreCall();
-			rnk.SendMessage("GetCommon", ucarg);
+			rnk.SendMessage("GetCommon", getCommonArg);
 		}else{
 			if(panel!=null){
 				panel.ShowWaitMessage();
@@ -378,34 +378,34 @@ public class WiiURankingManager : MonoBehaviour
 		
 		rnk.m_UpCategory = category.ToString();
 		
-		WUNA_Ranking.UPLOADRANK_ARG urarg = new WUNA_Ranking.UPLOADRANK_ARG();
-		urarg.param = new WiiUNexPlugin.WUNP_RANKINGSCORE();
+		WUNA_Ranking.UPLOADRANK_ARG uploadRankArg = new WUNA_Ranking.UPLOADRANK_ARG();
+		uploadRankArg.param = new WiiUNexPlugin.WUNP_RANKINGSCORE();
 
-		rnk.GetScoreParam( ref urarg.param );
+		rnk.GetScoreParam( ref uploadRankArg.param );
 		
 		if(category==0){
-			urarg.param.score = WiiUScoreManager.GetGlobalScore();
+			uploadRankArg.param.score = WiiUScoreManager.GetGlobalScore();
 		}else{
-			urarg.param.score = WiiUScoreManager.GetScore(category);
+			uploadRankArg.param.score = WiiUScoreManager.GetScore(category);
 		}
 		
 		// A zero score is never uploaded and counts as done.
-		if(urarg.param.score==0){
+		if(uploadRankArg.param.score==0){
 			_uploadedScore = true;
 			return;
 		}
 		
-		urarg.uniqueIdUseCurrentLogin = false;
-		urarg.uniqueId                = 0;
+		uploadRankArg.uniqueIdUseCurrentLogin = false;
+		uploadRankArg.uniqueId                = 0;
 			
-		urarg.callback = MyUpRnkCallBack;
+		uploadRankArg.callback = MyUpRnkCallBack;
 		
 		//execute the uploading process
 		if(RankingCallCounter.CanMakeCall()){
 			RankingCallCounter.StoreCall();
 			//force a refresh on the cached rankings, since we already uploaded
 			_refreshCacheNeeded = true;
-			rnk.SendMessage("Upload", urarg);
+			rnk.SendMessage("Upload", uploadRankArg);
 		}else{
 			if(panel!=null){
 				panel.ShowWaitMessage();
@@ -438,19 +438,19 @@ public class WiiURankingManager : MonoBehaviour
 		rnk.m_GetMode = mode;
 		rnk.m_GetCategory = category.ToString();
 		
-		WUNA_Ranking.GETRANK_ARG gtarg = new WUNA_Ranking.GETRANK_ARG();
-		gtarg.param = new WiiUNexPlugin.WUNP_RANKINGORDER();
+		WUNA_Ranking.GETRANK_ARG getRankArg = new WUNA_Ranking.GETRANK_ARG();
+		getRankArg.param = new WiiUNexPlugin.WUNP_RANKINGORDER();
 
-		rnk.GetOrderParam( ref gtarg.param );
-		gtarg.uniqueIdUseCurrentLogin = false;
-		gtarg.uniqueId                = 0;
-		gtarg.principalIdUseCurrentLogin = false;
-		gtarg.principalId                = 0;
+		rnk.GetOrderParam( ref getRankArg.param );
+		getRankArg.uniqueIdUseCurrentLogin = false;
+		getRankArg.uniqueId                = 0;
+		getRankArg.principalIdUseCurrentLogin = false;
+		getRankArg.principalId                = 0;
 
-		gtarg.callback = MyGetRnkCallBack;
+		getRankArg.callback = MyGetRnkCallBack;
 		if(RankingCallCounter.CanMakeCall()){
 			RankingCallCounter.StoreCall();
-			rnk.SendMessage("GetRank", gtarg);
+			rnk.SendMessage("GetRank", getRankArg);
 		}else{
 			if(panel!=null){
 				panel.ShowWaitMessage();
