@@ -327,11 +327,11 @@ public class WUNC_Core : MonoBehaviour
 			int size_char						   = 32;
 			// Pointer steps go through ToInt32, so the arithmetic assumes a 32-bit address space.
 			IntPtr pptr							   = new IntPtr(s_StationResult.pInfo.ToInt32());
-			WiiUNexPlugin.WUNP_STATIONINFO_INT tmp = new WiiUNexPlugin.WUNP_STATIONINFO_INT();
+			WiiUNexPlugin.WUNP_STATIONINFO_INT stationInfo = new WiiUNexPlugin.WUNP_STATIONINFO_INT();
 			for (int i = 0; i < s_StationResult.max; i++)
 			{
-				tmp.pPlayerName					   = Marshal.AllocHGlobal(size_char);
-				Marshal.StructureToPtr(tmp, pptr, false);
+				stationInfo.pPlayerName			   = Marshal.AllocHGlobal(size_char);
+				Marshal.StructureToPtr(stationInfo, pptr, false);
 				pptr						= new IntPtr(pptr.ToInt32() + size);
 			}
 			
@@ -353,13 +353,13 @@ public class WUNC_Core : MonoBehaviour
 			// Each of the 64 direct-stream slots receives its own 32768-byte buffer, 2 MiB in total.
 			// None of these native blocks are freed in this file.
 			int size_buf							   = 32768;
-			IntPtr pptr2							   = new IntPtr(s_DirectStream.pData.ToInt32());
-			WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT tmp2    = new WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT();
+			IntPtr streamPtr						   = new IntPtr(s_DirectStream.pData.ToInt32());
+			WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT streamData    = new WiiUNexPlugin.WUNP_DIRECTSTREAMDATA_INT();
 			for (int i = 0; i < s_DirectStream.max; i++)
 			{
-				tmp2.pBuf							   = Marshal.AllocHGlobal(size_buf);
-				Marshal.StructureToPtr(tmp2, pptr2, false);
-				pptr2								   = new IntPtr(pptr2.ToInt32() + size);
+				streamData.pBuf						   = Marshal.AllocHGlobal(size_buf);
+				Marshal.StructureToPtr(streamData, streamPtr, false);
+				streamPtr							   = new IntPtr(streamPtr.ToInt32() + size);
 			}
 		}
 	}
@@ -584,21 +584,21 @@ public class WUNC_Core : MonoBehaviour
 		IntPtr[] param2 = new IntPtr[s_AsyncResult.max];
 		Marshal.Copy(s_AsyncResult.pParam2, param2, 0, (int)s_AsyncResult.max);
 		
-		WUNC_ASYNCRESULT[] wasync = new WUNC_ASYNCRESULT[s_AsyncResult.max];	// 値返却用
+		WUNC_ASYNCRESULT[] asyncResults = new WUNC_ASYNCRESULT[s_AsyncResult.max];	// 値返却用
 
 		s_AsyncResultList.Clear();
 		// The loop bound is the raw count, not the clamped one, and the arrays are sized to max. A
 		// count above 20 would index past the end.
 		for (int i = 0; i < (int)s_AsyncResult.count; ++i)
 		{
-			wasync[i].num		= num[i];
-			wasync[i].netErrCode = (uint)errCode[i];
-			wasync[i].returnCode = returnCode[i];
-			wasync[i].asyncId	= (uint)asyncId[i];
-			wasync[i].pParam1	= param1[i];
-			wasync[i].pParam2	= param2[i];
+			asyncResults[i].num		= num[i];
+			asyncResults[i].netErrCode = (uint)errCode[i];
+			asyncResults[i].returnCode = returnCode[i];
+			asyncResults[i].asyncId	= (uint)asyncId[i];
+			asyncResults[i].pParam1	= param1[i];
+			asyncResults[i].pParam2	= param2[i];
 
-			s_AsyncResultList.Add(wasync[i]);
+			s_AsyncResultList.Add(asyncResults[i]);
 		}
 	}
 	
@@ -620,16 +620,16 @@ public class WUNC_Core : MonoBehaviour
 		IntPtr[] param3		= new IntPtr[s_Notification.max];
 		Marshal.Copy(s_Notification.pParam3, param3, 0, (int)s_Notification.max);
 
-		WUNC_NOTIFICATION[] wnotice	= new WUNC_NOTIFICATION[s_Notification.max];	// 値返却用
+		WUNC_NOTIFICATION[] notifications	= new WUNC_NOTIFICATION[s_Notification.max];	// 値返却用
 		s_NotificationList.Clear();
 		for (int i = 0; i < s_Notification.max; ++i)
 		{
-			wnotice[i].type   = type[i];
-			wnotice[i].pParam1 = param1[i];
-			wnotice[i].pParam2 = param2[i];
-			wnotice[i].pParam3 = param3[i];
+			notifications[i].type   = type[i];
+			notifications[i].pParam1 = param1[i];
+			notifications[i].pParam2 = param2[i];
+			notifications[i].pParam3 = param3[i];
 
-			s_NotificationList.Add(wnotice[i]);
+			s_NotificationList.Add(notifications[i]);
 		}
 	}
 
@@ -1260,12 +1260,12 @@ public class WUNC_Core : MonoBehaviour
     {
         bool returnResult = false;
 
-        GUIDELINE_ACCESS_FREQUENCY guide = new GUIDELINE_ACCESS_FREQUENCY();
-        guide.type = type;
-        guide.time = Time.realtimeSinceStartup;
+        GUIDELINE_ACCESS_FREQUENCY access = new GUIDELINE_ACCESS_FREQUENCY();
+        access.type = type;
+        access.time = Time.realtimeSinceStartup;
         // Newest entries go to the front, so the list stays ordered from newest to oldest and
         // index 0 is always the time just recorded.
-        s_SafeGuidelineCoreList.Insert(0, guide);
+        s_SafeGuidelineCoreList.Insert(0, access);
 
         // Because the list is ordered newest first, the first entry more than 60 seconds older
         // than the front marks where everything after it is older still. Cutting from there to the
