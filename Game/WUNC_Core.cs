@@ -1214,8 +1214,7 @@ public class WUNC_Core : MonoBehaviour
 			}
 		}
 		
-		WiiUNexPlugin.WUNP_STATIONINFO tmp = new WiiUNexPlugin.WUNP_STATIONINFO();
-		return tmp;
+		return new WiiUNexPlugin.WUNP_STATIONINFO();
 	}
 
 	/// <summary>
@@ -1231,8 +1230,7 @@ public class WUNC_Core : MonoBehaviour
 			}
 		}
 		
-		WiiUNexPlugin.WUNP_STATIONINFO tmp = new WiiUNexPlugin.WUNP_STATIONINFO();
-		return tmp;
+		return new WiiUNexPlugin.WUNP_STATIONINFO();
 	}
 	
 	/// <summary>
