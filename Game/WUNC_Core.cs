@@ -657,7 +657,7 @@ public class WUNC_Core : MonoBehaviour
 			
 		// The result fields are instance fields, so the callback receives the codes from this call
 		// until another operation on the same instance overwrites them.
-		ret = NexInit((uint)m_uMemSize, (uint)m_uReserveMemSize, (int)m_Uselib, ref m_NetErrCode, ref m_ReturnCode);
+		ret = NexInit(m_uMemSize, m_uReserveMemSize, (int)m_Uselib, ref m_NetErrCode, ref m_ReturnCode);
 		arg.callback(ret, m_NetErrCode, m_ReturnCode);
 	}
 	
@@ -671,7 +671,7 @@ public class WUNC_Core : MonoBehaviour
 	{
 		bool ret = false;
 		
-		ret = NexInit((uint)m_uMemSize, (uint)m_uReserveMemSize, (int)m_Uselib, ref m_NetErrCode, ref m_ReturnCode);
+		ret = NexInit(m_uMemSize, m_uReserveMemSize, (int)m_Uselib, ref m_NetErrCode, ref m_ReturnCode);
 		return ret;
 	}
 
@@ -795,7 +795,7 @@ public class WUNC_Core : MonoBehaviour
 		// Login initializes NEX on demand with the stored sizes. If that init fails, the method
 		// returns before attempting to connect and before counting toward the guideline.
 		if (WiiUNexPlugin.IsInitializedNex() == false) {
-			ret = NexInit((uint)m_uMemSize, (uint)m_uReserveMemSize, (int)m_Uselib, ref neterrcode, ref returncode);
+			ret = NexInit(m_uMemSize, m_uReserveMemSize, (int)m_Uselib, ref neterrcode, ref returncode);
 			if (ret == false)
 				return ret;
 		}
@@ -834,7 +834,7 @@ public class WUNC_Core : MonoBehaviour
 		s_Pid									   = 0;
 		if (WiiUNexPlugin.IsInitializedNex() == false)
 		{
-			ret									   = NexInit((uint)m_uMemSize, (uint)m_uReserveMemSize, (int)m_Uselib, ref m_NetErrCode, ref m_ReturnCode);
+			ret									   = NexInit(m_uMemSize, m_uReserveMemSize, (int)m_Uselib, ref m_NetErrCode, ref m_ReturnCode);
 			if (ret == false) {
 				// An init failure is reported straight through the callback, and nothing is added
 				// to the pending list.
@@ -882,7 +882,7 @@ public class WUNC_Core : MonoBehaviour
 		s_Pid									   = 0;
 		if (WiiUNexPlugin.IsInitializedNex() == false)
 		{
-			ret									   = NexInit((uint)m_uMemSize, (uint)m_uReserveMemSize, (int)m_Uselib, ref m_NetErrCode, ref m_ReturnCode);
+			ret									   = NexInit(m_uMemSize, m_uReserveMemSize, (int)m_Uselib, ref m_NetErrCode, ref m_ReturnCode);
 			if (ret == false)
 				return ret;
 		}
