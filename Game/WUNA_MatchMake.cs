@@ -1667,15 +1667,15 @@ public class WUNA_MatchMake : WUNC_Core
 			// This maps the editor's flag bits 1, 2 and 4 to the values the plugin uses, which are
 			// 16, 64 and 128. Example: MIGRATE_OWNER together with ALLOW_NO_PARTICIPATION gives 16
 			// | 128 = 144.
-			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.MIGRATE_OWNER ) > 0 )
+			if( ( m_GatheringFlag & GATHERING_FLAG.MIGRATE_OWNER ) > 0 )
 			{
 				pluginFlags								|= WiiUNexPlugin.MigrateOwner;
 			}
-			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.NO_RERSISTENT_PARTICIPATION ) > 0 )
+			if( ( m_GatheringFlag & GATHERING_FLAG.NO_RERSISTENT_PARTICIPATION ) > 0 )
 			{
 				pluginFlags								|= WiiUNexPlugin.NoPersistentParticipation;
 			}
-			if( ( ( GATHERING_FLAG )m_GatheringFlag & GATHERING_FLAG.ALLOW_NO_PARTICIPATION ) > 0 )
+			if( ( m_GatheringFlag & GATHERING_FLAG.ALLOW_NO_PARTICIPATION ) > 0 )
 			{
 				pluginFlags								|= WiiUNexPlugin.AllowNoParticipant;
 			}
@@ -2500,11 +2500,11 @@ public class WUNA_MatchMake : WUNC_Core
 						// notification in the same frame, and so may msg.
 						if( notification.pParam1.ToInt32() != 0 )
 						{
-							param1			= ( int )Marshal.ReadInt32(notification.pParam1);
+							param1			= Marshal.ReadInt32(notification.pParam1);
 						}
 						if( notification.pParam2.ToInt32() != 0 )
 						{
-							param2			= ( int )Marshal.ReadInt32(notification.pParam2);
+							param2			= Marshal.ReadInt32(notification.pParam2);
 						}
 						stringParam			= new WiiUNexPlugin.WUNP_NOTIFICATION_STRINGPARAM();
 						if( notification.pParam3.ToInt32() != 0 )
