@@ -391,7 +391,7 @@ public class WUNA_NetZ : WUNC_Core
 				if (s_Station.pInfo[i].playerNameLen > 0)
 				{
 					// The length is counted in UTF-16 characters, not bytes.
-					s_Station.pInfo[i].playerName = Marshal.PtrToStringUni(stationInfo.pPlayerName, (int)(stationInfo.playerNameLen));
+					s_Station.pInfo[i].playerName = Marshal.PtrToStringUni(stationInfo.pPlayerName, stationInfo.playerNameLen);
 					Console.WriteLine("U::User Name : " + s_Station.pInfo[i].playerName);
 				}
 				else

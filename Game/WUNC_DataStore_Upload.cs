@@ -1658,7 +1658,7 @@ public class WUNC_DataStore_Upload : WUNC_Core {
     }
     
     // メタ情報に書き込むデータ
-    pPostParam.metaCount = (uint)0;
+    pPostParam.metaCount = 0;
     
     // 永続化
     pPostParam.persistence = new WiiUNexPlugin.WUNP_DATASTOREPERSISTENCE();
@@ -1794,7 +1794,7 @@ public class WUNC_DataStore_Upload : WUNC_Core {
     }
     
     // メタ情報に書き込むデータ
-    pChangeMetaParam.metaCount = (uint)0;
+    pChangeMetaParam.metaCount = 0;
     
     // ステータス
     pChangeMetaParam.dataStatus = (uint)m_ChangeMetaDataStatus;
@@ -1827,7 +1827,7 @@ public class WUNC_DataStore_Upload : WUNC_Core {
     pChangeMetaParam.compareParam.updatePermission.recipientIdCount = 0;
     
     // 期限
-    pChangeMetaParam.compareParam.period = (ushort)90;
+    pChangeMetaParam.compareParam.period = 90;
     
     // データ タイプ
     pChangeMetaParam.compareParam.dataType = 0;
@@ -1964,7 +1964,7 @@ public class WUNC_DataStore_Upload : WUNC_Core {
       }
       
       // メタ情報に書き込むデータ
-      pChangeMetaParam.compareParam.metaCount = (uint)0;
+      pChangeMetaParam.compareParam.metaCount = 0;
       
       // タグ
       if( (pChangeMetaParam.compareParam.comparisionFlag & 32u) == 32u ) {
@@ -2019,7 +2019,7 @@ public class WUNC_DataStore_Upload : WUNC_Core {
     GUIDELINE_ACCESS_FREQUENCY access = new GUIDELINE_ACCESS_FREQUENCY();
     
     // DataStore関連の呼び出し履歴に記録
-    access.type = (int)type;
+    access.type = type;
     // realtimeSinceStartup keeps counting while the game is paused or time-scaled, so the window
     // is measured in real seconds.
     access.time = Time.realtimeSinceStartup;
