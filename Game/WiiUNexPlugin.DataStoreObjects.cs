@@ -31,7 +31,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         {
             // Four bytes per id. For example, 3 owner ids take 12 bytes. When the count is zero,
             // no block is allocated and the pointer stays at its default.
-            Int32 size = (Int32)(sizeof(UInt32)) * (Int32)(pSearchParamInt.ownerIdCount);
+            Int32 size = sizeof(UInt32) * (Int32)(pSearchParamInt.ownerIdCount);
             pSearchParamInt.pOwnerId = Marshal.AllocHGlobal(size);
             IntPtr pByteArray = new IntPtr(pSearchParamInt.pOwnerId.ToInt32()); 
 
@@ -49,7 +49,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         // allocate space for destinationIds
         if (pSearchParamInt.destinationIdCount > 0)
         {
-            Int32 size = (Int32)(sizeof(UInt32)) * (Int32)(pSearchParamInt.destinationIdCount);
+            Int32 size = sizeof(UInt32) * (Int32)(pSearchParamInt.destinationIdCount);
             pSearchParamInt.pDestinationId = Marshal.AllocHGlobal(size);
             IntPtr pByteArray = new IntPtr(pSearchParamInt.pDestinationId.ToInt32());
 
@@ -63,7 +63,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         pSearchParamInt.dataType = pSearchParam.dataType;
 
         // need to know the size of the datetime struct
-        Int32 datetimeSize = (Int32)(Marshal.SizeOf(typeof(WiiUNexPlugin.WUNP_DATETIME)));
+        Int32 datetimeSize = Marshal.SizeOf(typeof(WiiUNexPlugin.WUNP_DATETIME));
 
         // All four date bounds are always allocated and copied, so unset bounds go over as
         // default-valued structs rather than as null pointers.
@@ -82,7 +82,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         pSearchParamInt.sortOrderColumn = pSearchParam.sortOrderColumn;
         pSearchParamInt.sortOrder = pSearchParam.sortOrder;
 
-        Int32 resultRangeSize = (Int32)(Marshal.SizeOf(typeof(WiiUNexPlugin.WUNP_DATASTORERESULTRANGE)));
+        Int32 resultRangeSize = Marshal.SizeOf(typeof(WiiUNexPlugin.WUNP_DATASTORERESULTRANGE));
         pSearchParamInt.pResultRange = Marshal.AllocHGlobal(resultRangeSize);
         Marshal.StructureToPtr(pSearchParam.resultRange, pSearchParamInt.pResultRange, false);
 
@@ -249,7 +249,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         // agree.
         IntPtr pBufferPtr = Marshal.AllocHGlobal((Int32)(pUpdateParam.size));
         size = Marshal.SizeOf(typeof(T));
-        int arraySize = (int)((UInt32)(pUpdateParam.size) / size); 
+        int arraySize = (int)(pUpdateParam.size / size); 
 
         // Convert array to native byte array
         IntPtr pByteArray = new IntPtr(pBufferPtr.ToInt32());
@@ -290,7 +290,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
         IntPtr pBufferPtr = Marshal.AllocHGlobal((Int32)(pUpdateParam.size));
         size = Marshal.SizeOf(typeof(T));
-        int arraySize = (int)((UInt32)(pUpdateParam.size) / size); 
+        int arraySize = (int)(pUpdateParam.size / size); 
  
         // Convert array to native byte array
         IntPtr pByteArray = new IntPtr(pBufferPtr.ToInt32());
@@ -336,7 +336,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         pTarget.ownerId = pGetParam.persistenceTarget.ownerId;
         pTarget.persistenceSlotId = pGetParam.persistenceTarget.persistenceSlotId;
 
-        Int32 size = (Int32)(Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCETARGET)));
+        Int32 size = Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCETARGET));
         pGetParamInt.pPersistenceTarget = Marshal.AllocHGlobal(size);
         Marshal.StructureToPtr(pTarget, pGetParamInt.pPersistenceTarget, false);  
 
@@ -356,7 +356,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         if (result == true)
         {
             pWrittenSize = (UInt32)(Marshal.PtrToStructure(pWrittenSizeIn, typeof(UInt32)));
-            size = (Int32)(Marshal.SizeOf(typeof(T)));
+            size = Marshal.SizeOf(typeof(T));
             // Trailing bytes that do not fill a whole T are dropped. For example, 10 written bytes
             // with a 4-byte T give 2 elements.
             int arraySize = (int)(pWrittenSize / size); 
@@ -399,7 +399,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         pTarget.ownerId = pGetParam.persistenceTarget.ownerId;
         pTarget.persistenceSlotId = pGetParam.persistenceTarget.persistenceSlotId;
 
-        Int32 size = (Int32)(Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCETARGET)));
+        Int32 size = Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCETARGET));
         pGetParamInt.pPersistenceTarget = Marshal.AllocHGlobal(size);
         Marshal.StructureToPtr(pTarget, pGetParamInt.pPersistenceTarget, false);
 
@@ -496,7 +496,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         pTarget.ownerId = pGetMetaParam.persistenceTarget.ownerId;
         pTarget.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
 
-        Int32 size = (Int32)(Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCETARGET)));
+        Int32 size = Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCETARGET));
         pGetMetaParamInt.pPersistenceTarget = Marshal.AllocHGlobal(size);
         Marshal.StructureToPtr(pTarget, pGetMetaParamInt.pPersistenceTarget, false);
 
@@ -508,12 +508,12 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
 
         // Convert MetaInfo result struct to native byte array
-        Int32 metaSize = (Int32)(Marshal.SizeOf(typeof(WUNP_DATASTOREMETAINFO_INT)));
+        Int32 metaSize = Marshal.SizeOf(typeof(WUNP_DATASTOREMETAINFO_INT));
         WUNP_DATASTOREMETAINFO_INT pMetaInt = new WUNP_DATASTOREMETAINFO_INT();
 
 
         // Allocate space for sub struct stuff
-        Int32 permissionStructSize = (Int32)(Marshal.SizeOf(typeof(WUNP_DATASTOREPERMISSION_INT)));
+        Int32 permissionStructSize = Marshal.SizeOf(typeof(WUNP_DATASTOREPERMISSION_INT));
         WUNP_DATASTOREPERMISSION_INT permissionStruct = new WUNP_DATASTOREPERMISSION_INT();
         WUNP_DATASTOREPERMISSION_INT updatePermStruct = new WUNP_DATASTOREPERMISSION_INT();
 
@@ -521,7 +521,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         const byte WUNP_DATASTORE_NAME_STR_MAX = (128);
 
         // Set datetime byte size
-        Int32 datetimeSize = (Int32)(Marshal.SizeOf(typeof(WUNP_DATETIME)));
+        Int32 datetimeSize = Marshal.SizeOf(typeof(WUNP_DATETIME));
 
         // Set tag size
         const byte WUNP_DATASTORE_TAG_LENGTH = (48);
@@ -530,7 +530,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         Int32 tagSize = WUNP_DATASTORE_TAG_LENGTH * WUNP_NOTIFICATION_TYPE_MESBIN;
 
         // Set rating info size
-        Int32 ratingInfoSize = (Int32)(Marshal.SizeOf(typeof(WUNP_DATASTORERATINGINFO)));
+        Int32 ratingInfoSize = Marshal.SizeOf(typeof(WUNP_DATASTORERATINGINFO));
 
         // Set meta size
         const int WUNP_DATASTORE_METASIZE_MAX = (1024);
@@ -557,7 +557,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         permissionStruct.recipientIdCount = 100;
         // This is room for 100 recipient ids, 400 bytes per permission. The count is sent as the
         // capacity.
-        permissionStruct.pRecipientIds = Marshal.AllocHGlobal((Int32)(sizeof(UInt32)) * (Int32)(permissionStruct.recipientIdCount));
+        permissionStruct.pRecipientIds = Marshal.AllocHGlobal(sizeof(UInt32) * (Int32)(permissionStruct.recipientIdCount));
         pMetaInt.pAccessPermission = Marshal.AllocHGlobal(permissionStructSize);
         // The permission structs are marshalled after their recipient blocks exist, because they
         // carry those pointers.
@@ -566,7 +566,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
         updatePermStruct.permission = 0;
         updatePermStruct.recipientIdCount = 100;
-        updatePermStruct.pRecipientIds = Marshal.AllocHGlobal((Int32)(sizeof(UInt32)) * (Int32)(updatePermStruct.recipientIdCount));
+        updatePermStruct.pRecipientIds = Marshal.AllocHGlobal(sizeof(UInt32) * (Int32)(updatePermStruct.recipientIdCount));
         pMetaInt.pUpdatePermission = Marshal.AllocHGlobal(permissionStructSize);
         Marshal.StructureToPtr(updatePermStruct, pMetaInt.pUpdatePermission, false);
 
@@ -635,7 +635,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
         pTarget.ownerId = pGetMetaParam.persistenceTarget.ownerId;
         pTarget.persistenceSlotId = pGetMetaParam.persistenceTarget.persistenceSlotId;
 
-        Int32 size = (Int32)(Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCETARGET)));
+        Int32 size = Marshal.SizeOf(typeof(WUNP_DATASTOREPERSISTENCETARGET));
         pGetMetaParamInt.pPersistenceTarget = Marshal.AllocHGlobal(size);
         Marshal.StructureToPtr(pTarget, pGetMetaParamInt.pPersistenceTarget, false);
 
