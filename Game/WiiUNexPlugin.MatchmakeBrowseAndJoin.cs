@@ -62,7 +62,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		lstWupInt.attributeCnt							= pSrc.attributeCnt;						// Number of possible values for the session search key 
 		// Each attribute array holds one 4-byte value per entry. For example, attributeCnt 3 gives
 		// 12 bytes for each of the three arrays, 36 bytes in all.
-		lnDstSize = (int)4 * (int)lstWupInt.attributeCnt;
+		lnDstSize = 4 * (int)lstWupInt.attributeCnt;
 		// When attributeCnt is zero, no attribute buffers are allocated and the three pointers
 		// keep their default value. The cleanup code relies on this and frees them only when the
 		// count is positive.
@@ -409,7 +409,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		// run from the last record down to the first.
 		for ( int i = (int)lstResultInt.count - 1; i >= 0; i --)
 		{
-			lpItemInt = new IntPtr( ((IntPtr)lstResultInt.pResult).ToInt32() + i * ln );
+			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * ln );
 			lstWupItemInt = (WUNP_MATCHMAKESESSION_INT)Marshal.PtrToStructure( lpItemInt, typeof( WUNP_MATCHMAKESESSION_INT ) );
 			Marshal.FreeHGlobal( lstWupItemInt.pDescription );
 			Marshal.FreeHGlobal( lstWupItemInt.pAppBuf );
@@ -528,7 +528,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		int ln = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
 		for ( int i = (int)lstResultInt.count - 1; i >= 0; i --)
 		{
-			lpItemInt = new IntPtr( ((IntPtr)lstResultInt.pResult).ToInt32() + i * ln );
+			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * ln );
 			lstWupItemInt = (WUNP_MATCHMAKESESSION_INT)Marshal.PtrToStructure( lpItemInt, typeof( WUNP_MATCHMAKESESSION_INT ) );
 			Marshal.FreeHGlobal( lstWupItemInt.pDescription );
 			Marshal.FreeHGlobal( lstWupItemInt.pAppBuf );
@@ -612,7 +612,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		int ln = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
 		for ( int i = (int)lstResultInt.count - 1; i >= 0; i --)
 		{
-			lpItemInt = new IntPtr( ((IntPtr)lstResultInt.pResult).ToInt32() + i * ln );
+			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * ln );
 			lstWupItemInt = (WUNP_MATCHMAKESESSION_INT)Marshal.PtrToStructure( lpItemInt, typeof( WUNP_MATCHMAKESESSION_INT ) );
 			Marshal.FreeHGlobal( lstWupItemInt.pDescription );
 			Marshal.FreeHGlobal( lstWupItemInt.pAppBuf );

@@ -347,7 +347,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		wup = new WUNP_MATCHMAKEPERSISTENTRESULT_INT();
 		wup = (WUNP_MATCHMAKEPERSISTENTRESULT_INT)Marshal.PtrToStructure( ptr_Result, typeof( WUNP_MATCHMAKEPERSISTENTRESULT_INT ) );
 		int	size2 = Marshal.SizeOf( typeof( WUNP_MATCHMAKEPERSISTENT_INT ) );
-		IntPtr	ptr_result = new IntPtr( ((IntPtr)wup.pResult).ToInt32() );
+		IntPtr	ptr_result = new IntPtr( wup.pResult.ToInt32() );
 		for( int i = (int)pRange.size - 1 ; i >= 0 ; i-- )
 		{
 			WUNP_MATCHMAKEPERSISTENT_INT	wupresult;
@@ -410,7 +410,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		wup = new WUNP_MATCHMAKEPERSISTENTRESULT_INT();
 		wup = (WUNP_MATCHMAKEPERSISTENTRESULT_INT)Marshal.PtrToStructure( ptr_Result, typeof( WUNP_MATCHMAKEPERSISTENTRESULT_INT ) );
 		int	size2 = Marshal.SizeOf( typeof( WUNP_MATCHMAKEPERSISTENT_INT ) );
-		ptr = new IntPtr( ((IntPtr)wup.pResult).ToInt32() );
+		ptr = new IntPtr( wup.pResult.ToInt32() );
 		for( int i = (int)gatheringIdListCnt - 1 ; i >= 0 ; i-- )
 		{
 			WUNP_MATCHMAKEPERSISTENT_INT	wupresult;
@@ -470,7 +470,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		wup = new WUNP_MATCHMAKEPERSISTENTRESULT_INT();
 		wup = (WUNP_MATCHMAKEPERSISTENTRESULT_INT)Marshal.PtrToStructure( ptr_Result, typeof( WUNP_MATCHMAKEPERSISTENTRESULT_INT ) );
 		int	size2 = Marshal.SizeOf( typeof( WUNP_MATCHMAKEPERSISTENT_INT ) );
-		IntPtr	ptr = new IntPtr( ((IntPtr)wup.pResult).ToInt32() );
+		IntPtr	ptr = new IntPtr( wup.pResult.ToInt32() );
 		for( int i = (int)pRange.size - 1 ; i >= 0 ; i-- )
 		{
 			WUNP_MATCHMAKEPERSISTENT_INT	wupresult;

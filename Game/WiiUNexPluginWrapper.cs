@@ -311,7 +311,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 			}
 		}
 		
-		pDst.sinceTime = (WiiUNexPlugin.WUNP_DATETIME) Marshal.PtrToStructure( (IntPtr)rankingResultInt.pSinceTime, typeof (WiiUNexPlugin.WUNP_DATETIME) );
+		pDst.sinceTime = (WiiUNexPlugin.WUNP_DATETIME) Marshal.PtrToStructure( rankingResultInt.pSinceTime, typeof (WiiUNexPlugin.WUNP_DATETIME) );
 	}
 	
 	/// <summary>
@@ -395,7 +395,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		// buffer is freed even when fewer results came back. Each entry's data buffer is freed
 		// before the common struct that points to it.
 		for (int i = (pOrder.length - 1); i >= 0 ; --i) {
-			pWork = new IntPtr( ((System.IntPtr)rankingResultInt.pRankData).ToInt32() + (i * nRankNum) );
+			pWork = new IntPtr( rankingResultInt.pRankData.ToInt32() + (i * nRankNum) );
 			rankDataInt = (WiiUNexPlugin.WUNP_RANKINGRANKDATA_INT) Marshal.PtrToStructure( pWork, typeof (WiiUNexPlugin.WUNP_RANKINGRANKDATA_INT) );
 			commonDataInt = (WiiUNexPlugin.WUNP_RANKINGCOMMON_INT) Marshal.PtrToStructure( rankDataInt.pCommonData, typeof (WiiUNexPlugin.WUNP_RANKINGCOMMON_INT) );
 			Marshal.FreeHGlobal( commonDataInt.pData );
