@@ -199,7 +199,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		IntPtr pTemp = new IntPtr(pWkBuf.ToInt32());
 		
 		for(int i=0; i<6; i++){
-			Marshal.StructureToPtr((UInt32)attributes[i],pTemp,false);
+			Marshal.StructureToPtr(attributes[i],pTemp,false);
 			pTemp = new IntPtr(pTemp.ToInt32() + 4);
 		}
 		
@@ -229,7 +229,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		IntPtr pTemp = new IntPtr(pWkBuf.ToInt32());
 		
 		for(int i=0; i<6; i++){
-			Marshal.StructureToPtr((UInt32)attributes[i],pTemp,false);
+			Marshal.StructureToPtr(attributes[i],pTemp,false);
 			pTemp = new IntPtr(pTemp.ToInt32() + 4);
 		}
 		
@@ -395,7 +395,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		
 		int i;
 		for(i=0; i<principalIdListCount; ++i){
-			Marshal.StructureToPtr((UInt32)pPrincipalIdList[i],pTemp,false);
+			Marshal.StructureToPtr(pPrincipalIdList[i],pTemp,false);
 			pTemp = new IntPtr(pTemp.ToInt32() + 4);
 		}
 		
@@ -511,7 +511,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		
 		int i;
 		for(i=0; i<principalIdListCount; ++i){
-			Marshal.StructureToPtr((UInt32)pPrincipalIdList[i],pTemp,false);
+			Marshal.StructureToPtr(pPrincipalIdList[i],pTemp,false);
 			pTemp = new IntPtr(pTemp.ToInt32() + 4);
 		}
 		
@@ -701,7 +701,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		
 		int i;
 		for(i=0; i<principalIdListCount; ++i){
-			Marshal.StructureToPtr((UInt32)pPrincipalIdList[i],pTemp,false);
+			Marshal.StructureToPtr(pPrincipalIdList[i],pTemp,false);
 			pTemp = new IntPtr(pTemp.ToInt32() + 4);
 		}
 		
@@ -733,7 +733,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		
 		int i;
 		for(i=0; i<principalIdListCount; ++i){
-			Marshal.StructureToPtr((UInt32)pPrincipalIdList[i],pTemp,false);
+			Marshal.StructureToPtr(pPrincipalIdList[i],pTemp,false);
 			pTemp = new IntPtr(pTemp.ToInt32() + 4);
 		}
 		
