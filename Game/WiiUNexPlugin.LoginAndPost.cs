@@ -38,20 +38,17 @@ public partial class WiiUNexPlugin : MonoBehaviour
 	static public bool NGSLoginAsync(WUNP_NGSINFO info, ref UInt32 pNetErrCode, ref Int32 pReturnCode, ref UInt32 asyncId)
 	{
 		asyncId = PublishAsyncId();
-		bool result = NGSLoginAsyncInt(info, ref pNetErrCode, ref pReturnCode, asyncId);
-		return result;
+		return NGSLoginAsyncInt(info, ref pNetErrCode, ref pReturnCode, asyncId);
 	}
 	static public bool GetNexUniqueIDAsync(ref UInt32 asyncId)
 	{
 		asyncId = PublishAsyncId();
-		bool result = GetNexUniqueIDAsyncInt(asyncId);
-		return result;
+		return GetNexUniqueIDAsyncInt(asyncId);
 	}
 	static public bool NGSLogoutAsync(ref UInt32 pNetErrCode, ref Int32 pReturnCode, ref UInt32 asyncId)
 	{
 		asyncId = PublishAsyncId();
-		bool result = NGSLogoutAsyncInt(ref pNetErrCode, ref pReturnCode, asyncId);
-		return result;
+		return NGSLogoutAsyncInt(ref pNetErrCode, ref pReturnCode, asyncId);
 	}
 	#endregion
 	

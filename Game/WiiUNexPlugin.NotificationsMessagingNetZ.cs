@@ -213,17 +213,13 @@ public partial class WiiUNexPlugin : MonoBehaviour
     {
       // No buffers are involved, so only the issued id ties the later completion to this request.
       asyncId = PublishAsyncId();
-      bool retVal = Matchmake_GetFriendNotificationDataAsyncInt(type, asyncId);
-
-	  	return retVal;
+      return Matchmake_GetFriendNotificationDataAsyncInt(type, asyncId);
     }
     
 		public static bool Matchmake_GetSessionURLsAsync(UInt32 gatheringId, ref UInt32 asyncId)
     {
       asyncId = PublishAsyncId();
-      bool retVal = Matchmake_GetSessionURLsAsyncInt(gatheringId, asyncId);
-
-	 	  return retVal;
+      return Matchmake_GetSessionURLsAsyncInt(gatheringId, asyncId);
     }
     
 		////////////////////////////////////////////////////////////
@@ -654,9 +650,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     public static bool NetZ_StartNATSessionAsync(uint num, ref UInt32 asyncId)
     {
       asyncId = PublishAsyncId();
-      bool retVal = NetZ_StartNATSessionAsyncInt(num, asyncId);
-      
-	 	  return retVal;
+      return NetZ_StartNATSessionAsyncInt(num, asyncId);
     }
     
     
@@ -723,9 +717,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
     public static bool NetZ_FinalizeAsync(ref UInt32 asyncId)
     {
       asyncId = PublishAsyncId();
-      bool retVal = NetZ_FinalizeAsyncInt(asyncId);
-      
-			return retVal;
+      return NetZ_FinalizeAsyncInt(asyncId);
     }    
     
     public static bool NetZ_CreateSession(string pName,
@@ -769,8 +761,6 @@ public partial class WiiUNexPlugin : MonoBehaviour
     public static bool NetZ_JoinSessionAsync(ref UInt32 asyncId)
     {     
       asyncId = PublishAsyncId();
-      bool retVal = NetZ_JoinSessionAsyncInt(asyncId);
-			
-			return retVal;
+      return NetZ_JoinSessionAsyncInt(asyncId);
     }
 }
