@@ -176,28 +176,28 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		lstResultInt.count			= pRange.size;
 		
 		// Set up the structure to store the result
-		int cn = Marshal.SizeOf( typeof( WUNP_MATCHMAKEGATHERING_INT ) );
-		int sn = sizeof( char ) * 256;
-		char[] lbNull = new char[256];
+		int gatheringSize = Marshal.SizeOf( typeof( WUNP_MATCHMAKEGATHERING_INT ) );
+		int descriptionBytes = sizeof( char ) * 256;
+		char[] emptyDescription = new char[256];
 		for ( int i = 0; i < 256; i ++)
 		{
-			lbNull[i] = '\0';
+			emptyDescription[i] = '\0';
 		}
 		// One description buffer is allocated for each slot in the capacity. The managed copy
 		// keeps those pointers so they can be freed after the call, whatever the native side
 		// writes into the records.
 		WUNP_MATCHMAKEGATHERING_INT[] lstResultItemInt = new WUNP_MATCHMAKEGATHERING_INT[ lnCapacity ];
-		lstResultInt.pResult		= Marshal.AllocHGlobal( cn * lnCapacity );
+		lstResultInt.pResult		= Marshal.AllocHGlobal( gatheringSize * lnCapacity );
 		for ( int i = 0; i < lnCapacity; i ++)
 		{
-			lstResultItemInt[i].pDescription	= Marshal.AllocHGlobal( sn );
+			lstResultItemInt[i].pDescription	= Marshal.AllocHGlobal( descriptionBytes );
 			// The description buffer is zero-filled so that a record the native side leaves
 			// untouched reads as an empty string.
-			Marshal.Copy( lbNull , 0, lstResultItemInt[i].pDescription, 256);
-			// Slot i is written at pResult plus i times cn, the same stride
+			Marshal.Copy( emptyDescription , 0, lstResultItemInt[i].pDescription, 256);
+			// Slot i is written at pResult plus i times gatheringSize, the same stride
 			// Matchmake_ExchangeBrowseResult uses to read it back.
 			Marshal.StructureToPtr( lstResultItemInt[i],
-				new IntPtr( (int)lstResultInt.pResult + i * cn), 
+				new IntPtr( (int)lstResultInt.pResult + i * gatheringSize), 
 												false );
 		}
 		
@@ -318,24 +318,24 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		int nSessionSize = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
 		// The attribute buffers each hold 6 ints, which is 24 bytes with the 4-byte int that
 		// Marshal.SizeOf reports.
-		int sn = Marshal.SizeOf( typeof( int ) ) * 6;
-		int[] sbNull = new int[6];
+		int attributeBytes = Marshal.SizeOf( typeof( int ) ) * 6;
+		int[] emptyAttributes = new int[6];
 		for ( int j = 0; j < 6; j ++)
 		{
-			sbNull[j] = 0;
+			emptyAttributes[j] = 0;
 		}
 		// The application buffer holds MATCHMAKE_BUFFER_MAX_LENGTH bytes and starts zeroed.
-		int an = Marshal.SizeOf( typeof( byte ) ) * (int)MATCHMAKE_BUFFER_MAX_LENGTH;
-		byte[] abNull = new byte[MATCHMAKE_BUFFER_MAX_LENGTH];
+		int appBufBytes = Marshal.SizeOf( typeof( byte ) ) * (int)MATCHMAKE_BUFFER_MAX_LENGTH;
+		byte[] emptyAppBuf = new byte[MATCHMAKE_BUFFER_MAX_LENGTH];
 		for ( int j = 0; j < MATCHMAKE_BUFFER_MAX_LENGTH; j ++)
 		{
-			abNull[j] = 0;
+			emptyAppBuf[j] = 0;
 		}
-		int cn = sizeof( char ) * 256;
-		char[] cbNull = new char[256];
+		int descriptionBytes = sizeof( char ) * 256;
+		char[] emptyDescription = new char[256];
 		for ( int j = 0; j < 256; j ++)
 		{
-			cbNull[j] = '\0';
+			emptyDescription[j] = '\0';
 		}
 		// Every slot gets its own four sub-buffers, so each one needs four frees per slot in the
 		// cleanup loops.
@@ -343,14 +343,14 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		lstWupInt.pResult		= Marshal.AllocHGlobal( nSessionSize * (int)lstWupInt.count );
 		for ( int i = 0; i < (int)lstWupInt.count; i ++)
 		{
-			lstResultItemInt[i].pUseAttribute	= Marshal.AllocHGlobal( sn );
-			Marshal.Copy( sbNull , 0, lstResultItemInt[i].pUseAttribute, 6);
-			lstResultItemInt[i].pAttribute		= Marshal.AllocHGlobal( sn );
-			Marshal.Copy( sbNull , 0, lstResultItemInt[i].pAttribute, 6);
-			lstResultItemInt[i].pAppBuf		= Marshal.AllocHGlobal( an );
-			Marshal.Copy( abNull , 0, lstResultItemInt[i].pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH);
-			lstResultItemInt[i].pDescription	= Marshal.AllocHGlobal( cn );
-			Marshal.Copy( cbNull , 0, lstResultItemInt[i].pDescription, 256);
+			lstResultItemInt[i].pUseAttribute	= Marshal.AllocHGlobal( attributeBytes );
+			Marshal.Copy( emptyAttributes , 0, lstResultItemInt[i].pUseAttribute, 6);
+			lstResultItemInt[i].pAttribute		= Marshal.AllocHGlobal( attributeBytes );
+			Marshal.Copy( emptyAttributes , 0, lstResultItemInt[i].pAttribute, 6);
+			lstResultItemInt[i].pAppBuf		= Marshal.AllocHGlobal( appBufBytes );
+			Marshal.Copy( emptyAppBuf , 0, lstResultItemInt[i].pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH);
+			lstResultItemInt[i].pDescription	= Marshal.AllocHGlobal( descriptionBytes );
+			Marshal.Copy( emptyDescription , 0, lstResultItemInt[i].pDescription, 256);
 			Marshal.StructureToPtr( lstResultItemInt[i],
 				new IntPtr( (int)lstWupInt.pResult + i * nSessionSize ), 
 				false );
@@ -404,12 +404,12 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		
 		IntPtr lpItemInt;
 		WUNP_MATCHMAKESESSION_INT lstWupItemInt = new WUNP_MATCHMAKESESSION_INT ();
-		int ln = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
+		int sessionSize = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
 		// Each record is read back from native memory to get the four pointers it holds. The frees
 		// run from the last record down to the first.
 		for ( int i = (int)lstResultInt.count - 1; i >= 0; i --)
 		{
-			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * ln );
+			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * sessionSize );
 			lstWupItemInt = (WUNP_MATCHMAKESESSION_INT)Marshal.PtrToStructure( lpItemInt, typeof( WUNP_MATCHMAKESESSION_INT ) );
 			Marshal.FreeHGlobal( lstWupItemInt.pDescription );
 			Marshal.FreeHGlobal( lstWupItemInt.pAppBuf );
@@ -525,10 +525,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		
 		IntPtr lpItemInt;
 		WUNP_MATCHMAKESESSION_INT lstWupItemInt = new WUNP_MATCHMAKESESSION_INT ();
-		int ln = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
+		int sessionSize = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
 		for ( int i = (int)lstResultInt.count - 1; i >= 0; i --)
 		{
-			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * ln );
+			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * sessionSize );
 			lstWupItemInt = (WUNP_MATCHMAKESESSION_INT)Marshal.PtrToStructure( lpItemInt, typeof( WUNP_MATCHMAKESESSION_INT ) );
 			Marshal.FreeHGlobal( lstWupItemInt.pDescription );
 			Marshal.FreeHGlobal( lstWupItemInt.pAppBuf );
@@ -609,10 +609,10 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		
 		IntPtr lpItemInt;
 		WUNP_MATCHMAKESESSION_INT lstWupItemInt = new WUNP_MATCHMAKESESSION_INT ();
-		int ln = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
+		int sessionSize = Marshal.SizeOf( typeof( WUNP_MATCHMAKESESSION_INT ) );
 		for ( int i = (int)lstResultInt.count - 1; i >= 0; i --)
 		{
-			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * ln );
+			lpItemInt = new IntPtr( lstResultInt.pResult.ToInt32() + i * sessionSize );
 			lstWupItemInt = (WUNP_MATCHMAKESESSION_INT)Marshal.PtrToStructure( lpItemInt, typeof( WUNP_MATCHMAKESESSION_INT ) );
 			Marshal.FreeHGlobal( lstWupItemInt.pDescription );
 			Marshal.FreeHGlobal( lstWupItemInt.pAppBuf );
@@ -673,21 +673,21 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 
 		n = sizeof( char ) * 256;
 		IntPtr lpMessage = Marshal.AllocHGlobal( n );
-		char[] lszNull = new char[256];
+		char[] messageChars = new char[256];
 		for ( int i = 0; i < 256; i ++)
 		{
-			lszNull[i] = '\0';
+			messageChars[i] = '\0';
 		}
 		// The whole 256-character buffer is zero-filled first, so any tail past the copied message
 		// stays zero.
-		Marshal.Copy( lszNull , 0, lpMessage, 256);
+		Marshal.Copy( messageChars , 0, lpMessage, 256);
 
 		// The terminator is appended, but at most 255 characters are copied, so the final slot
 		// always stays zero. For example, a 300-character message is cut to its first 255
 		// characters and is still terminated.
-		string lstrWork = pStrMsg + '\0';
-		lszNull = lstrWork.ToCharArray();
-		Marshal.Copy( lszNull, 0, lpMessage, Math.Min( lszNull.Length, 255 ) );
+		string terminatedMessage = pStrMsg + '\0';
+		messageChars = terminatedMessage.ToCharArray();
+		Marshal.Copy( messageChars, 0, lpMessage, Math.Min( messageChars.Length, 255 ) );
 
 
 		lb_Ret = Matchmake_JoinSessionInt( gatheringId, lpSessionKey, lpMessage, ref pNetErrCode, ref pReturnCode );
