@@ -355,20 +355,20 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 	//	プレイ中のセッション情報のデータを変換
 	public static void Matchmake_ExchangePlayingSession(ref WUNP_MATCHMAKEPLAYINGSESSIONRESULT pDst, IntPtr pSrc)
 	{
-		WUNP_MATCHMAKEPLAYINGSESSIONRESULT_INT	pWk;
-		pWk = new WUNP_MATCHMAKEPLAYINGSESSIONRESULT_INT();
+		WUNP_MATCHMAKEPLAYINGSESSIONRESULT_INT	nativeResult;
+		nativeResult = new WUNP_MATCHMAKEPLAYINGSESSIONRESULT_INT();
 		// The result header is read once. Its count says how many session entries follow at
 		// pResult.
-		pWk = (WUNP_MATCHMAKEPLAYINGSESSIONRESULT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_MATCHMAKEPLAYINGSESSIONRESULT_INT));
+		nativeResult = (WUNP_MATCHMAKEPLAYINGSESSIONRESULT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_MATCHMAKEPLAYINGSESSIONRESULT_INT));
 
 		WUNP_MATCHMAKEPLAYINGSESSION_INT	playingSessionWk;
 		playingSessionWk = new WUNP_MATCHMAKEPLAYINGSESSION_INT();
 		int sizeofSession = Marshal.SizeOf(typeof(WUNP_MATCHMAKEPLAYINGSESSION_INT));
 		
-		pDst.count = pWk.count;
+		pDst.count = nativeResult.count;
 		pDst.result = new WUNP_MATCHMAKEPLAYINGSESSION[pDst.count];
 		
-		IntPtr pTemp = pWk.pResult;
+		IntPtr pTemp = nativeResult.pResult;
 		// The loop steps through count entries, each the marshalled size of
 		// WUNP_MATCHMAKEPLAYINGSESSION_INT, and converts each nested session by pointer.
 		for(int i=0; i<pDst.count; ++i){
@@ -532,28 +532,28 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 	public static void Matchmake_ExchangeParticipantDetails(ref WUNP_MATCHMAKEPARTICIPANTDETAILS pDst, IntPtr pSrc)
 	{
 
-		WUNP_MATCHMAKEPARTICIPANTDETAILS_INT	swk;
-		swk = new WUNP_MATCHMAKEPARTICIPANTDETAILS_INT();
-		swk = (WUNP_MATCHMAKEPARTICIPANTDETAILS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_MATCHMAKEPARTICIPANTDETAILS_INT));
+		WUNP_MATCHMAKEPARTICIPANTDETAILS_INT	nativeDetails;
+		nativeDetails = new WUNP_MATCHMAKEPARTICIPANTDETAILS_INT();
+		nativeDetails = (WUNP_MATCHMAKEPARTICIPANTDETAILS_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_MATCHMAKEPARTICIPANTDETAILS_INT));
 		
-		pDst.principalId = swk.principalId;
-		pDst.nameLen  =swk.nameLen;
+		pDst.principalId = nativeDetails.principalId;
+		pDst.nameLen  =nativeDetails.nameLen;
 		// Lengths are in UTF-16 chars. A zero length yields an empty string, without reading the
 		// pointer.
-		if(swk.nameLen <= 0){
+		if(nativeDetails.nameLen <= 0){
 			pDst.name = string.Empty;
 		}
 		else{
 			// The string is taken with an explicit length, so no terminator is needed in the
 			// native buffer.
-			pDst.name = Marshal.PtrToStringUni(swk.pName, (int)swk.nameLen);
+			pDst.name = Marshal.PtrToStringUni(nativeDetails.pName, (int)nativeDetails.nameLen);
 		}
-		pDst.msgLen = swk.msgLen;
-		if(swk.msgLen <= 0){
+		pDst.msgLen = nativeDetails.msgLen;
+		if(nativeDetails.msgLen <= 0){
 			pDst.msg = string.Empty;
 		}
 		else{
-			pDst.msg = Marshal.PtrToStringUni(swk.pMsg, (int)swk.msgLen);
+			pDst.msg = Marshal.PtrToStringUni(nativeDetails.pMsg, (int)nativeDetails.msgLen);
 		}
 	}
 
@@ -563,21 +563,21 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 	{
 		int sizeofparticipantdetails = Marshal.SizeOf(typeof(WUNP_MATCHMAKEPARTICIPANTDETAILS_INT));
 
-		WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT	swk;
-		swk = new WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT();
+		WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT	nativeResult;
+		nativeResult = new WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT();
 		
-		swk = (WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT));
+		nativeResult = (WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT));
 		
-		pDst.count = swk.count;
+		pDst.count = nativeResult.count;
 		// Entries are laid out contiguously at pResult, each the marshalled size of
 		// WUNP_MATCHMAKEPARTICIPANTDETAILS_INT apart.
 		pDst.result = new WUNP_MATCHMAKEPARTICIPANTDETAILS[pDst.count];
 		
-		IntPtr wk = swk.pResult;
+		IntPtr detailPtr = nativeResult.pResult;
 		
 		for(int i=0; i<pDst.count; ++i){
-			Matchmake_ExchangeParticipantDetails(ref pDst.result[i], wk);
-			wk = new IntPtr(wk.ToInt32() + sizeofparticipantdetails);
+			Matchmake_ExchangeParticipantDetails(ref pDst.result[i], detailPtr);
+			detailPtr = new IntPtr(detailPtr.ToInt32() + sizeofparticipantdetails);
 		}
 	}
 	
@@ -607,7 +607,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		bufSize = size * nResult;
 		pParticipantDetails.pResult = Marshal.AllocHGlobal(bufSize);
 
-		IntPtr wk = new IntPtr(pParticipantDetails.pResult.ToInt32());
+		IntPtr detailPtr = new IntPtr(pParticipantDetails.pResult.ToInt32());
 
 		for( int i = 0; i < nResult; i++ ){
 			// Each name and message buffer is sized for 256 chars (512 bytes) and zero-filled, and
@@ -630,8 +630,8 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 			}
 			Marshal.Copy(pNameCopy, 0, pMatchmakeSessionPart[i].pMsg, (int)pMatchmakeSessionPart[i].msgLen);
 			
-			Marshal.StructureToPtr(pMatchmakeSessionPart[i],wk,false);
-			wk = new IntPtr(wk.ToInt32() + size);
+			Marshal.StructureToPtr(pMatchmakeSessionPart[i],detailPtr,false);
+			detailPtr = new IntPtr(detailPtr.ToInt32() + size);
 		}
 		
 		size = Marshal.SizeOf(typeof(WUNP_MATCHMAKEGETDETAILPARTICIPANTSRESULT_INT));
@@ -770,15 +770,15 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 	//	セッション詳細情報データ交換
 	public static void Matchmake_ExchangePersistent(ref WUNP_MATCHMAKEPERSISTENT pDst, IntPtr pSrc)
 	{
-		WUNP_MATCHMAKEPERSISTENT_INT pWk;
-		pWk = new WUNP_MATCHMAKEPERSISTENT_INT();
-		pWk = (WUNP_MATCHMAKEPERSISTENT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_MATCHMAKEPERSISTENT_INT));
+		WUNP_MATCHMAKEPERSISTENT_INT nativeGathering;
+		nativeGathering = new WUNP_MATCHMAKEPERSISTENT_INT();
+		nativeGathering = (WUNP_MATCHMAKEPERSISTENT_INT)Marshal.PtrToStructure(pSrc, typeof(WUNP_MATCHMAKEPERSISTENT_INT));
 		
-		pDst.persistentType = pWk.persistentType;
+		pDst.persistentType = nativeGathering.persistentType;
 		
 		// The password pointer is read only when usePassword is nonzero. Otherwise the managed
 		// fields are reset to empty and zero.
-		if(pWk.usePassword == 0)
+		if(nativeGathering.usePassword == 0)
 		{
 			pDst.usePassword = false;
 			pDst.password = string.Empty;
@@ -787,17 +787,17 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		else
 		{
 			pDst.usePassword = true;
-			pDst.passwordSize = pWk.passwordSize;
+			pDst.passwordSize = nativeGathering.passwordSize;
 			if(pDst.passwordSize <= 0){
 				pDst.password = string.Empty;
 			}
 			else{
 				// passwordSize is taken as a char count. For example, 4 reads 8 bytes.
-				pDst.password = Marshal.PtrToStringUni(pWk.pPassword, (int)pDst.passwordSize);
+				pDst.password = Marshal.PtrToStringUni(nativeGathering.pPassword, (int)pDst.passwordSize);
 			}
 		}
 		
-		pDst.attributeCnt = pWk.attributeCnt;
+		pDst.attributeCnt = nativeGathering.attributeCnt;
 		
 		// With attributeCnt of 0 the arrays are not created and stay as they were in pDst.
 		if(pDst.attributeCnt > 0)
@@ -807,8 +807,8 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 			pDst.useAttribute = new bool[pDst.attributeCnt];
 			pDst.attribute = new uint[pDst.attributeCnt];
 
-			IntPtr Temp = new IntPtr(pWk.pUseAttribute.ToInt32());
-			IntPtr Temp2 = new IntPtr(pWk.pAttribute.ToInt32());
+			IntPtr Temp = new IntPtr(nativeGathering.pUseAttribute.ToInt32());
+			IntPtr Temp2 = new IntPtr(nativeGathering.pAttribute.ToInt32());
 			
 			for(int i=0; i<pDst.attributeCnt; ++i)
 			{
@@ -827,7 +827,7 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 			}
 		}
 		
-		if(pWk.useAppBuf == 0)
+		if(nativeGathering.useAppBuf == 0)
 		{
 			pDst.useAppBuf = false;
 		}
@@ -837,37 +837,37 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		}
 		// appBufSize is copied even when useAppBuf is 0, and the bytes are read whenever the size
 		// is positive.
-		pDst.appBufSize = pWk.appBufSize;
+		pDst.appBufSize = nativeGathering.appBufSize;
 		
 		if(pDst.appBufSize > 0)
 		{
 			pDst.appBuf = new byte[pDst.appBufSize];
-			Marshal.Copy(pWk.pAppBuf, pDst.appBuf, 0, (int)pDst.appBufSize);
+			Marshal.Copy(nativeGathering.pAppBuf, pDst.appBuf, 0, (int)pDst.appBufSize);
 		}
 		
-		if(pWk.useStart == 0){
+		if(nativeGathering.useStart == 0){
 			pDst.useStart = false;
 		}
 		else{
 			pDst.useStart = true;
 			// The date is read only when useStart is set. Otherwise pDst.start keeps its earlier
 			// value.
-			pDst.start = (WUNP_DATETIME)Marshal.PtrToStructure(pWk.pStart, typeof(WUNP_DATETIME));
+			pDst.start = (WUNP_DATETIME)Marshal.PtrToStructure(nativeGathering.pStart, typeof(WUNP_DATETIME));
 		}
 		
-		if(pWk.useEnd == 0){
+		if(nativeGathering.useEnd == 0){
 			pDst.useEnd = false;
 		}
 		else{
 			pDst.useEnd = true;
 			// As with start, end is left untouched when useEnd is 0.
-			pDst.end = (WUNP_DATETIME)Marshal.PtrToStructure(pWk.pEnd, typeof(WUNP_DATETIME));
+			pDst.end = (WUNP_DATETIME)Marshal.PtrToStructure(nativeGathering.pEnd, typeof(WUNP_DATETIME));
 		}
-		pDst.sessionCount = pWk.sessionCount;
-		pDst.participationCount = pWk.participationCount;
-		pDst.gatheringId = pWk.gatheringId;
+		pDst.sessionCount = nativeGathering.sessionCount;
+		pDst.participationCount = nativeGathering.participationCount;
+		pDst.gatheringId = nativeGathering.gatheringId;
 		
-		if(pWk.useDescription == 0)
+		if(nativeGathering.useDescription == 0)
 		{
 			pDst.useDescription = false;
 			pDst.description = string.Empty;
@@ -876,20 +876,20 @@ public partial class WiiUNexPlugin : MonoBehaviour {
 		else
 		{
 			pDst.useDescription = true;
-			pDst.descriptionSize = pWk.descriptionSize;
+			pDst.descriptionSize = nativeGathering.descriptionSize;
 			// descriptionSize is in chars. A size of 0 gives an empty description even when the
 			// flag is set.
 			if(pDst.descriptionSize <= 0){
 				pDst.description = string.Empty;
 			}
 			else{
-				pDst.description = Marshal.PtrToStringUni(pWk.pDescription, (int)pDst.descriptionSize);
+				pDst.description = Marshal.PtrToStringUni(nativeGathering.pDescription, (int)pDst.descriptionSize);
 			}
 		}
-		pDst.ownerPrincipalId  = pWk.ownerPrincipalId;
-		pDst.hostPrincipalId = pWk.hostPrincipalId;
-		pDst.minParticipants = pWk.minParticipants;
-		pDst.maxParticipants = pWk.maxParticipants;
-		pDst.flag = pWk.flag;
+		pDst.ownerPrincipalId  = nativeGathering.ownerPrincipalId;
+		pDst.hostPrincipalId = nativeGathering.hostPrincipalId;
+		pDst.minParticipants = nativeGathering.minParticipants;
+		pDst.maxParticipants = nativeGathering.maxParticipants;
+		pDst.flag = nativeGathering.flag;
 	}
 }
