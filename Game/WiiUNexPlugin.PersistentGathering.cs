@@ -28,16 +28,16 @@ public partial class WiiUNexPlugin : MonoBehaviour
 		size = 4 * (int)wup.attributeCnt;
 		wup.pUseAttribute = Marshal.AllocHGlobal( size );
 		wup.pAttribute    = Marshal.AllocHGlobal( size );
-		IntPtr	useframe = new IntPtr( wup.pUseAttribute.ToInt32() );
-		IntPtr	atframe = new IntPtr( wup.pAttribute.ToInt32() );
+		IntPtr	useAttributePtr = new IntPtr( wup.pUseAttribute.ToInt32() );
+		IntPtr	attributePtr = new IntPtr( wup.pAttribute.ToInt32() );
 		for( i = 0 ; i < wup.attributeCnt ; i++ )
 		{
 			if( pSrc.useAttribute[i] == false ) useValue = 0;
 			else useValue = 1;
-			Marshal.StructureToPtr( useValue, useframe, false );
-			useframe = new IntPtr( useframe.ToInt32() + 4 );
-			Marshal.StructureToPtr( pSrc.attribute[i], atframe, false );
-			atframe = new IntPtr( atframe.ToInt32() + 4 );
+			Marshal.StructureToPtr( useValue, useAttributePtr, false );
+			useAttributePtr = new IntPtr( useAttributePtr.ToInt32() + 4 );
+			Marshal.StructureToPtr( pSrc.attribute[i], attributePtr, false );
+			attributePtr = new IntPtr( attributePtr.ToInt32() + 4 );
 		}
 
 		if( pSrc.useAppBuf == false )
@@ -104,32 +104,32 @@ public partial class WiiUNexPlugin : MonoBehaviour
 	private static void		Matchmake_MakePersistent( ref IntPtr pDst )
 	{
 		int	size = sizeof( char ) * 256;
-		char[]		wuch_256 = new char[256];
+		char[]		emptyPassword = new char[256];
 		for( int i = 0 ; i < 256 ; i++ )
-			wuch_256[i] = '\0';
+			emptyPassword[i] = '\0';
 
 		int		asize = 24;
 		int		bsize = Marshal.SizeOf( typeof( byte ) ) * (int)MATCHMAKE_BUFFER_MAX_LENGTH;
-		byte[]	wub_WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE = new byte[MATCHMAKE_BUFFER_MAX_LENGTH];
+		byte[]	emptyAppBuf = new byte[MATCHMAKE_BUFFER_MAX_LENGTH];
 		for( int i = 0 ; i < MATCHMAKE_BUFFER_MAX_LENGTH ; i++ )
-			wub_WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE[i] = 0;
+			emptyAppBuf[i] = 0;
 
 		int dsize = Marshal.SizeOf( typeof( WUNP_DATETIME ) );
 
 		int hsize = sizeof( char ) * 256;
-		char[]		wuch_256_desc = new char[256];
+		char[]		emptyDescription = new char[256];
 		for( int i = 0 ; i < 256 ; i++ )
-			wuch_256_desc[i] = '\0';
+			emptyDescription[i] = '\0';
 
 		WUNP_MATCHMAKEPERSISTENT_INT	wup_PersistentSession;
 		wup_PersistentSession = new WUNP_MATCHMAKEPERSISTENT_INT();
-		wup_PersistentSession.pPassword			= Marshal.AllocHGlobal( size );										Marshal.Copy( wuch_256, 0, wup_PersistentSession.pPassword, 256 );
+		wup_PersistentSession.pPassword			= Marshal.AllocHGlobal( size );										Marshal.Copy( emptyPassword, 0, wup_PersistentSession.pPassword, 256 );
 		wup_PersistentSession.pUseAttribute		= Marshal.AllocHGlobal( asize );
 		wup_PersistentSession.pAttribute		= Marshal.AllocHGlobal( asize );
-		wup_PersistentSession.pAppBuf			= Marshal.AllocHGlobal( bsize );									Marshal.Copy( wub_WUNP_ASYNCRESULT_NUM_MODIFYMATCHMAKESESSIONATTRIBUTE, 0, wup_PersistentSession.pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH );
+		wup_PersistentSession.pAppBuf			= Marshal.AllocHGlobal( bsize );									Marshal.Copy( emptyAppBuf, 0, wup_PersistentSession.pAppBuf, (int)MATCHMAKE_BUFFER_MAX_LENGTH );
 		wup_PersistentSession.pStart			= Marshal.AllocHGlobal( dsize );
 		wup_PersistentSession.pEnd				= Marshal.AllocHGlobal( dsize );
-		wup_PersistentSession.pDescription		= Marshal.AllocHGlobal( hsize );									Marshal.Copy( wuch_256_desc, 0, wup_PersistentSession.pDescription, 256);
+		wup_PersistentSession.pDescription		= Marshal.AllocHGlobal( hsize );									Marshal.Copy( emptyDescription, 0, wup_PersistentSession.pDescription, 256);
 		
 		Marshal.StructureToPtr( wup_PersistentSession, pDst, false );
 	}
