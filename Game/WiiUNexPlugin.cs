@@ -760,7 +760,7 @@ public partial class WiiUNexPlugin : MonoBehaviour
 	[DllImport("WiiUNexPlugin", EntryPoint = "Matchmake_UpdateNotificationDataAsync")]
 	private static extern bool Matchmake_UpdateNotificationDataAsyncInt(uint type, uint param1, uint param2, IntPtr pStr, uint asyncId);
 	[DllImport("WiiUNexPlugin", EntryPoint = "Matchmake_GetFriendNotificationData")]
-	private static extern bool Matchmake_GetFriendNotificationDataInt(IntPtr _pResukt, uint type, ref uint pNetErrCode, ref int pReturnCode);
+	private static extern bool Matchmake_GetFriendNotificationDataInt(IntPtr pResult, uint type, ref uint pNetErrCode, ref int pReturnCode);
 	[DllImport("WiiUNexPlugin", EntryPoint = "Matchmake_GetFriendNotificationDataAsync")]
 	private static extern bool Matchmake_GetFriendNotificationDataAsyncInt(uint type, uint asyncId);
 	[DllImport("WiiUNexPlugin")]
