@@ -2617,12 +2617,12 @@ public class WUNC_DataStore_Download : WUNC_Core
 		bool isGuidelineError = false;
 
 		// Add Type + Time
-		GUIDELINE_ACCESS_FREQUENCY gaf = new GUIDELINE_ACCESS_FREQUENCY();
-		gaf.type = type;
-		gaf.time = Time.realtimeSinceStartup;
+		GUIDELINE_ACCESS_FREQUENCY access = new GUIDELINE_ACCESS_FREQUENCY();
+		access.type = type;
+		access.time = Time.realtimeSinceStartup;
 		// Inserting at index 0 keeps the list ordered newest first, which the trim below depends
 		// on.
-		s_SafeGuidelineDataStoreList.Insert(0, gaf);
+		s_SafeGuidelineDataStoreList.Insert(0, access);
 
 		// Round over elements exceed 1 min.
 		for(int i = 0; i < s_SafeGuidelineDataStoreList.Count; i++) 
