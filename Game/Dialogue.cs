@@ -40,7 +40,6 @@ public class Dialogue : FsmStateAction
     private string speach;
     private bool tapToContinue;
     private Character configuredCharacter;
-    private Mumble configuredMumble;
 
     public override void Reset()
     {
@@ -61,7 +60,6 @@ public class Dialogue : FsmStateAction
     public override void OnEnter()
     {
         configuredCharacter = Character;
-        configuredMumble = NewMumble;
 
         // Finish does not return, so setup below still runs when there are no durations.
         if (TextDuration.Length <= 0) Finish();
@@ -114,10 +112,9 @@ public class Dialogue : FsmStateAction
             }
         }
            
-        // Restoring these means Character is fixed up again on each entry; CharacterTalksNextState
+        // Restoring this means Character is fixed up again on each entry; CharacterTalksNextState
         // compares before this runs.
         Character = configuredCharacter;
-        NewMumble = configuredMumble;
     }
 
     public override void OnUpdate()
