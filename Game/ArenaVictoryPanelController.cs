@@ -39,8 +39,6 @@ public class ArenaVictoryPanelController : UIPanelController<ArenaVictoryPanelCo
 		
 	private MonoBehaviour coroutineHelper;
 	
-	private class CoroutineHelper : MonoBehaviour {}
-	
 	private float previousPoints;
 	
 	public Animation MomoAnim;

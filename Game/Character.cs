@@ -159,9 +159,6 @@ public class Character : MonoBehaviour {
 		characterMono = helper.AddComponent<CoroutineHelper>();
 	}
 
-	private class CoroutineHelper : MonoBehaviour {
-	}
-
 	void OnDestroy() {
 		mumble = null;
 	}

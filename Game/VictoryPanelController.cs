@@ -91,8 +91,6 @@ public class VictoryPanelController : UIPanelController<VictoryPanelController>
 	/// </summary>
 	private MonoBehaviour coroutineHelper;
 
-	private class CoroutineHelper : MonoBehaviour {}
-
 	private enum ECurrentSequence {
 		eChallengeSequence,
 		eScoreSequence
