@@ -100,10 +100,10 @@ public class UISlideoutToggle : MonoBehaviour {
 	}
 	
 	private IEnumerator OpenGroup(){
-		RefreshItemList();
-		// While a transition is running, new ones are ignored. The running one checks `open` at
-		// its end and reverses if needed.
+		// While a transition is running, new ones are ignored, and the items are left as they are.
+		// The running one checks `open` at its end and reverses if needed.
 		if(!animating){
+			RefreshItemList();
 			animating = true;
 			
 			foreach(GameObject go in slideoutObjectsList){
@@ -166,7 +166,10 @@ public class UISlideoutToggle : MonoBehaviour {
 		}
 		yield return StartCoroutine(go.animation.PlayRoutine(inAnimation));
 		
-		go.SetRecursivelyActive(false);
+		// A reopen asked for while closing shows the item again, so it is not hidden after it.
+		if(!open){
+			go.SetRecursivelyActive(false);
+		}
 	}
 	
 	private static void ActivateCollider(GameObject go, bool active){

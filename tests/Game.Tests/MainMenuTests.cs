@@ -236,6 +236,18 @@ namespace Game.Tests
 			Run("click ShareButton");
 			Run("wait 1");
 			Assert.False(twitter.activeInHierarchy);
+
+			// Pressed open, shut and open again while it opens, each group ends open with its
+			// items shown; so does the settings group reopened while it closes.
+			foreach (string press in new[] { "click ShareButton", "wait 0.05", "click ShareButton", "wait 0.05", "click ShareButton", "wait 2" })
+				Run(press);
+			Assert.True(twitter.activeInHierarchy);
+			foreach (string press in new[] { "click SettingsButton", "wait 0.05", "click SettingsButton", "wait 0.05", "click SettingsButton", "wait 2" })
+				Run(press);
+			Assert.True(music.activeInHierarchy);
+			foreach (string press in new[] { "click SettingsButton", "wait 0.05", "click SettingsButton", "wait 2" })
+				Run(press);
+			Assert.True(music.activeInHierarchy);
 		}
 
 		[Fact]
