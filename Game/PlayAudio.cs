@@ -23,8 +23,6 @@ public class PlayAudio : HutongGames.PlayMaker.FsmStateAction {
 	
 	public override void Reset(){
 		
-		// Reset also unloads the assigned clip asset, not just the reference.
-		Resources.UnloadAsset(Audio);
 		Audio = null;
 	}
 }
