@@ -670,11 +670,11 @@ public partial class WiiUNexPlugin : MonoBehaviour
 
       // convert to native data
       string tempName = pName + '\0';
-      // The terminated name is cut to WUNP_NOTIFICATION_TYPE_MESBIN chars when it is longer,
+      // The terminated name is cut to WUNP_STATION_PLAYER_NAME_LEN chars when it is longer,
       // keeping the terminator.
-      if (tempName.Length > WUNP_NOTIFICATION_TYPE_MESBIN)
+      if (tempName.Length > WUNP_STATION_PLAYER_NAME_LEN)
       {
-      	tempName = tempName.Remove(WUNP_NOTIFICATION_TYPE_MESBIN - 1) + '\0';
+      	tempName = tempName.Remove((int)WUNP_STATION_PLAYER_NAME_LEN - 1) + '\0';
       }
       // The buffer holds exactly the possibly cut name, sized at 2 bytes per char with no extra
       // padding.
